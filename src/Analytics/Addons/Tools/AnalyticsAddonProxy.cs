@@ -1,0 +1,8 @@
+namespace GameLibrary.OnLine.Analytics.Addons.Tools
+{
+    using UnityEngine;
+
+    public sealed class AnalyticsAddonProxy : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using GameLibrary.Core.Data.Attributes;
+using GameLibrary.Core.Data.Serialization.Chain;
+using System.Security.Cryptography;
+
+namespace GameLibrary.Serializers.Data.Chain
+{
+	[DataClass("SERIALIZATION LINK RIJNDAEL")]
+	public sealed class RIJNDAELSerializationLink : SymmetricAlgorithmSerializationLink<Rijndael>
+	{
+	}
+}

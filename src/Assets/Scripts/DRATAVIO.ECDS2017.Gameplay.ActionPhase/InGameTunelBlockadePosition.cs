@@ -1,0 +1,44 @@
+using GameLibrary.Core.App;
+using GameLibrary.Core.App.Managers;
+using GameLibrary.Core.Managers;
+using UnityEngine;
+using UnityEngine.Serialization;
+using GameLibrary.Core;
+using DRATAVIO.ECDS2017.SaveGame.Data;
+using DRATAVIO.ECDS2017.Gameplay.Common;
+using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
+
+namespace DRATAVIO.ECDS2017.Gameplay.ActionPhase
+{
+    public class InGameTunelBlockadePosition : MonoBehaviour
+    {
+        public SpawnLocation Location;
+        [FormerlySerializedAs("positionToSpawnPanel")]
+
+        public Transform PositionToSpawnBlocker;
+        [FormerlySerializedAs("PanelPrefab")]
+        public GameObject TunelBlockerPrefab;
+
+
+        void Start()
+        {
+            ECDS2017Slot ecds2017SlotRef = GameLibrary.Core.Utils.Singleton<GameApp>.Instance.UserMgr.GetCurrentUser.GetCurrentSlot<ECDS2017Slot>();
+
+            if (!ecds2017SlotRef.GetZoneData(this.Location.ZoneId).Owned.StoredValue)
+            {
+                var temporal = GameObject.Instantiate(this.TunelBlockerPrefab, this.PositionToSpawnBlocker);
+                temporal.transform.localPosition = Vector3.zero;
+                temporal.transform.localScale = Vector3.one;
+                temporal.transform.localEulerAngles = Vector3.zero;
+
+                InGameTunnelBlocker _tunelBlocker = temporal.GetComponent<InGameTunnelBlocker>();
+                _tunelBlocker.Location = this.Location;
+            }
+        }
+
+
+
+
+
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace DRATAVIO.ECDS2017.UI.Windows {
+	public class TopBar : MonoBehaviour {
+	}
+}

@@ -1,0 +1,23 @@
+using GameLibrary.Core.SaveGame.Data;
+
+using GameLibrary.Core.Utils;
+using UnityEngine;
+using GameLibrary.Core.App;
+using GameLibrary.Core.Data.Attributes;
+
+namespace GameLibrary.Gameplay.Rewards.Addons.Data.Implementation
+{
+  [DataClass("Reward Item Currency")]
+  public abstract class RewardItemCurrency : RewardItemFixQuantity
+  {
+    //abstract
+    public abstract string CurrencyName { get; }
+
+    //override
+    internal override bool ClaimImpl(UserWallet _wallet, bool _doubleQuantity)
+    {
+      _wallet.EarnOfCurrency(CurrencyName, ComputeQuantity(_doubleQuantity));
+      return true;
+    }
+  }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace DRATAVIO.ECDS2017{
+	public class DRATAVIOLightSourceFinder : MonoBehaviour {
+
+	}
+}
