@@ -1,0 +1,6 @@
+namespace GameLibrary.Core.Addons.Data
+{
+    public abstract class SerializerAddonData : AddonData
+    {
+    }
+}
