@@ -81,7 +81,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class AddComponentMenu : Attribute
     {
-        public AddComponentMenu(string _menuName)
+        public AddComponentMenu(string _menuName, int _order = 0)
         {
         }
     }

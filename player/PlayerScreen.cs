@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace ECDS2017.Player
+{
+    /// The screen and the touches: what `show` prints, what `tap` presses, and the car that `move` drives.
+    public static class PlayerScreen
+    {
+        // the on-screen order: the object drawn last (deepest, last sibling) is on top
+        private static string Order(Transform _t)
+        {
+            StringBuilder key = new StringBuilder();
+            for (Transform t = _t; t != null; t = t.parent)
+            {
+                key.Insert(0, t.GetSiblingIndex().ToString("D4") + "/");
+            }
+            return key.ToString();
+        }
+
+        private static IEnumerable<T> Visible<T>() where T : Component
+        {
+            return Object.FindObjectsOfType<T>().Where(c => !(c is Behaviour b) || b.enabled);
+        }
+
+        /// Presses the topmost visible button or toggle of that name, as a touch would.
+        public static bool Tap(string _name)
+        {
+            Selectable target = Visible<Selectable>()
+                .Where(s => string.Equals(s.name, _name, System.StringComparison.OrdinalIgnoreCase) && s.IsInteractable())
+                .OrderBy(s => Order(s.transform), System.StringComparer.Ordinal).LastOrDefault();
+            return target != null && target.Press();
+        }
+
+        /// The open windows and popups with their visible texts and buttons.
+        public static string Show()
+        {
+            StringBuilder text = new StringBuilder();
+            IEnumerable<Component> shown = Visible<Component>().Where(c => c is Text || c is TMP_Text || c is Selectable);
+            foreach (IGrouping<Transform, Component> window in shown.GroupBy(WindowOf).OrderBy(g => g.Key != null ? Order(g.Key) : "", System.StringComparer.Ordinal))
+            {
+                text.AppendLine("[" + (window.Key != null ? window.Key.name : "scene") + "]");
+                foreach (Component c in window.OrderBy(c => Order(c.transform), System.StringComparer.Ordinal))
+                {
+                    string label = c is Text t ? t.text : c is TMP_Text tmp ? tmp.text : null;
+                    if (label != null && label.Trim().Length > 0)
+                    {
+                        text.AppendLine("  " + label.Trim().Replace("\n", " / "));
+                    }
+                    else if (c is Selectable s)
+                    {
+                        text.AppendLine("  <" + s.name + (s.IsInteractable() ? "" : " (off)") + ">");
+                    }
+                }
+            }
+            return text.ToString();
+        }
+
+        // the window a UI element belongs to: its nearest ancestor with a view controller
+        private static Transform WindowOf(Component _c)
+        {
+            for (Transform t = _c.transform; t != null; t = t.parent)
+            {
+                if (t.GetComponents<MonoBehaviour>().Any(m => m.GetType().Name.EndsWith("ViewController")))
+                {
+                    return t;
+                }
+            }
+            return null;
+        }
+
+        /// Drives the player's car to a point, a step each physics frame, so that it meets what lies on the way.
+        public static bool MovePlayerCar(Vector3 _target)
+        {
+            GameObject car = GameObject.FindWithTag("Player");
+            if (car == null)
+            {
+                return false;
+            }
+            const float speed = 20f;
+            while (Vector3.Distance(car.transform.position, _target) > 0.01f && !EngineLoop.QuitRequested)
+            {
+                Vector3 delta = _target - car.transform.position;
+                float step = speed * EngineLoop.FrameStep;
+                car.transform.position = delta.magnitude <= step ? _target : car.transform.position + delta.normalized * step;
+                EngineLoop.Frame();
+            }
+            return true;
+        }
+    }
+}

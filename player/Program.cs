@@ -1,0 +1,86 @@
+using System;
+using System.Collections.Concurrent;
+using System.Globalization;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace ECDS2017.Player
+{
+    /// The Unity player's part: registers the game's scenes, loads scene 0 and runs the frame loop, paced to the
+    /// wall clock, while it reads the typed commands that stand in for the player's touches and the screen.
+    public static class Program
+    {
+        public static int Main(string[] _args)
+        {
+            GameScenes.Register();
+            SceneManager.LoadScene(0);
+            EngineLoop.Paced = true;
+
+            BlockingCollection<string> commands = new BlockingCollection<string>();
+            Thread input = new Thread(() =>
+            {
+                string line;
+                while ((line = Console.ReadLine()) != null)
+                {
+                    commands.Add(line);
+                }
+            });
+            input.IsBackground = true;
+            input.Start();
+
+            while (!EngineLoop.QuitRequested)
+            {
+                string command;
+                if (commands.TryTake(out command))
+                {
+                    Execute(command);
+                }
+                else
+                {
+                    EngineLoop.Frame();
+                }
+            }
+            return 0;
+        }
+
+        /// Runs one typed command: tap, wait, show, move, quit.
+        public static void Execute(string _command)
+        {
+            string[] words = _command.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+            {
+                return;
+            }
+            switch (words[0])
+            {
+                case "tap":
+                    Console.WriteLine(PlayerScreen.Tap(string.Join(" ", words, 1, words.Length - 1)) ? "tapped" : "no such button");
+                    break;
+                case "wait":
+                    bool paced = EngineLoop.Paced;
+                    EngineLoop.Paced = false;
+                    EngineLoop.RunFor(words.Length > 1 ? float.Parse(words[1], CultureInfo.InvariantCulture) : 1f);
+                    EngineLoop.Paced = paced;
+                    break;
+                case "show":
+                    Console.Write(PlayerScreen.Show());
+                    break;
+                case "move":
+                    Console.WriteLine(PlayerScreen.MovePlayerCar(new Vector3(Float(words, 1), Float(words, 2), Float(words, 3))) ? "moved" : "no car");
+                    break;
+                case "quit":
+                    Application.Quit();
+                    break;
+                default:
+                    Console.WriteLine("commands: tap <button>, wait <seconds>, show, move <x> <y> <z>, quit");
+                    break;
+            }
+        }
+
+        private static float Float(string[] _words, int _index)
+        {
+            return _words.Length > _index ? float.Parse(_words[_index], CultureInfo.InvariantCulture) : 0f;
+        }
+    }
+}
