@@ -1,13 +1,11 @@
 using System.Collections;
 using UnityEngine;
 using GameLibrary.Core.Utils;
-using GameLibrary.Core.Analytics;
 using GameLibrary.Core.SaveGame.Data;
 using GameLibrary.Core.App;
 using GameLibrary.Core.Addons.Config;
 using GameLibrary.Core.Addons.Data;
 using GameLibrary.Core.Addons.Interfaces;
-using GameLibrary.Core.Addons.Backend;
 
 namespace GameLibrary.Core.Addons
 {

@@ -4,13 +4,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum RenderMode
-    {
-        ScreenSpaceOverlay,
-        ScreenSpaceCamera,
-        WorldSpace
-    }
-
     public class Camera : Behaviour
     {
         [SerializeField] float m_FieldOfView = 60f;

@@ -48,4 +48,9 @@ namespace UnityEngine
     public class MeshRenderer : Renderer
     {
     }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+    }
 }

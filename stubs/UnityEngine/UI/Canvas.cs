@@ -14,6 +14,13 @@ namespace UnityEngine
     public sealed class Canvas : Behaviour
     {
         [SerializeField] RenderMode m_RenderMode;
+        [SerializeField] Camera m_WorldCamera;
+
+        public Camera worldCamera
+        {
+            get { return m_WorldCamera; }
+            set { m_WorldCamera = value; }
+        }
 
         public RenderMode renderMode
         {

@@ -1,6 +1,4 @@
 using GameLibrary.Core.App;
-using GameLibrary.Core.App.Managers;
-using GameLibrary.Core.Managers;
 using UnityEngine;
 using UnityEngine.Serialization;
 using GameLibrary.Core;

@@ -2,7 +2,6 @@ using GameLibrary.Core.App;
 using GameLibrary.Core.UI.Localization;
 using GameLibrary.Core.UI.Windows.Controller;
 using GameLibrary.Core.UI.Windows.Database;
-using GameLibrary.Core.UI.Windows.SO;
 using GameLibrary.Core.Utils;
 using GameLibrary.Core.UI.Addons;
 using GameLibrary.Core.Addons.Interfaces;
@@ -13,21 +12,15 @@ using GameLibrary.Revenue.IAP.Addons.Data;
 using GameLibrary.Revenue.IAP.Addons.Config;
 using GameLibrary.OnLine.Time.Addons;
 using GameLibrary.OnLine.Time.Addons.Config;
-using GameLibrary.OnLine.Time.Logic;
 using GameLibrary.Revenue.Ads.Addons.Interfaces;
 using GameLibrary.Revenue.Ads.IronSource.Addons;
 using GameLibrary.Revenue.Ads.Addons.Config;
 using GameLibrary.Revenue.Ads.Addons;
-using GameLibrary.Revenue.Ads.Logic;
 using UnityEngine.Purchasing;
-using DRATAVIO.ECDS2017.Gameplay.UI.Screens;
 using DRATAVIO.ECDS2017.SaveGame.Data;
-using DRATAVIO.ECDS2017.Gameplay.Logic;
 using DRATAVIO.ECDS2017.UI.Windows;
-using DRATAVIO.ECDS2017.GameLogic;
 using GameLibrary.Gameplay.Tweaks.Addons;
 using GameLibrary.Gameplay.Tweaks.Addons.Config;
-using DRATAVIO.ECDS2017.Gameplay.Settings.Logic;
 
 namespace DRATAVIO.ECDS2017.Logic
 {

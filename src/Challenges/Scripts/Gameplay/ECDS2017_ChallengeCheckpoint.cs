@@ -2,7 +2,6 @@ using DRATAVIO.ECDS2017.Analytics;
 using DRATAVIO.ECDS2017.Gameplay.Common;
 using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
 using GameLibrary.Gameplay.Challenges;
-using GameLibrary.Gameplay.Common.Enums;
 using UnityEngine;
 
 namespace DRATAVIO.ECDS2017.Gameplay.Challenges

@@ -1,8 +1,6 @@
 using UnityEngine;
 using GameLibrary.Core;
 using GameLibrary.Core.UI.Input.Model;
-using GameLibrary.Core.Window.Model;
-using GameLibrary.Core.Window.Management;
 using UnityEngine.UI;
 using GameLibrary.Core.App;
 using GameLibrary.Core.UI.Input.Model.Navigation;

@@ -8,7 +8,6 @@ using GameLibrary.Core.Addons.Interfaces;
 using GameLibrary.Gameplay.Tweaks.Addons;
 using UnityEngine.UI;
 using DRATAVIO.ECDS2017.UI.Windows;
-using GameLibrary.Core.Window.Model;
 using GameLibrary.Core.UI.Input.Model.Navigation;
 using UnityEngine;
 

@@ -4,7 +4,6 @@ using TMPro;
 using GameLibrary.Core.UI.Localization;
 using GameLibrary.Core.UI.Windows.Database;
 using System.Collections.Generic;
-using GameLibrary.Gameplay.Common.Upgrades.Helpers;
 using UnityEngine;
 using UnityEngine.UI;
 using GameLibrary.Core.Utils;

@@ -4,7 +4,6 @@ using GameLibrary.Gameplay.Rewards.Addons;
 using GameLibrary.Gameplay.Tweaks.Addons;
 using GameLibrary.Gameplay.Rewards.SaveGame.Data;
 using GameLibrary.Core.App;
-using DRATAVIO.ECDS2017.MobileBasket;
 using GameLibrary.Core.UI.Windows.Database;
 using DRATAVIO.ECDS2017.Gameplay.Challenges;
 using GameLibrary.Gameplay.Challenges;

@@ -11,8 +11,6 @@ namespace GameLibrary.OnLine.Downloader.Addons
     using GameLibrary.OnLine.Downloader.Addons.Data;
     using GameLibrary.OnLine.Downloader.Enums;
     using GameLibrary.OnLine.Downloader.Handlers;
-    using GameLibrary.OnLine.Downloader.Tasks;
-    using GameLibrary.Sdk.Log;
     using UnityEngine;
     using UnityEngine.Networking;
 

@@ -5,7 +5,6 @@ using GameLibrary.Core.UI.Localization;
 using GameLibrary.Core.UI.Windows.Database;
 using GameLibrary.Core.UI.Windows.Controller;
 using GameLibrary.Core.UI.Windows.ViewController;
-using GameLibrary.Core.UI.Windows.Effects;
 using UnityEngine;
 
 namespace GameLibrary.Core.UI.Windows.WindowModel

@@ -10,7 +10,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Assertions;
-using GameLibrary.Core.UI.Windows.Animation.View;
 
 
 namespace GameLibrary.Core.UI.Windows.WindowModel

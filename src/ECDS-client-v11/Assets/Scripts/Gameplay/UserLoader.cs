@@ -2,15 +2,12 @@ using UnityEngine;
 using UnityEngine.Events;
 using GameLibrary.Core.Addons.Interfaces;
 using GameLibrary.Core.App;
-using GameLibrary.Core.Requests;
-using GameLibrary.Core.Requests.Specializations;
 using GameLibrary.Core.SaveGame.Data;
 using GameLibrary.Core.Utils;
 using GameLibrary.Gameplay.Tweaks.Addons;
 using DRATAVIO.ECDS2017.Gameplay.Common;
 using DRATAVIO.ECDS2017.Gameplay.Tweaks;
 using DRATAVIO.ECDS2017.SaveGame.Data;
-using DRATAVIO.ECDS2017.SaveGame.Requests;
 
 
 namespace DRATAVIO.ECDS2017.Gameplay

@@ -11,8 +11,6 @@ using GameLibrary.Core.SaveGame.Data;
 using GameLibrary.Gameplay.Rewards.Addons;
 using GameLibrary.Gameplay.Rewards.Addons.Data;
 using GameLibrary.Gameplay.Rewards.Addons.Config;
-using GameLibrary.Gameplay.Items.SaveGame.Data;
-using GameLibrary.Core.Utils.Extensions;
 
 namespace GameLibrary.Gameplay.Rewards.SaveGame.Data
 {

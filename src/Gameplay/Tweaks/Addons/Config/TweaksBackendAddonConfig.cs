@@ -3,10 +3,8 @@ using UnityEngine;
 using UnityEngine.Events;
 using GameLibrary.Core.Addons;
 using GameLibrary.Core.Addons.Config;
-using GameLibrary.Core.Addons.Commands;
 using GameLibrary.Core.Data;
 using GameLibrary.Core.Data.Attributes;
-using GameLibrary.Core.Data.Serializers;
 using GameLibrary.Core.App;
 using GameLibrary.Gameplay.Tweaks.Addons.Data;
 

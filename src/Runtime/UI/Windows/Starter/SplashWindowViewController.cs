@@ -1,9 +1,5 @@
 using GameLibrary.Core.App;
-using GameLibrary.Core.App.Config;
-using GameLibrary.Core.App.Loaders.Notifications;
 using GameLibrary.Core.App.Utils;
-using GameLibrary.Core.Audio;
-using GameLibrary.Core.Localization;
 using GameLibrary.Core.UI.Windows.Controller;
 using GameLibrary.Core.UI.Windows.Database;
 using GameLibrary.Core.UI.Windows.ViewController;

@@ -7,7 +7,6 @@ using DRATAVIO.ECDS2017.Gameplay.Tweaks;
 using GameLibrary.Core.App;
 using DRATAVIO.ECDS2017.Gameplay.Revenue;
 using DRATAVIO.ECDS2017.Analytics.Data;
-using GameLibrary.Core.Backstage.Addons.DebugMenuAddon;
 using UnityEngine;
 using UnityEngine.Events;
 

@@ -12,7 +12,6 @@ using GameLibrary.Gameplay.Challenges.Addons;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Utilities.Core.App;
 using DRATAVIO.ECDS2017.UI.Components;
 using GameLibrary.OnLine.Time.Addons;
 using GameLibrary.Core.UI.Localization;

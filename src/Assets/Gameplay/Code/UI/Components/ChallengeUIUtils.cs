@@ -7,7 +7,6 @@ using DRATAVIO.ECDS2017.Gameplay.Challenges.Rewards;
 using DRATAVIO.ECDS2017.Gameplay.Challenges.Data;
 using DRATAVIO.ECDS2017.UI.Windows;
 
-using GameLibrary.Core.Interfaces;
 using GameLibrary.Core.UI.Localization;
 
 using UnityEngine;

@@ -3,7 +3,6 @@ using TMPro;
 using GameLibrary.Core.Utils;
 using GameLibrary.Core.UI.Windows;
 using UnityEngine.UI;
-using GameLibrary.Core.Config;
 using GameLibrary.Core.App;
 
 public class DRATAVIOProgress : MonoBehaviour {

@@ -4,7 +4,6 @@ using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
 using GameLibrary.Gameplay.Challenges;
 using GameLibrary.Gameplay.Challenges.Addons;
 using GameLibrary.Gameplay.Challenges.Data;
-using GameLibrary.Gameplay.Missions.Data;
 using System.Collections.Generic;
 using UnityEngine;
 

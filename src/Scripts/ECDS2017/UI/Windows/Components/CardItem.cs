@@ -1,6 +1,5 @@
 using GameLibrary.Core.UI.Localization;
 using GameLibrary.Core.Addons.Interfaces;
-using GameLibrary.Core.Model;
 using GameLibrary.Core.Addons;
 using GameLibrary.Core.App;
 using GameLibrary.Core.Utils;

@@ -5,7 +5,6 @@ using GameLibrary.Core.App;
 using GameLibrary.Core.UI.Addons;
 using GameLibrary.Core.Addons.Utils;
 using GameLibrary.Core.Utils;
-using GameLibrary.Core.Utils.Interfaces;
 using GameLibrary.Core.UI.Localization;
 
 namespace GameLibrary.Core.UI.Windows.Utils

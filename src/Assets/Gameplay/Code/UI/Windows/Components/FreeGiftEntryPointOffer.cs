@@ -4,7 +4,6 @@ using DRATAVIO.ECDS2017.Gameplay.Common;
 using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
 using DRATAVIO.ECDS2017.Gameplay.Data;
 using GameLibrary.Core;
-using GameLibrary.Core.Interfaces;
 using TMPro;
 
 

@@ -22,6 +22,8 @@ namespace GameLibrary.Serializers.Dual.Addons
       public DualSerializerBackendAddon(DualSerializerBackendAddonConfig _config)
          : base(_config)
       {
+         SerializerAName = _config.SerializerA;
+         SerializerBName = _config.SerializerB;
       }
       
       public override AddonData CreateAddonData()

@@ -1,7 +1,5 @@
 using UnityEngine;
 using TMPro;
-using GameLibrary.Core.Config;
-using GameLibrary.Core.Localization;
 using GameLibrary.Core.UI.Localization;
 using DRATAVIO.ECDS2017.Gameplay;
 

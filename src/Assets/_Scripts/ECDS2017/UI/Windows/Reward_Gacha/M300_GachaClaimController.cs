@@ -4,7 +4,6 @@ using System.Linq;
 using TMPro;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
-using DG.Tweening;
 
 using GameLibrary.Core.App;
 using GameLibrary.Core.UI.Windows.Controller;

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System;
 
-using DG.Tweening;
 using TMPro;
-using EnhancedUI.EnhancedScroller;
 
 using GameLibrary.Core.App;
 using GameLibrary.Core.Addons.Interfaces;
@@ -13,7 +11,6 @@ using GameLibrary.Core.UI.Localization;
 
 using GameLibrary.OnLine.Time.Addons;
 using GameLibrary.OnLine.Time.Utils;
-using GameLibrary.OnLine.Time.Infrastructure.NTP;
 using GameLibrary.OnLine.Time.Addons.Interfaces;
 using GameLibrary.OnLine.Time.Addons.Config;
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-using DG.Tweening;
 using TMPro;
-using EnhancedUI.EnhancedScroller;
 using UnityEngine.UI;
 
 
@@ -14,7 +12,6 @@ using GameLibrary.Core.UI.Localization;
 
 using GameLibrary.OnLine.Time.Addons;
 using GameLibrary.OnLine.Time.Utils;
-using GameLibrary.OnLine.Time.Infrastructure.NTP;
 using GameLibrary.OnLine.Time.Addons.Interfaces;
 using GameLibrary.OnLine.Time.Addons.Config;
 
@@ -25,8 +22,6 @@ using GameLibrary.Gameplay.Rewards.Addons;
 using GameLibrary.Gameplay.Rewards.Addons.Data;
 using GameLibrary.Gameplay.Rewards.Addons.Data.Base;
 using DRATAVIO.ECDS2017.UI.Components;
-using GameLibrary.Utils;
-using EnhancedUI;
 using DRATAVIO.ECDS2017.UI.Windows.Components.B001_Rewards;
 
 namespace DRATAVIO.ECDS2017.UI.Windows

@@ -1,6 +1,5 @@
 using UnityEngine;
 using GameLibrary.Core.UI.Windows.Database;
-using GameLibrary.Core.UI.Windows.View.Config;
 using GameLibrary.Core.UI.Windows.Controller;
 
 

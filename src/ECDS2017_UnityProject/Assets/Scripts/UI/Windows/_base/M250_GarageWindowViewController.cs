@@ -11,7 +11,6 @@ namespace DRATAVIO.ECDS2017.UI.Windows
 	using GameLibrary.Core.UI.Localization;
 	using GameLibrary.Core.UI.Windows.ViewController;
 	using GameLibrary.Core.Utils;
-	using GameLibrary.Gameplay.Monetization.Addons;
 	using GameLibrary.Gameplay.Tweaks.Addons;
 	using TMPro;
 	using UnityEngine;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameLibrary.Core.Utils.Interfaces;
 using GameLibrary.Core.UI.Localization;
 
 namespace GameLibrary.Core.UI.Windows.Utils

@@ -1,7 +1,5 @@
 using System;
 using GameLibrary.Core.UI.Windows.Database;
-using GameLibrary.Core.UI.Scalable.Managers;
-using GameLibrary.Core.UI.Scalable.Database;
 using GameLibrary.Core.UI.Windows.Controller;
 using GameLibrary.Core.UI.Windows.ViewController;
 

@@ -3,7 +3,6 @@ namespace DRATAVIO.ECDS2017.UI.Components
     using System;
     using DRATAVIO.ECDS2017.UI.Windows;
     using GameLibrary.Core.App;
-    using GameLibrary.Core.Extensions;
     using GameLibrary.Core.SaveGame.Data;
     using GameLibrary.Core.UI.Input.Model.Navigation;
     using GameLibrary.Core.Utils;

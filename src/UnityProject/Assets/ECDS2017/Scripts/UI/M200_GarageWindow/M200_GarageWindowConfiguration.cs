@@ -1,6 +1,4 @@
 using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
-using DRATAVIO.ECDS2017.Gameplay.Interface.Models;
-using DRATAVIO.ECDS2017.Gameplay.Interface.Services;
 using GameLibrary.Core.UI.Windows.ViewController;
 using UnityEngine;
 

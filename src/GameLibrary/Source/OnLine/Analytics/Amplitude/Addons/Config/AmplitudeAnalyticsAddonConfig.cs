@@ -6,7 +6,6 @@ namespace GameLibrary.OnLine.Analytics.Amplitude.Addons.Config
 	using Core.Data.Attributes;
     using Core.Addons;
     using Core.Addons.Config;
-    using GameLibrary.Core.Data.Loaders;
 	using GameLibrary.OnLine.Analytics.Addons.Config;
 	using GameLibrary.OnLine.Analytics.Addons;
 

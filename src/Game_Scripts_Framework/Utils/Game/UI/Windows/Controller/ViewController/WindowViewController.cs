@@ -4,7 +4,6 @@ using GameLibrary.Core.UI.Windows.Database;
 using GameLibrary.Core.UI.Localization;
 using GameLibrary.Core.UI.Windows.Animation.Model;
 using GameLibrary.Core.UI.Windows.WindowModel;
-using GameLibrary.Core.UI.Scalable.Managers;
 using GameLibrary.Core.App;
 using GameLibrary.Core.Utils;
 

@@ -12,7 +12,6 @@ using DRATAVIO.ECDS2017.Gameplay.Tweaks.Data;
 using GameLibrary.Core.App;
 using GameLibrary.Core.Utils;
 using GameLibrary.Core.Addons.Interfaces;
-using GameLibrary.Core.SaveGame.Variables;
 using GameLibrary.Core.UI.Windows.Utils;
 using GameLibrary.Gameplay.Tweaks.Addons;
 

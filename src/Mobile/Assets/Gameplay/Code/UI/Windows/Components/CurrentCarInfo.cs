@@ -7,7 +7,6 @@ using GameLibrary.Core.Addons.Interfaces;
 using GameLibrary.Gameplay.Tweaks.Addons;
 
 using DRATAVIO.ECDS2017.Gameplay.Common;
-using DRATAVIO.ECDS2017.Gameplay.Util;
 using DRATAVIO.ECDS2017.Gameplay.Tweaks;
 using DRATAVIO.ECDS2017.Gameplay.Tweaks.Data;
 using DRATAVIO.ECDS2017.SaveGame.Data;

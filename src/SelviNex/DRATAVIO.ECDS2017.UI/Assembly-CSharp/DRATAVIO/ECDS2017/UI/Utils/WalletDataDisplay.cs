@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using TMPro;
 using GameLibrary.Core.Utils;
-using GameLibrary.Core.Localization;
 using GameLibrary.Core.App;
 using GameLibrary.Core.Addons.Interfaces;
 using GameLibrary.Core.SaveGame.Data;

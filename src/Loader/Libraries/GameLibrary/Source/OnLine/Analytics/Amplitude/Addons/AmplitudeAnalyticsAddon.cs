@@ -5,8 +5,6 @@ namespace GameLibrary.OnLine.Analytics.Amplitude.Addons
 	using Core.Addons;
     using Core.Addons.Config;
     using Core.Utils;
-	using Core.Debugging;
-    using Core.Bases;
     using Core.Data;
     using Core.Data.Attributes;
     using GameLibrary.Core.SaveGame.Data;

@@ -3,7 +3,6 @@ namespace GameLibrary.OnLine.Analytics.Amplitude.Addons
 	using Core.App;
 	using System.Collections;
 	using Core.Addons;
-	using Core.Debugging;
     using Core.Addons.Data;
     using Integration;
     using Data;

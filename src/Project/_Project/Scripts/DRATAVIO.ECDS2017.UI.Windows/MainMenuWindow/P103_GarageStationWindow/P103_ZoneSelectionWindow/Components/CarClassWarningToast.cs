@@ -1,7 +1,6 @@
 namespace DRATAVIO.ECDS2017.UI.Components
 {
     using GameLibrary.Core.UI.Localization;
-    using GameLibrary.Core.UI.Windows.Transitions;
     using TMPro;
     using UnityEngine;
 

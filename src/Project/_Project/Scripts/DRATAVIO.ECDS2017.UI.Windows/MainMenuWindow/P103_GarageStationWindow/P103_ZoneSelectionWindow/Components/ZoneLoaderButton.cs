@@ -2,7 +2,6 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components
 {
     using DRATAVIO.ECDS2017.Gameplay.Common;
     using DRATAVIO.ECDS2017.SaveGame.Data;
-    using GameLibrary.Core.Analytics.ActionManagement;
     using GameLibrary.Core.SaveGame.Data;
     using GameLibrary.Core.UI.Localization;
     using TMPro;

@@ -1,0 +1,34 @@
+using System;
+using System.Collections.Generic;
+using GameLibrary.Core.Addons.Config;
+using GameLibrary.Serializers.Dual.Addons.Config;
+using GameLibrary.Serializers.FileSystem.Addons.Config;
+using UnityEngine;
+
+namespace ECDS2017.Player
+{
+    /// The addon config assets of the app scene, with the values set in their Inspector.
+    public static class AddonAssets
+    {
+        public static T Create<T>(Action<T> _setup = null) where T : ScriptableObject
+        {
+            T asset = ScriptableObject.CreateInstance<T>();
+            asset.name = typeof(T).Name;
+            _setup?.Invoke(asset);
+            return asset;
+        }
+
+        public static List<AddonConfig> All()
+        {
+            return new List<AddonConfig>
+            {
+                Create<BinaryStreamSerializerBackendAddonConfig>(c => c.Chain.AddRange(new[]
+                {
+                    "GameLibrary.Serializers.Data.Chain.LZ4SerializationLink",
+                    "GameLibrary.Serializers.Data.Chain.AESSerializationLink"
+                })),
+                Create<DualSerializerBackendAddonConfig>(c => c.SerializerA = "BinaryStream"),
+            };
+        }
+    }
+}
