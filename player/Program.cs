@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Globalization;
 using System.Threading;
+using Servers;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -16,6 +17,7 @@ namespace ECDS2017.Player
             GameScenes.Register();
             SceneManager.LoadScene(0);
             EngineLoop.Paced = true;
+            Debug.Log("FileServer: the downloads' server serves the player's folder at " + new FileServer(AppContext.BaseDirectory).Url);
 
             BlockingCollection<string> commands = new BlockingCollection<string>();
             Thread input = new Thread(() =>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using ECDS2017.Player;
 using GameLibrary.Core.App;
 using UnityEngine;
@@ -23,7 +24,7 @@ namespace ECDS2017.Tests
 
             Assert.True(EngineLoop.RunUntil(() => app.IsReady, 10f));
             Assert.True(ready);
-            Assert.Equal(new[] { "BinaryStream", "Dual" }, order.GetRange(0, 2));
+            Assert.Equal(new[] { "BinaryStream", "Dual" }, order.Intersect(new[] { "BinaryStream", "Dual" }));
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using GameLibrary.Core.Addons;
 using GameLibrary.Core.Addons.Config;
 using GameLibrary.Core.Addons.Data;
@@ -177,6 +178,12 @@ namespace GameLibrary.Core.App
             IsReady = true;
             Debug.Log("GameApp: ready");
             OnAppReadyEvent.Invoke();
+        }
+
+        /// Addons are no components: the app passes its LateUpdate on to those that have one.
+        private void LateUpdate()
+        {
+            m_addons.ForEach(a => a.GetType().GetMethod("LateUpdate", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(a, null));
         }
 
         private void OnDestroy()
