@@ -35,7 +35,7 @@ namespace ECDS2017.Player
             return target != null && target.Press();
         }
 
-        /// The open windows and popups with their visible texts and buttons.
+        /// The open windows and popups with their visible texts and buttons, and the sounds playing.
         public static string Show()
         {
             StringBuilder text = new StringBuilder();
@@ -55,6 +55,11 @@ namespace ECDS2017.Player
                         text.AppendLine("  <" + s.name + (s.IsInteractable() ? "" : " (off)") + ">");
                     }
                 }
+            }
+            string[] sounds = Visible<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name).ToArray();
+            if (sounds.Length > 0)
+            {
+                text.AppendLine("[sound] " + string.Join(", ", sounds));
             }
             return text.ToString();
         }

@@ -13,6 +13,7 @@ namespace ECDS2017.Player
             app.Addons.AddRange(AddonAssets.All());
             app.AppDataClassName = "DRATAVIO.ECDS2017.Config.ECDS2017AppConfig";
             app.SerializerName = "Dual";
+            AudioScene.Build(app);
         }
     }
 }

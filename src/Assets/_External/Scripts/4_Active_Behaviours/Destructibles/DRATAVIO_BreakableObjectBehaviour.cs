@@ -24,7 +24,7 @@ namespace DRATAVIO.ECDS2017.Gameplay.HitableElements
         public bool reposition_rotation_active = false;
 
         [Header("AUDIO SETTINGS")]
-        public ManagerAudio.Crashables_AudioEvent crashableAudio;
+        public Audio.ManagerAudio.Crashables_AudioEvent crashableAudio;
        
         private float speedImpact;
         public float maxCollisionSpeed = 20;
