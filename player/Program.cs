@@ -13,6 +13,7 @@ namespace ECDS2017.Player
     {
         public static int Main(string[] _args)
         {
+            TimeServers.Start(Environment.GetEnvironmentVariable("ECDS2017_TIME_SERVERS") ?? "ntp,http");
             GameScenes.Register();
             SceneManager.LoadScene(0);
             EngineLoop.Paced = true;

@@ -23,7 +23,7 @@ namespace ECDS2017.Tests
 
             Assert.True(EngineLoop.RunUntil(() => app.IsReady, 10f));
             Assert.True(ready);
-            Assert.Equal(new[] { "BinaryStream", "Dual" }, order.GetRange(0, 2));
+            Assert.Equal(new[] { "BinaryStream", "Dual" }, order.FindAll(a => a == "BinaryStream" || a == "Dual"));
         }
     }
 }

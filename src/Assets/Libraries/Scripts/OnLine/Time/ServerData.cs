@@ -27,6 +27,6 @@ namespace GameLibrary.OnLine.Time
             IpEndPoint = new IPEndPoint(new IPAddress(_ip), 123);
         }
 
-        public ServerData(ServerCFG _cfg) : this(_cfg.URL, _cfg.IpData) { }
+        public ServerData(ServerCFG _cfg) : this(_cfg.URL, _cfg.IpData) { IpEndPoint = new IPEndPoint(IpEndPoint.Address, _cfg.Port); }
     }
 }

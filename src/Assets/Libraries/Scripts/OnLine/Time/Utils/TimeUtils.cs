@@ -4,7 +4,7 @@ namespace GameLibrary.OnLine.Time.Utils
 {
     public class TimeUtils
     {
-        public static string GetDisplayTime(TimeSpan _time, bool _shortFormat)
+        public static string GetDisplayTime(TimeSpan _time, bool _shortFormat = false)
         {
             if (_shortFormat)
             {

@@ -116,7 +116,7 @@ namespace GameLibrary.Gameplay.Rewards.UI.Windows.Components
 
         if (m_theTimeAddon != null)
         {
-          m_theTimeAddon.AddonConfig.OnTimeReceivedEvent.AddListener(OnTimeReceivedEventHandler);
+          ((OnLine.Time.Addons.Config.TimeManagerBackendAddonConfig)m_theTimeAddon.AddonConfig).OnTimeReceivedEvent.AddListener(OnTimeReceivedEventHandler);
         }
 
         m_theUserData = app.UserMgr.GetCurrentUser.GetAddonData(RewardBackendAddon.ADDON_TOKEN) as RewardAddonUserData;
@@ -191,7 +191,7 @@ namespace GameLibrary.Gameplay.Rewards.UI.Windows.Components
     {
       if (_isUpdated && Item != null && Item.CanBeClaim)
       {
-        m_theTimeAddon.AddonConfig.OnTimeReceivedEvent.RemoveListener(OnTimeReceivedEventHandler);
+        ((OnLine.Time.Addons.Config.TimeManagerBackendAddonConfig)m_theTimeAddon.AddonConfig).OnTimeReceivedEvent.RemoveListener(OnTimeReceivedEventHandler);
       }
 
       UpdateUIState();
