@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using GameLibrary.Core.Addons.Config;
 using GameLibrary.OnLine.Downloader.Addons.Config;
+using GameLibrary.OnLine.Time.Addons.Config;
 using GameLibrary.Serializers.Dual.Addons.Config;
 using GameLibrary.Serializers.FileSystem.Addons.Config;
 using UnityEngine;
@@ -30,6 +31,7 @@ namespace ECDS2017.Player
                 })),
                 Create<DualSerializerBackendAddonConfig>(c => c.SerializerA = "BinaryStream"),
                 Create<DownloaderBackendAddonConfig>(),
+                Create<TimeManagerBackendAddonConfig>(c => { c.AutoSyncTime = true; c.AutoTickTime = true; c.ServerList = TimeServers.List(); c.OnTimeReceivedEvent.AddListener(TimeServers.Show); }),
             };
         }
     }
