@@ -52,7 +52,7 @@ namespace ECDS2017.Tests
             EngineLoop.Paced = true;
 
             List<BaseDownloadHandle> handles = Enumerable.Range(0, 3).Select(i => addon.QueueDownload(server.Url + "f" + i, "bytes", null, this)).ToList();
-            EngineLoop.Frame();
+            Assert.True(EngineLoop.RunUntil(() => addon.GetStats().Running > 0, 1f));
             Assert.Equal((2, 1), (addon.GetStats().Running, addon.GetStats().Pending));
             Assert.True(EngineLoop.RunUntil(() => m_completed.Count == 3, 10f));
             Assert.Equal(files, handles.Select(h => h.Bytes).ToArray());
