@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using GameLibrary.Core.Addons.Config;
+using GameLibrary.Gameplay.Tweaks.Addons.Config;
 using GameLibrary.Serializers.Dual.Addons.Config;
 using GameLibrary.Serializers.FileSystem.Addons.Config;
 using UnityEngine;
@@ -28,6 +29,7 @@ namespace ECDS2017.Player
                     "GameLibrary.Serializers.Data.Chain.AESSerializationLink"
                 })),
                 Create<DualSerializerBackendAddonConfig>(c => c.SerializerA = "BinaryStream"),
+                Create<TweaksBackendAddonConfig>(TweaksAsset.Setup),
             };
         }
     }

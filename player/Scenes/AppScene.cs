@@ -11,6 +11,7 @@ namespace ECDS2017.Player
         {
             GameApp app = new GameObject("GameApp").AddComponent<GameApp>();
             app.Addons.AddRange(AddonAssets.All());
+            app.UserDataClassName = "DRATAVIO.ECDS2017.SaveGame.Data.ECDS2017User";
             app.AppDataClassName = "DRATAVIO.ECDS2017.Config.ECDS2017AppConfig";
             app.SerializerName = "Dual";
         }

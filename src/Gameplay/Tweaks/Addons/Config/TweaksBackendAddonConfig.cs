@@ -11,7 +11,7 @@ using GameLibrary.Gameplay.Tweaks.Addons.Data;
 namespace GameLibrary.Gameplay.Tweaks.Addons.Config
 {
     [CreateAssetMenu(menuName = "Game Library/Addons/Tweaks/Backend")]
-    public sealed class TweaksBackendAddonConfig : BackendAddonConfig
+    public sealed partial class TweaksBackendAddonConfig : BackendAddonConfig
     {
         #region IDE Events
         [Serializable]
