@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using GameLibrary.Core.Addons.Config;
 using GameLibrary.OnLine.Downloader.Addons.Config;
 using GameLibrary.OnLine.Time.Addons.Config;
+using GameLibrary.Gameplay.Tweaks.Addons.Config;
 using GameLibrary.Serializers.Dual.Addons.Config;
 using GameLibrary.Serializers.FileSystem.Addons.Config;
 using UnityEngine;
@@ -32,6 +33,7 @@ namespace ECDS2017.Player
                 Create<DualSerializerBackendAddonConfig>(c => c.SerializerA = "BinaryStream"),
                 Create<DownloaderBackendAddonConfig>(),
                 Create<TimeManagerBackendAddonConfig>(c => { c.AutoSyncTime = true; c.AutoTickTime = true; c.ServerList = TimeServers.List(); c.OnTimeReceivedEvent.AddListener(TimeServers.Show); }),
+                Create<TweaksBackendAddonConfig>(TweaksAsset.Setup),
             };
         }
     }
