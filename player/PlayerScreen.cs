@@ -1,6 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using GameLibrary.Core.App;
+using GameLibrary.Core.UI.Addons;
+using GameLibrary.Core.UI.Windows.Controller;
+using GameLibrary.Core.UI.Windows.WindowModel;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -35,28 +39,48 @@ namespace ECDS2017.Player
             return target != null && target.Press();
         }
 
-        /// The open windows and popups with their visible texts and buttons.
+        /// The open windows and popups (as the window manager has them, the topmost last) with their visible texts
+        /// and buttons; then the UI of the scene.
         public static string Show()
         {
             StringBuilder text = new StringBuilder();
-            IEnumerable<Component> shown = Visible<Component>().Where(c => c is Text || c is TMP_Text || c is Selectable);
-            foreach (IGrouping<Transform, Component> window in shown.GroupBy(WindowOf).OrderBy(g => g.Key != null ? Order(g.Key) : "", System.StringComparer.Ordinal))
+            List<Component> shown = Visible<Component>().Where(c => c is Text || c is TMP_Text || c is Selectable).ToList();
+            UIBackendAddon ui = GameApp.IsInstanceValid ? GameApp.Instance.GetAddon<UIBackendAddon>(UIBackendAddon.ADDON_TOKEN) : null;
+            if (ui != null && ui.WindowManager != null && ui.WindowManager.Initialized)
             {
-                text.AppendLine("[" + (window.Key != null ? window.Key.name : "scene") + "]");
-                foreach (Component c in window.OrderBy(c => Order(c.transform), System.StringComparer.Ordinal))
+                WindowManager windows = ui.WindowManager;
+                text.AppendLine("history: " + string.Join(" < ", windows.WindowHistory) + (windows.IsLoadingWindowShown ? "; loading shown" : ""));
+                IEnumerable<Window> open = new Window[] { windows.CurrentWindow }.Concat(Enumerable.Reverse(windows.PopupStack))
+                    .Concat(windows.IsLoadingWindowShown ? new Window[] { windows.LoadingWindow } : new Window[0]);
+                foreach (Window window in open.Where(w => w != null && w.IsLoaded))
                 {
-                    string label = c is Text t ? t.text : c is TMP_Text tmp ? tmp.text : null;
-                    if (label != null && label.Trim().Length > 0)
-                    {
-                        text.AppendLine("  " + label.Trim().Replace("\n", " / "));
-                    }
-                    else if (c is Selectable s)
-                    {
-                        text.AppendLine("  <" + s.name + (s.IsInteractable() ? "" : " (off)") + ">");
-                    }
+                    List<Component> inside = shown.Where(c => c.transform.IsChildOf(window.ViewController.transform)).ToList();
+                    Print(text, window.WindowId + (window is PopupWindow ? " (popup)" : window is LoadingWindow ? " (loading)" : ""), inside);
+                    shown = shown.Except(inside).ToList();
                 }
             }
+            foreach (IGrouping<Transform, Component> group in shown.GroupBy(WindowOf).OrderBy(g => g.Key != null ? Order(g.Key) : "", System.StringComparer.Ordinal))
+            {
+                Print(text, group.Key != null ? group.Key.name : "scene", group);
+            }
             return text.ToString();
+        }
+
+        private static void Print(StringBuilder _text, string _header, IEnumerable<Component> _shown)
+        {
+            _text.AppendLine("[" + _header + "]");
+            foreach (Component c in _shown.OrderBy(c => Order(c.transform), System.StringComparer.Ordinal))
+            {
+                string label = c is Text t ? t.text : c is TMP_Text tmp ? tmp.text : null;
+                if (label != null && label.Trim().Length > 0)
+                {
+                    _text.AppendLine("  " + label.Trim().Replace("\n", " / "));
+                }
+                else if (c is Selectable s)
+                {
+                    _text.AppendLine("  <" + s.name + (s.IsInteractable() ? "" : " (off)") + ">");
+                }
+            }
         }
 
         // the window a UI element belongs to: its nearest ancestor with a view controller

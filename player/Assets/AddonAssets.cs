@@ -28,6 +28,7 @@ namespace ECDS2017.Player
                     "GameLibrary.Serializers.Data.Chain.AESSerializationLink"
                 })),
                 Create<DualSerializerBackendAddonConfig>(c => c.SerializerA = "BinaryStream"),
+                WindowAssets.Config(),
             };
         }
     }

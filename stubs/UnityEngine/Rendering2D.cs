@@ -27,6 +27,15 @@ namespace UnityEngine
             m_Width = _width;
             m_Height = _height;
         }
+
+        // the pixels stay blank: nothing is drawn
+        public void ReadPixels(Rect _source, int _destX, int _destY)
+        {
+        }
+
+        public void Apply()
+        {
+        }
     }
 
     public sealed class Sprite : Object

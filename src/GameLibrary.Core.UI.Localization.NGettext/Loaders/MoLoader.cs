@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using GameLibrary.Core.UI.Localization.NGettext.Plural;
+using NGettext;
+using NGettext.Loaders;
+using NGettext.Plural;
 using UnityEngine;
 
 namespace GameLibrary.Core.UI.Localization.NGettext.Loaders

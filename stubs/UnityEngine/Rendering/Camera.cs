@@ -67,5 +67,10 @@ namespace UnityEngine
             get { return m_TargetTexture; }
             set { m_TargetTexture = value; }
         }
+
+        // renders nothing
+        public void Render()
+        {
+        }
     }
 }

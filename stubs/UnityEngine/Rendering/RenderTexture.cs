@@ -4,6 +4,8 @@ namespace UnityEngine
 {
     public class RenderTexture : Texture
     {
+        public static RenderTexture active;
+
         public RenderTexture(int _width, int _height, int _depth)
         {
         }

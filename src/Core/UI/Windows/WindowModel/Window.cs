@@ -177,7 +177,7 @@ namespace GameLibrary.Core.UI.Windows.WindowModel
             ViewController.SetConfiguration(_configuration);
         }
 
-        internal void Hide(bool _forwardContext, Window _referenceWindow)
+        internal void Hide(bool _forwardContext = false, Window _referenceWindow = null)
         {
             if (m_isShown)
             {

@@ -1,0 +1,157 @@
+using System.Linq;
+using DRATAVIO.ECDS2017.UI.Windows;
+using DRATAVIO.ECDS2017.UI.Windows.Components;
+using GameLibrary.Core.App;
+using GameLibrary.Core.UI.Addons;
+using GameLibrary.Core.UI.Addons.Config;
+using GameLibrary.Core.UI.Input.Model.Navigation;
+using GameLibrary.Core.UI.Windows.Animation.Model;
+using GameLibrary.Core.UI.Windows.Controller.MemoryManagement;
+using GameLibrary.Core.UI.Windows.Database;
+using GameLibrary.Core.UI.Windows.ViewController;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace ECDS2017.Player
+{
+    /// The UI backend's config asset: the canvas, the window database (each window's prefab, registered where
+    /// Resources.Load finds it, and its connections) and the memory strategies.
+    public static class WindowAssets
+    {
+        public static UIBackendAddonConfig Config()
+        {
+            GameObject bar = EngineLoop.Asset(NavigationBar);
+            AnimationClip popupOut = new AnimationClip("PopupOut", 0.2f);
+            return AddonAssets.Create<UIBackendAddonConfig>(c =>
+            {
+                c.CanvasPrefab = EngineLoop.Asset(() => new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)));
+                c.WindowsData.AddRange(new[]
+                {
+                    Navigation(WindowId.M100_Home, 0, bar, new[] { WindowId.M200_Garage, WindowId.M300_Rewards },
+                        WindowId.M200_Garage, WindowId.M300_Rewards, WindowId.M201_Garage, WindowId.P400_Error, WindowId.P403_Error, WindowId.P500_AppExit),
+                    Navigation(WindowId.M200_Garage, 1, bar, new[] { WindowId.M100_Home, WindowId.M201_Garage }, WindowId.M201_Garage, WindowId.P401_Error),
+                    Navigation(WindowId.M201_Garage, 2, bar, new[] { WindowId.M200_Garage }, WindowId.P402_Error),
+                    Navigation(WindowId.M300_Rewards, 1, bar, new[] { WindowId.M100_Home }, WindowId.P401_Error),
+                    Window(WindowId.Z001_Loading, WindowType.Loading, () => Button(Root<PlainLoadingViewController>(WindowId.Z001_Loading), "Done", "HideLoading")),
+                    Popup<P400_ErrorWindowViewController>(WindowId.P400_Error, popupOut, "Ok"),
+                    Popup<P401_ErrorWindowViewController>(WindowId.P401_Error, popupOut, "Go2Gacha"),
+                    Popup<P402_ErrorWindowViewController>(WindowId.P402_Error, popupOut, "Go2Zone"),
+                    Popup<P403_ErrorWindowViewController>(WindowId.P403_Error, popupOut, "Ok"),
+                    Popup<AppExitWindowViewController>(WindowId.P500_AppExit, popupOut, "Cancel", "Exit:CloseApp"),
+                });
+                c.LoadingWindow = WindowId.Z001_Loading;
+                c.InitialWindow = WindowId.M100_Home;
+                c.PreLoadStrategy = WindowCategory.Connected;
+                c.UnLoadStrategy = WindowCategory.Connected;
+                c.StopAllCoroutines = true;
+                c.CancelAllInvokes = true;
+            });
+        }
+
+        private static GameObject NavigationBar()
+        {
+            NavigationBar bar = new GameObject("NavigationBar", typeof(RectTransform)).AddComponent<NavigationBar>();
+            bar.InputBack = Button(bar.gameObject, "Back").AddComponent<GUIInputBack>();
+            Click(bar.InputBack.gameObject).AddPersistentListener(bar.InputBack, "Action");
+            return bar.gameObject;
+        }
+
+        // a window whose game controller comes with a later issue: a button to each window it offers, and two that
+        // stand for the settings' language switch and a scene's loading
+        private static WindowData Navigation(WindowId _id, int _level, GameObject _bar, WindowId[] _connections, params WindowId[] _buttons)
+        {
+            WindowData data = Window(_id, WindowType.Navigation, () =>
+            {
+                PlainWindowViewController view = Root<PlainWindowViewController>(_id);
+                view.WindowId = _id;
+                view.NavigationBarPrefab = _bar;
+                foreach (WindowId target in _buttons)
+                {
+                    InputWindowNavigation nav = Button(view.gameObject, target.ToString()).AddComponent<InputWindowNavigation>();
+                    nav.WindowId = target;
+                    Click(nav.gameObject).AddPersistentListener(nav, "Action");
+                }
+                Button(view, "Language", "ChangeLocale");
+                return Button(view, "Loading", "ShowLoading");
+            }, "InputBack", "WindowConfiguration");
+            data.Level = _level;
+            data.Connections = _connections.ToList();
+            return data;
+        }
+
+        // a popup whose buttons close it (through its InputBack), or call the controller's method after the colon
+        private static WindowData Popup<T>(WindowId _id, AnimationClip _out, params string[] _buttons) where T : PopupWindowViewController
+        {
+            WindowData data = Window(_id, WindowType.Popup, () =>
+            {
+                T view = Root<T>(_id);
+                view.InputBack = view.gameObject.AddComponent<GUIInputBack>();
+                foreach (string[] button in _buttons.Select(b => b.Split(':')))
+                {
+                    Click(Button(view.gameObject, button[0])).AddPersistentListener(button.Length > 1 ? (Object)view : view.InputBack, button.Length > 1 ? button[1] : "Action");
+                }
+                return view.gameObject;
+            });
+            data.Animations.Add(new GUIAnimation { AnimationContext = GUIAnimationContext.Exit, Animation = _out });
+            return data;
+        }
+
+        private static WindowData Window(WindowId _id, WindowType _type, System.Func<GameObject> _build, params string[] _leaveNull)
+        {
+            string path = "UI/Windows/" + _id;
+            Resources.Register(path, EngineLoop.Asset(() => Placeholders.Fill(_build(), _leaveNull)));
+            return new WindowData { WindowId = _id, WindowType = _type, PrefabPath = path };
+        }
+
+        private static T Root<T>(WindowId _id) where T : Component
+        {
+            return new GameObject(_id.ToString(), typeof(RectTransform)).AddComponent<T>();
+        }
+
+        private static GameObject Button(GameObject _parent, string _name)
+        {
+            GameObject button = new GameObject(_name, typeof(RectTransform), typeof(Button));
+            button.transform.SetParent(_parent.transform, false);
+            return button;
+        }
+
+        private static GameObject Button(Component _view, string _name, string _method)
+        {
+            Click(Button(_view.gameObject, _name)).AddPersistentListener(_view, _method);
+            return _view.gameObject;
+        }
+
+        private static UnityEvent Click(GameObject _button)
+        {
+            return _button.GetComponent<Button>().onClick;
+        }
+    }
+
+    /// A navigation window of the database whose game controller comes with a later issue.
+    public class PlainWindowViewController : ECDS2017NavigationWindowViewController
+    {
+        // as the settings popup (P001) does: the next language, kept in the app data
+        public void ChangeLocale()
+        {
+            UIAddonData data = (UIAddonData)GameApp.Instance.AppData.GetAddonData(UIBackendAddon.ADDON_TOKEN);
+            data.Locale = data.Locale == SystemLanguage.English ? SystemLanguage.Spanish : SystemLanguage.English;
+            TranslationMgr.LoadLocale(data.Locale);
+            GameApp.Instance.RequestSaveAppData();
+        }
+
+        public void ShowLoading()
+        {
+            WindowMgr.ShowLoading();
+        }
+    }
+
+    /// The loading overlay until the game's Z001 comes with a later issue.
+    public class PlainLoadingViewController : WindowViewController
+    {
+        public void HideLoading()
+        {
+            WindowMgr.HideLoading();
+        }
+    }
+}
