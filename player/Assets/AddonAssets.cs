@@ -31,13 +31,10 @@ namespace ECDS2017.Player
                     "GameLibrary.Serializers.Data.Chain.AESSerializationLink"
                 })),
                 Create<DualSerializerBackendAddonConfig>(c => c.SerializerA = "BinaryStream"),
-<<<<<<< HEAD
                 Create<DownloaderBackendAddonConfig>(),
                 Create<TimeManagerBackendAddonConfig>(c => { c.AutoSyncTime = true; c.AutoTickTime = true; c.ServerList = TimeServers.List(); c.OnTimeReceivedEvent.AddListener(TimeServers.Show); }),
                 Create<TweaksBackendAddonConfig>(TweaksAsset.Setup),
-=======
                 WindowAssets.Config(),
->>>>>>> i10
             };
         }
     }
