@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using GameLibrary.Core.Addons.Config;
+using GameLibrary.OnLine.Analytics.Amplitude.Addons.Config;
 using GameLibrary.OnLine.Downloader.Addons.Config;
 using GameLibrary.OnLine.Time.Addons.Config;
 using GameLibrary.Gameplay.Tweaks.Addons.Config;
@@ -34,6 +35,7 @@ namespace ECDS2017.Player
                 Create<DownloaderBackendAddonConfig>(),
                 Create<TimeManagerBackendAddonConfig>(c => { c.AutoSyncTime = true; c.AutoTickTime = true; c.ServerList = TimeServers.List(); c.OnTimeReceivedEvent.AddListener(TimeServers.Show); }),
                 Create<TweaksBackendAddonConfig>(TweaksAsset.Setup),
+                Create<AmplitudeBackendAddonConfig>(c => { c.ApiKey = "ecds2017-player"; c.EnableLog = true; }),
             };
         }
     }
