@@ -4,6 +4,7 @@ using GameLibrary.Core.Addons.Config;
 using GameLibrary.OnLine.Analytics.Amplitude.Addons.Config;
 using GameLibrary.OnLine.Downloader.Addons.Config;
 using GameLibrary.OnLine.Time.Addons.Config;
+using GameLibrary.Revenue.Ads.IronSource.Addons.Config;
 using GameLibrary.Gameplay.Tweaks.Addons.Config;
 using GameLibrary.Serializers.Dual.Addons.Config;
 using GameLibrary.Serializers.FileSystem.Addons.Config;
@@ -37,6 +38,7 @@ namespace ECDS2017.Player
                 Create<TweaksBackendAddonConfig>(TweaksAsset.Setup),
                 WindowAssets.Config(),
                 Create<AmplitudeBackendAddonConfig>(c => { c.ApiKey = "ecds2017-player"; c.EnableLog = true; }),
+                Create<IronSourceBackendAddonConfig>(c => c.AppKey = "ecds2017-player"),
             };
         }
     }
