@@ -47,7 +47,7 @@ namespace ECDS2017.Player
             return 0;
         }
 
-        /// Runs one typed command: tap, wait, show, move, quit.
+        /// Runs one typed command: tap, wait, show, move, load, quit.
         public static void Execute(string _command)
         {
             string[] words = _command.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -72,11 +72,14 @@ namespace ECDS2017.Player
                 case "move":
                     Console.WriteLine(PlayerScreen.MovePlayerCar(new Vector3(Float(words, 1), Float(words, 2), Float(words, 3))) ? "moved" : "no car");
                     break;
+                case "load":
+                    SceneManager.LoadScene(string.Join(" ", words, 1, words.Length - 1));
+                    break;
                 case "quit":
                     Application.Quit();
                     break;
                 default:
-                    Console.WriteLine("commands: tap <button>, wait <seconds>, show, move <x> <y> <z>, quit");
+                    Console.WriteLine("commands: tap <button>, wait <seconds>, show, move <x> <y> <z>, load <scene>, quit");
                     break;
             }
         }

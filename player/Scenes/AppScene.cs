@@ -15,6 +15,7 @@ namespace ECDS2017.Player
             app.AppDataClassName = "DRATAVIO.ECDS2017.Config.ECDS2017AppConfig";
             app.SerializerName = "Dual";
             AudioScene.Build(app);
+            ToolScenes.AddAndroidHelpers();
         }
     }
 }

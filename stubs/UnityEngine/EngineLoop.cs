@@ -463,6 +463,8 @@ namespace UnityEngine
             SceneManager.ResetScenes();
             Resources.Clear();
             Application.ResetState();
+            AndroidJavaClass.ResetState();
+            GameLibrary.Platform.iOS.ReplayKit.Binding.ResetState();
         }
 
         #endregion

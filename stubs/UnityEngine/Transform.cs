@@ -327,6 +327,16 @@ namespace UnityEngine
             }
         }
 
+        public Vector3 anchoredPosition3D
+        {
+            get { return new Vector3(m_AnchoredPosition.x, m_AnchoredPosition.y, localPosition.z); }
+            set
+            {
+                m_AnchoredPosition = new Vector2(value.x, value.y);
+                localPosition = value;
+            }
+        }
+
         public Vector2 sizeDelta
         {
             get { return m_SizeDelta; }

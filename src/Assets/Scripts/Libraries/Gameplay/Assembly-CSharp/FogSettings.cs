@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FogSettings : MonoBehaviour
+{
+    public float minDistanceView;
+}

@@ -1,0 +1,90 @@
+using System.Collections.Generic;
+using ECDS2017.Player;
+using GameLibrary.Core.App;
+using GameLibrary.Platform.Android.Helpers;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace ECDS2017.Tests
+{
+    public class EffectsTests : EngineTest
+    {
+        private static void StartApp()
+        {
+            GameScenes.Register();
+            SceneManager.LoadScene(GameScenes.APP);
+            Assert.True(EngineLoop.RunUntil(() => GameApp.Instance != null && GameApp.Instance.IsReady, 10f));
+        }
+
+        [Fact]
+        public void ComplexTweenDrivesItsTweensToMidValueThenLoopsOrHolds()
+        {
+            RectTransform target = (RectTransform)new GameObject("Chest", typeof(RectTransform), typeof(Image)).transform;
+            DratavioUIFX_ComplexTween fx = new GameObject("ChestFX").AddComponent<DratavioUIFX_ComplexTween>();
+            DratavioUIFX_TweenScale scale = fx.gameObject.AddComponent<DratavioUIFX_TweenScale>();
+            DratavioUIFX_TweenAlpha alpha = fx.gameObject.AddComponent<DratavioUIFX_TweenAlpha>();
+            scale.animationTarget = alpha.animationTarget = target;
+            scale.singleAnimation = alpha.singleAnimation = false;
+            scale.originalScale = Vector3.one;
+            scale.targetScale = new Vector3(2f, 2f, 2f);
+            alpha.originalAlpha = 1f;
+            fx.fx_Array = new DratavioUIFX_Tween[] { scale, alpha };
+            EngineLoop.Frame();
+            fx.SetLoop(true);
+            alpha.SetLoop(false);
+            fx.PlayAnimation();
+
+            EngineLoop.RunFor(0.5f);
+            Assert.Equal(1.5f, target.localScale.x, 2);
+            Assert.Equal(0.5f, target.GetComponent<Image>().color.a, 2);
+
+            EngineLoop.RunFor(0.6f);
+            Assert.InRange(target.localScale.x, 1f, 1.15f);
+            float held = target.GetComponent<Image>().color.a;
+            Assert.InRange(held, 0f, 0.04f);
+            EngineLoop.RunFor(0.3f);
+            Assert.Equal(held, target.GetComponent<Image>().color.a);
+        }
+
+        [Fact]
+        public void PermissionBinderReportsTheDevicesAnswer()
+        {
+            StartApp();
+            List<string> answers = new List<string>();
+            PermissionBinder.OnIsPermissionGrantedEvent.AddListener((_permission, _answer) => answers.Add(_permission + " " + _answer));
+            PermissionBinder.OnGrantPermissionEvent.AddListener((_permission, _answer) => answers.Add(_permission + " " + _answer));
+            try
+            {
+                PermissionBinder.RequestIsPermissionGranted(PermissionBinder.AndroidPermission.WRITE_EXTERNAL_STORE);
+                AndroidJavaClass.PermissionAnswer = PermissionBinder.PERMISSION_DENIED;
+                PermissionBinder.RequestGrantPermission(PermissionBinder.AndroidPermission.WRITE_EXTERNAL_STORE, false);
+            }
+            finally
+            {
+                PermissionBinder.OnIsPermissionGrantedEvent.RemoveAllListeners();
+                PermissionBinder.OnGrantPermissionEvent.RemoveAllListeners();
+            }
+            Assert.Equal(new[] { "WRITE_EXTERNAL_STORE GRANTED", "WRITE_EXTERNAL_STORE DENIED" }, answers);
+        }
+
+        [Fact(Skip = "the user data (ECDS2017User) is not in the build yet")]
+        public void SaveGameTestMenuCreatesThenLoadsAGame()
+        {
+            StartApp();
+            SceneManager.LoadScene("SaveGameTest");
+            EngineLoop.Frame();
+            Assert.False(PlayerScreen.Tap("Load"));
+            Assert.True(PlayerScreen.Tap("New"));
+            Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Game") != null && GameApp.Instance.CanLoadGame, 5f));
+            Assert.True(GameApp.Instance.UserMgr.GetCurrentUser.IsNew);
+
+            SceneManager.LoadScene("SaveGameTest");
+            EngineLoop.Frame();
+            Assert.True(PlayerScreen.Tap("Load"));
+            Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Game") != null, 5f));
+            Assert.False(GameApp.Instance.UserMgr.GetCurrentUser.IsNew);
+        }
+    }
+}
