@@ -327,7 +327,20 @@ namespace UnityEngine
 
         static IEnumerable<Behaviour> Running()
         {
-            return s_behaviours.Where(b => !b.m_destroyed && b.m_enableDelivered && b.enabled && b.gameObject.activeInHierarchy).ToList();
+            return s_behaviours.Where(b => !b.m_destroyed && b.m_enableDelivered && b.enabled && b.gameObject.activeInHierarchy && !Dying(b)).ToList();
+        }
+
+        // an object that Destroy was called on gets no more Start or Update, as in Unity
+        static bool Dying(Behaviour _b)
+        {
+            foreach (KeyValuePair<Object, float> d in s_destroyQueue)
+            {
+                if (d.Value <= Time.time && (d.Key == _b || d.Key is GameObject g && _b.transform.IsChildOf(g.transform)))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         static void Broadcast(string _message, bool _startedOnly)
