@@ -37,6 +37,7 @@ namespace ECDS2017.Player
                 Create<TweaksBackendAddonConfig>(TweaksAsset.Setup),
                 WindowAssets.Config(),
                 Create<AmplitudeBackendAddonConfig>(c => { c.ApiKey = "ecds2017-player"; c.EnableLog = true; }),
+                RewardAssets.Config(),
             };
         }
     }

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using GameLibrary.Core.Logging;
-using GameLibrary.Core.UI.Windows.Components;
 using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
 using DRATAVIO.ECDS2017.UI.Utils;
 using GameLibrary.Core.Utils;

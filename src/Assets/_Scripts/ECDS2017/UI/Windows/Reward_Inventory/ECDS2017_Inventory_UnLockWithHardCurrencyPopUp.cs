@@ -15,12 +15,10 @@ using GameLibrary.OnLine.Time.Addons.Interfaces;
 using GameLibrary.OnLine.Time.Addons.Config;
 
 using GameLibrary.Gameplay.Rewards.SaveGame.Data;
-using GameLibrary.Gameplay.Rewards.SaveGame.Data.Base;
 
 using GameLibrary.Gameplay.Rewards.Addons;
 using GameLibrary.Gameplay.Rewards.Addons.Data;
 using GameLibrary.Gameplay.Rewards.Addons.Config;
-using GameLibrary.Gameplay.Rewards.Addons.Data.Base;
 using UnityEngine.UI;
 using DRATAVIO.ECDS2017.SaveGame.Data;
 using DRATAVIO.ECDS2017.UI.Windows.Components.B001_Rewards;

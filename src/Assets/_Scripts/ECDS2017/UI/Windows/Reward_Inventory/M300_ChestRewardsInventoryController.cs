@@ -16,11 +16,9 @@ using GameLibrary.OnLine.Time.Addons.Interfaces;
 using GameLibrary.OnLine.Time.Addons.Config;
 
 using GameLibrary.Gameplay.Rewards.SaveGame.Data;
-using GameLibrary.Gameplay.Rewards.SaveGame.Data.Base;
 
 using GameLibrary.Gameplay.Rewards.Addons;
 using GameLibrary.Gameplay.Rewards.Addons.Data;
-using GameLibrary.Gameplay.Rewards.Addons.Data.Base;
 using DRATAVIO.ECDS2017.UI.Components;
 using DRATAVIO.ECDS2017.UI.Windows.Components.B001_Rewards;
 

@@ -4,7 +4,6 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components
     using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
     using DRATAVIO.ECDS2017.Gameplay.Rewards.Implementation;
     using DRATAVIO.ECDS2017.Gameplay.Tweaks;
-    using DRATAVIO.ECDS2017.Gameplay.Tweaks.Addons;
     using GameLibrary.Core.Addons.Interfaces;
     using GameLibrary.Core.App;
     using GameLibrary.Core.Utils;
