@@ -39,6 +39,7 @@ namespace ECDS2017.Player
                 WindowAssets.Config(),
                 Create<AmplitudeBackendAddonConfig>(c => { c.ApiKey = "ecds2017-player"; c.EnableLog = true; }),
                 Create<IronSourceBackendAddonConfig>(c => c.AppKey = "ecds2017-player"),
+                RewardAssets.Config(),
             };
         }
     }
