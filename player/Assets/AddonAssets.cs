@@ -5,6 +5,7 @@ using GameLibrary.OnLine.Analytics.Amplitude.Addons.Config;
 using GameLibrary.OnLine.Downloader.Addons.Config;
 using GameLibrary.OnLine.Time.Addons.Config;
 using GameLibrary.Revenue.Ads.IronSource.Addons.Config;
+using GameLibrary.Revenue.IAP.Addons.Config;
 using GameLibrary.Gameplay.Tweaks.Addons.Config;
 using GameLibrary.Serializers.Dual.Addons.Config;
 using GameLibrary.Serializers.FileSystem.Addons.Config;
@@ -39,6 +40,8 @@ namespace ECDS2017.Player
                 WindowAssets.Config(),
                 Create<AmplitudeBackendAddonConfig>(c => { c.ApiKey = "ecds2017-player"; c.EnableLog = true; }),
                 Create<IronSourceBackendAddonConfig>(c => c.AppKey = "ecds2017-player"),
+                Create<IronSourceRevenueAdsAddonConfig>(c => c.InterestitialDelay = 90),
+                Create<RevenueInAppBackendAddonConfig>(StoreAssets.Setup),
             };
         }
     }
