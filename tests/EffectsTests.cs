@@ -5,6 +5,7 @@ using GameLibrary.Platform.Android.Helpers;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using GameLibrary.Gameplay.Tweaks.Addons;
 using Xunit;
 
 namespace ECDS2017.Tests
@@ -69,10 +70,11 @@ namespace ECDS2017.Tests
             Assert.Equal(new[] { "WRITE_EXTERNAL_STORE GRANTED", "WRITE_EXTERNAL_STORE DENIED" }, answers);
         }
 
-        [Fact(Skip = "the user data (ECDS2017User) is not in the build yet")]
+        [Fact]
         public void SaveGameTestMenuCreatesThenLoadsAGame()
         {
             StartApp();
+            Assert.True(EngineLoop.RunUntil(() => GameApp.Instance.GetAddon<TweaksBackendAddon>(TweaksBackendAddon.ADDON_TOKEN).Data != null, 5f));
             SceneManager.LoadScene("SaveGameTest");
             EngineLoop.Frame();
             Assert.False(PlayerScreen.Tap("Load"));

@@ -19,6 +19,7 @@ using GameLibrary.Revenue.IAP.SaveGame.Data;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
+using GameLibrary.Gameplay.Tweaks.Addons;
 using Xunit;
 
 namespace ECDS2017.Tests
@@ -60,7 +61,7 @@ namespace ECDS2017.Tests
             EngineLoop.Frame();
             m_app = GameApp.Instance;
             m_app.UserDataClassName = typeof(User).AssemblyQualifiedName;
-            Assert.True(EngineLoop.RunUntil(() => m_app.IsReady, 10f));
+            Assert.True(EngineLoop.RunUntil(() => m_app.IsReady && m_app.GetAddon<TweaksBackendAddon>(TweaksBackendAddon.ADDON_TOKEN).Data != null, 10f));
             m_iap = (RevenueInAppBackendAddon)m_app.GetAddon<IBackendAddon>(RevenueInAppBackendAddon.ADDON_TOKEN);
             m_iapConfig = (RevenueInAppBackendAddonConfig)m_iap.AddonConfig;
             m_ads = m_app.GetAddon<IRevenueAdsAddon>(IronSourceBackendAddon.ADDON_TOKEN) as IronSourceRevenueAdsAddon;

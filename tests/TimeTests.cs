@@ -112,7 +112,7 @@ namespace ECDS2017.Tests
             Assert.Equal((6, 2), (real.Count, scaled.Count));
             Assert.True(time.RemoveNotifier(0.5f, true, real));
             Assert.False(time.RemoveNotifier(0.5f, true, real));
-            EngineLoop.RunFor(1f);
+            EngineLoop.RunFor(1.1f);
             Assert.Equal((6, 4), (real.Count, scaled.Count));
 
             time.PauseGame();

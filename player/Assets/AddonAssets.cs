@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using GameLibrary.Core.Addons.Config;
+using GameLibrary.Gameplay.Challenges.Addons.Config;
 using GameLibrary.OnLine.Analytics.Amplitude.Addons.Config;
 using GameLibrary.OnLine.Downloader.Addons.Config;
 using GameLibrary.OnLine.Time.Addons.Config;
@@ -35,6 +36,7 @@ namespace ECDS2017.Player
                 })),
                 Create<DualSerializerBackendAddonConfig>(c => c.SerializerA = "BinaryStream"),
                 Create<DownloaderBackendAddonConfig>(),
+                Create<ChallengesBackendAddonConfig>(),
                 Create<TimeManagerBackendAddonConfig>(c => { c.AutoSyncTime = true; c.AutoTickTime = true; c.ServerList = TimeServers.List(); c.OnTimeReceivedEvent.AddListener(TimeServers.Show); }),
                 Create<TweaksBackendAddonConfig>(TweaksAsset.Setup),
                 WindowAssets.Config(),

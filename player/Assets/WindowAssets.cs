@@ -40,6 +40,7 @@ namespace ECDS2017.Player
                     Popup<P403_ErrorWindowViewController>(WindowId.P403_Error, popupOut, "Ok"),
                     Popup<AppExitWindowViewController>(WindowId.P500_AppExit, popupOut, "Cancel", "Exit:CloseApp"),
                 });
+                c.WindowsData.AddRange(HUDAssets.Windows(bar, popupOut));
                 c.LoadingWindow = WindowId.Z001_Loading;
                 c.InitialWindow = WindowId.M100_Home;
                 c.PreLoadStrategy = WindowCategory.Connected;
@@ -97,19 +98,19 @@ namespace ECDS2017.Player
             return data;
         }
 
-        private static WindowData Window(WindowId _id, WindowType _type, System.Func<GameObject> _build, params string[] _leaveNull)
+        internal static WindowData Window(WindowId _id, WindowType _type, System.Func<GameObject> _build, params string[] _leaveNull)
         {
             string path = "UI/Windows/" + _id;
             Resources.Register(path, EngineLoop.Asset(() => Placeholders.Fill(_build(), _leaveNull)));
             return new WindowData { WindowId = _id, WindowType = _type, PrefabPath = path };
         }
 
-        private static T Root<T>(WindowId _id) where T : Component
+        internal static T Root<T>(WindowId _id) where T : Component
         {
             return new GameObject(_id.ToString(), typeof(RectTransform)).AddComponent<T>();
         }
 
-        private static GameObject Button(GameObject _parent, string _name)
+        internal static GameObject Button(GameObject _parent, string _name)
         {
             GameObject button = new GameObject(_name, typeof(RectTransform), typeof(Button));
             button.transform.SetParent(_parent.transform, false);
@@ -122,7 +123,7 @@ namespace ECDS2017.Player
             return _view.gameObject;
         }
 
-        private static UnityEvent Click(GameObject _button)
+        internal static UnityEvent Click(GameObject _button)
         {
             return _button.GetComponent<Button>().onClick;
         }

@@ -262,6 +262,11 @@ namespace UnityEngine
             position += _relativeTo == Space.Self ? TransformDirection(_translation) : _translation;
         }
 
+        public void Translate(float _x, float _y, float _z, Space _relativeTo = Space.Self)
+        {
+            Translate(new Vector3(_x, _y, _z), _relativeTo);
+        }
+
         public void Rotate(Vector3 _eulers, Space _relativeTo = Space.Self)
         {
             Quaternion q = Quaternion.Euler(_eulers);

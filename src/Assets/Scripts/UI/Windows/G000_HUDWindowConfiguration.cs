@@ -8,7 +8,6 @@ using GameLibrary.Core.UI.Windows.Database;
 using DRATAVIO.ECDS2017.Gameplay.Challenges;
 using GameLibrary.Gameplay.Challenges;
 using DRATAVIO.ECDS2017.Audio.ManagerAudio;
-using DRATAVIO.ECDS2017.Challenges;
 using GameLibrary.Gameplay.Rewards;
 using TMPro;
 using DRATAVIO.ECDS2017.UI.Components;

@@ -15,6 +15,13 @@ namespace DRATAVIO.ECDS2017.Gameplay.Common
         public GameObject GarageCarPrefab;
         public GameObject ActionCarPrefab;
 
+        /// The car's name as shown: its id less the range prefix (SC07_FORZONGTX: FORZONGTX).
+        public static string GetDisplayName(CarType _carType)
+        {
+            string id = _carType.ToString();
+            return id.Substring(id.IndexOf('_') + 1);
+        }
+
         public GameObject InstanciateGarageCar(Transform _parent, CarData _carData, AvailableCarColors _carColors)
         {
             return Instanciate(GarageCarPrefab, _parent, _carColors.GetMaterial4CarColor(StockColor), _carColors.GetMaterial4CarColor(_carData.SelectedCarColor));

@@ -17,7 +17,7 @@ namespace DRATAVIO.ECDS2017.SaveGame.Data
         public int NumberOfTimesTriggered { get; private set; }
         public bool ActionIsDone { get { return m_numberOfTimes2Trigger <= NumberOfTimesTriggered; } }
 
-        public IEnumerator Trigger(Action _callback, bool _useUnscaleTime)
+        public IEnumerator Trigger(Action _callback, bool _useUnscaleTime = false)
         {
             if (!ActionIsDone)
             {

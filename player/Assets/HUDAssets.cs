@@ -1,0 +1,122 @@
+using System.Collections.Generic;
+using System.Linq;
+using DRATAVIO.ECDS2017.Gameplay.Compass;
+using DRATAVIO.ECDS2017.UI.Components;
+using DRATAVIO.ECDS2017.UI.Windows;
+using GameLibrary.Core.UI.Input.Model.Navigation;
+using GameLibrary.Core.UI.Windows.Animation.Model;
+using GameLibrary.Core.UI.Windows.Database;
+using TMPro;
+using UnityEngine;
+
+namespace ECDS2017.Player
+{
+    /// The driving HUDs of the window database: G000 (free roam, with the challenge toast), G100 (a challenge:
+    /// clock, distance, compass, next tier, the start and end popup, and ReadySetGo, whose clip ends with the
+    /// ChallengeReady animation event) and the challenge's pause popup G101.
+    public static class HUDAssets
+    {
+        // the colours of the tiers: gift, gold, silver, bronze
+        static readonly Color[] s_tiers = { new Color(0.6f, 0.6f, 0.6f, 1f), new Color(1f, 0.8f, 0f, 1f), new Color(0.75f, 0.75f, 0.8f, 1f), new Color(0.8f, 0.5f, 0.2f, 1f) };
+
+        public static IEnumerable<WindowData> Windows(GameObject _bar, AnimationClip _popupOut)
+        {
+            WindowData freeRoam = WindowAssets.Window(WindowId.G000_HUD, WindowType.Navigation, FreeRoamHUD,
+                "DashboardInputs", "Go2GarageToast", "CarClassWarningToast", "getChestFX", "fullChestFX");
+            freeRoam.Level = 1;
+            freeRoam.Connections = new List<WindowId> { WindowId.G100_HUD };
+            WindowData challenge = WindowAssets.Window(WindowId.G100_HUD, WindowType.Navigation, ChallengeHUD,
+                "DashboardInputs", "ChallengeToast", "Go2GarageToast", "CarClassWarningToast", "getChestFX", "fullChestFX");
+            challenge.Level = 1;
+            challenge.Connections = new List<WindowId> { WindowId.G000_HUD };
+            WindowData pause = WindowAssets.Window(WindowId.G101_Pause, WindowType.Popup, () => ChallengePause(_bar));
+            pause.Animations.Add(new GUIAnimation { AnimationContext = GUIAnimationContext.Exit, Animation = _popupOut });
+            return new[] { freeRoam, challenge, pause };
+        }
+
+        private static GameObject FreeRoamHUD()
+        {
+            G000_HUDWindowViewController view = WindowAssets.Root<G000_HUDWindowViewController>(WindowId.G000_HUD);
+            view.ShowToasts = true;
+            view.ChallengeToast = Child<ChallengeToast>(view, "ChallengeToast");
+            view.ChallengeToast.AvailableCarClasses = CarAssets.Classes();
+            Button(view.ChallengeToast, "Start", view.ChallengeToast, "OnStartClickEventHandler");
+            return view.gameObject;
+        }
+
+        private static GameObject ChallengeHUD()
+        {
+            G100_HUDWindowViewController view = WindowAssets.Root<G100_HUDWindowViewController>(WindowId.G100_HUD);
+            view.ChallengeTiersColor = s_tiers;
+            view.Compass = Child<ECDS2017_Compass>(view, "Compass");
+
+            GameObject readySetGo = Child<RectTransform>(view, "ReadySetGo").gameObject;
+            Animator animator = readySetGo.AddComponent<Animator>();
+            animator.updateMode = AnimatorUpdateMode.UnscaledTime;
+            animator.runtimeAnimatorController = new RuntimeAnimatorController().AddState("Idle", null)
+                .AddState("ReadySetGo", new AnimationClip("ReadySetGo", 3f, new AnimationEvent { time = 3f, functionName = "ChallengeReady" }), "ReadySetGo");
+            ReadySetGoController countdown = view.ReadySetGoController = readySetGo.AddComponent<ReadySetGoController>();
+            countdown.OverlayGO = Child<RectTransform>(countdown, "Overlay").gameObject;
+            countdown.ReadyLabel = Child<TextMeshProUGUI>(countdown.OverlayGO.transform, "Ready");
+            countdown.SetLabel = Child<TextMeshProUGUI>(countdown.OverlayGO.transform, "Set");
+            countdown.GoLabel = Child<TextMeshProUGUI>(countdown.OverlayGO.transform, "Go");
+
+            ChallengePopupController panel = view.ChallengePanelController = Child<ChallengePopupController>(view, "ChallengePanel");
+            panel.gameObject.SetActive(false);
+            panel.CarClasses = CarAssets.Classes();
+            panel.ChallengeHUDController = view;
+            panel.RewardsControllers = s_tiers.Select((c, i) =>
+            {
+                ChallengeRewardSlotController slot = Child<ChallengeRewardSlotController>(panel, "Tier" + i);
+                slot.IdleRewardColor = Color.white;
+                slot.AvailableRewardColor = c;
+                slot.UnavailableRewardColor = s_tiers[0];
+                return slot;
+            }).ToArray();
+            panel.StartParentObject = Child<RectTransform>(panel, "StartButtons").gameObject;
+            Button(panel.StartParentObject, "Start", panel, "StartChallengeButton");
+            Button(panel.StartParentObject, "Exit", panel, "ExitButton");
+            panel.EndParentObject = Child<RectTransform>(panel, "EndButtons").gameObject;
+            Button(panel.EndParentObject, "Claim", panel, "ClaimButton");
+            Button(panel.EndParentObject, "ClaimX2", panel, "ClaimX2Button", "challenge_x2_incentivized");
+
+            InputWindowNavigation pause = Child<InputWindowNavigation>(view, "Pause");
+            pause.gameObject.AddComponent<UnityEngine.UI.Button>();
+            pause.WindowId = WindowId.G101_Pause;
+            WindowAssets.Click(pause.gameObject).AddPersistentListener(pause, "Action");
+            return view.gameObject;
+        }
+
+        private static GameObject ChallengePause(GameObject _bar)
+        {
+            G101_PauseWindowViewController view = WindowAssets.Root<G101_PauseWindowViewController>(WindowId.G101_Pause);
+            view.WindowId = WindowId.G101_Pause;
+            view.NavigationBarPrefab = _bar;
+            view.InputBack = view.gameObject.AddComponent<GUIInputBack>();
+            view.StatPrefab = EngineLoop.Asset(() => Placeholders.Fill(new GameObject("Stat", typeof(RectTransform), typeof(PauseUpgradeStatItem))));
+            GameObject exit = Button(view, "ExitChallenge", view, "ExitChallenge");
+            WindowAssets.Click(exit).AddPersistentListener(view.InputBack, "Action");
+            Button(view, "Resume", view.InputBack, "Action");
+            return view.gameObject;
+        }
+
+        private static T Child<T>(Component _parent, string _name) where T : Component
+        {
+            GameObject child = new GameObject(_name, typeof(RectTransform));
+            child.transform.SetParent(_parent.transform, false);
+            return child.GetComponent<T>() ?? child.AddComponent<T>();
+        }
+
+        private static GameObject Button(Component _parent, string _name, Object _target, string _method, object _argument = null)
+        {
+            return Button(_parent.gameObject, _name, _target, _method, _argument);
+        }
+
+        private static GameObject Button(GameObject _parent, string _name, Object _target, string _method, object _argument = null)
+        {
+            GameObject button = WindowAssets.Button(_parent, _name);
+            WindowAssets.Click(button).AddPersistentListener(_target, _method, _argument);
+            return button;
+        }
+    }
+}

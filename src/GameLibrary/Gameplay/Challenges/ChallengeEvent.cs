@@ -1,0 +1,10 @@
+using System;
+using UnityEngine.Events;
+
+namespace GameLibrary.Gameplay.Challenges
+{
+    [Serializable]
+    public class ChallengeEvent : UnityEvent
+    {
+    }
+}
