@@ -1,11 +1,12 @@
+using System.Linq;
 using AmplitudeNS;
+using DRATAVIO.ECDS2017.Analytics.Data;
+using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
 using ECDS2017.Player;
-using GameLibrary.Core.Addons.Interfaces;
 using GameLibrary.Core.App;
-using GameLibrary.Core.Data;
-using GameLibrary.Core.SaveGame.Data;
-using GameLibrary.OnLine.Analytics.Amplitude.Addons;
-using GameLibrary.OnLine.Analytics.Amplitude.SaveGame.Data;
+using GameLibrary.Gameplay.Tweaks.Addons;
+using GameLibrary.OnLine.Analytics.Addons.Interfaces;
+using GameLibrary.OnLine.Analytics.SaveGame.Data;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -14,28 +15,43 @@ namespace ECDS2017.Tests
 {
     public class AnalyticsTests : EngineTest
     {
-        // ECDS2017User waits for its slot's other types: a plain user carries the addons' user data meanwhile.
-        public sealed class User : UserData
+        private static GameApp StartApp()
         {
-            protected override DataContainer CreateSaveSlot() { return null; }
-        }
-
-        [Fact]
-        public void AmplitudeStartsFromItsAssetAndTheUsersAmplitudeDataSetsItsProperties()
-        {
+            EngineLoop.Reset();
             GameScenes.Register();
             SceneManager.LoadScene(GameScenes.APP);
             EngineLoop.Frame();
             GameApp app = GameApp.Instance;
-            app.UserDataClassName = typeof(User).AssemblyQualifiedName;
-            Assert.True(EngineLoop.RunUntil(() => app.IsReady, 10f));
-            Assert.Equal(("ecds2017-player", true), (Amplitude.Instance.ApiKey, Amplitude.Instance.logging));
+            Assert.True(EngineLoop.RunUntil(() => app.IsReady && app.GetAddon<TweaksBackendAddon>(TweaksBackendAddon.ADDON_TOKEN).Data != null, 10f));
+            return app;
+        }
 
-            app.RequestNewGame();
-            Assert.True(EngineLoop.RunUntil(() => app.UserMgr.GetCurrentUser != null, 5f));
-            AddonUserData data = app.GetAddon<IBackendAddon>(AmplitudeBackendAddon.ADDON_TOKEN).GetAddonUserData();
-            ((AmplitudeAddonUserData)data).SetUserProperty("TestGroup", 5);
-            Assert.Equal(5, Amplitude.Instance.UserProperties["TestGroup"]);
+        private static double Sessions(GameApp _app)
+        {
+            return ((AnalyticsAddonUserData)_app.GetAddons<IAnalyticsAddon>().Single().GetAddonUserData()).TotalSessions;
+        }
+
+        [Fact]
+        public void AnActionReachesTheSdkWithTheHackerFlagAndEachGameCountsASession()
+        {
+            GameApp app = StartApp();
+            Assert.Equal(("ecds2017-player", true), (Amplitude.Instance.ApiKey, Amplitude.Instance.logging));
+            bool saved = false;
+            app.RequestNewGame(_ok => saved = _ok);
+            Assert.True(EngineLoop.RunUntil(() => saved, 5f));
+            Assert.True(Amplitude.Instance.UserProperties.ContainsKey("TestGroup"));
+            Assert.Equal(1, Sessions(app));
+
+            new CarBoughtAnalyticsAction(CarType.SC07_FORZONGTX, "BluePrint SC07_FORZONGTX", "20", "0").Send();
+            var sent = Amplitude.Instance.Events.Last();
+            Assert.Equal("car_bought", sent.Key);
+            Assert.Equal(("Blueprint", "20", "False"), ((string)sent.Value["currency"], (string)sent.Value["quantity"], (string)sent.Value["uh"]));
+
+            app = StartApp();
+            bool loaded = false;
+            app.RequestLoadGame(_ok => loaded = _ok);
+            Assert.True(EngineLoop.RunUntil(() => loaded, 5f));
+            Assert.Equal(2, Sessions(app));
         }
     }
 }

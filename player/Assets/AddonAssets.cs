@@ -41,6 +41,7 @@ namespace ECDS2017.Player
                 Create<TweaksBackendAddonConfig>(TweaksAsset.Setup),
                 WindowAssets.Config(),
                 Create<AmplitudeBackendAddonConfig>(c => { c.ApiKey = "ecds2017-player"; c.EnableLog = true; }),
+                Create<AmplitudeAnalyticsAddonConfig>(),
                 Create<IronSourceBackendAddonConfig>(c => c.AppKey = "ecds2017-player"),
                 RewardAssets.Config(),
                 Create<IronSourceRevenueAdsAddonConfig>(c => c.InterestitialDelay = 90),
