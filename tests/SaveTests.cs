@@ -1,7 +1,14 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using DRATAVIO.ECDS2017.SaveGame.Data;
+using ECDS2017.Player;
 using GameLibrary.Core.App;
+using GameLibrary.Core.Data.Serialization.Conflict;
+using GameLibrary.Core.Data.Serialization.Implementation;
+using GameLibrary.Gameplay.Tweaks.Addons;
+using UnityEngine;
+using UnityEngine.SceneManagement;
 using GameLibrary.Core.Data;
 using GameLibrary.Core.Data.Attributes;
 using GameLibrary.Core.Data.Serialization;
@@ -65,6 +72,70 @@ namespace ECDS2017.Tests
                 Assert.Equal(box.Numbers, back.Numbers);
             }
             Assert.Null(Read(null, new byte[] { 1, 2, 3 }));
+        }
+
+        private static GameApp StartApp()
+        {
+            GameScenes.Register();
+            SceneManager.LoadScene(GameScenes.APP);
+            EngineLoop.Frame();
+            GameApp app = GameApp.Instance;
+            Assert.True(EngineLoop.RunUntil(() => app.IsReady && app.GetAddon<TweaksBackendAddon>(TweaksBackendAddon.ADDON_TOKEN).Data != null, 10f));
+            return app;
+        }
+
+        private static DataContextReader ReadSide(bool _sideA)
+        {
+            DataSerializerReader reader = DataSerializerFactory.CreateReader("Dual", null, GameApp.Instance.GetOverrideCAPA("Dual"));
+            if (_sideA)
+            {
+                ((IConflict)reader).ChooseA();
+            }
+            else
+            {
+                ((IConflict)reader).ChooseB();
+            }
+            return reader.CreateContext(GameApp.APP_CONTEXT, null);
+        }
+
+        [Fact]
+        public void TheDualSerializerWritesItsActiveSideAndReadsBackTheChosenOne()
+        {
+            GameApp app = StartApp();
+            Box box = new Box { Text = "settings" };
+            DataSerializerWriter writer = DataSerializerFactory.CreateWriter("Dual", new Dictionary<string, object> { { "ActivateSerializerA", false } }, app.GetOverrideCAPA("Dual"));
+            writer.CreateContext(GameApp.APP_CONTEXT, null);
+            DataContainerFactory.Serialize(writer, GameApp.APP_CONTEXT, GameApp.SERIALIZATION_ROOT_NAME, box);
+            GameApp.ConsumeIterator(writer.Close());
+            Assert.False(ReadSide(true).IsValid);
+
+            bool saved = false;
+            app.RequestSaveAppData(_ok => saved = _ok);
+            Assert.True(EngineLoop.RunUntil(() => saved, 2f));
+            Assert.True(ReadSide(true).IsValid);
+            Assert.Null(ReadSide(false));
+        }
+
+        [Fact]
+        public void OlderSlotDataIsUpgradedThroughUpgradeCustom()
+        {
+            StartApp();
+            DataSerializerWriter writer = DataSerializerFactory.CreateWriter("BinaryStream", null, null);
+            DataContextWriter context = writer.CreateContext("OldSlot", null);
+            context.WriteMasterHeader();
+            context.BeginWrite(GameApp.SERIALIZATION_ROOT_NAME);
+            context.WriteString("#type", typeof(ECDS2017Slot).FullName);
+            context.WriteUInt("#version", 0u);
+            context.WriteInt("FTUE Recovered Box Counter", 7);
+            context.EndWrite(GameApp.SERIALIZATION_ROOT_NAME);
+            GameApp.ConsumeIterator(writer.Close());
+
+            DataSerializerReader reader = DataSerializerFactory.CreateReader("BinaryStream", null, null);
+            reader.CreateContext("OldSlot", null);
+            ECDS2017Slot slot = new ECDS2017Slot();
+            Assert.True(DataContainerFactory.Deserialize(reader, "OldSlot", GameApp.SERIALIZATION_ROOT_NAME, ref slot));
+            Assert.Equal(7, slot.FTUEData.Need2Show_C03_Upgrade_Panel.NumberOfTimesTriggered);
+            Assert.Equal(7, slot.FTUEData.Need2Show_B01_Rewards_Panel.NumberOfTimesTriggered);
         }
     }
 }
