@@ -6,6 +6,8 @@ namespace ECDS2017.Player
     public static class GameScenes
     {
         public const int APP = 0;
+        public const int EMPTY_LEVEL = 1;
+        public const int GARAGE = 2;
         public const int FORCE_TOUCH = 20;
         public const int REPLAY_KIT = 21;
         public const int SAVE_GAME_TEST = 22;
@@ -13,6 +15,8 @@ namespace ECDS2017.Player
         public static void Register()
         {
             SceneManager.Register(APP, "App", AppScene.Build);
+            SceneManager.Register(EMPTY_LEVEL, "Empty", () => { });
+            SceneManager.Register(GARAGE, "Garage", GarageScene.Build);
             SceneManager.Register(FORCE_TOUCH, "ForceTouch", ToolScenes.ForceTouchExample);
             SceneManager.Register(REPLAY_KIT, "ReplayKit", ToolScenes.ReplayKitExample);
             SceneManager.Register(SAVE_GAME_TEST, "SaveGameTest", ToolScenes.SaveGameTest);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using DRATAVIO.ECDS2017.UI.Garage;
 using GameLibrary.Core.App;
 using GameLibrary.Core.UI.Addons;
 using GameLibrary.Core.UI.Windows.Controller;
@@ -40,7 +41,7 @@ namespace ECDS2017.Player
         }
 
         /// The open windows and popups (as the window manager has them, the topmost last) with their visible texts
-        /// and buttons; then the UI of the scene, and the sounds playing.
+        /// and buttons; then the UI of the scene, the car on the garage's stand, and the sounds playing.
         public static string Show()
         {
             StringBuilder text = new StringBuilder();
@@ -62,6 +63,12 @@ namespace ECDS2017.Player
             foreach (IGrouping<Transform, Component> group in shown.GroupBy(WindowOf).OrderBy(g => g.Key != null ? Order(g.Key) : "", System.StringComparer.Ordinal))
             {
                 Print(text, group.Key != null ? group.Key.name : "scene", group);
+            }
+            GarageStandCarSelector stand = Object.FindObjectOfType<GarageStandCarSelector>();
+            if (stand != null)
+            {
+                text.AppendLine("[garage stand] " + string.Join(", ", Enumerable.Range(0, stand.transform.childCount)
+                    .Select(i => stand.transform.GetChild(i).gameObject).Where(g => g.activeSelf).Select(g => g.name)));
             }
             string[] sounds = Visible<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name).ToArray();
             if (sounds.Length > 0)

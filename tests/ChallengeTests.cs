@@ -8,7 +8,6 @@ using ECDS2017.Player;
 using GameLibrary.Core.App;
 using GameLibrary.Core.SaveGame.Data;
 using GameLibrary.Core.UI.Addons;
-using GameLibrary.Core.UI.Addons.Config;
 using GameLibrary.Core.UI.Windows.Controller;
 using GameLibrary.Core.UI.Windows.Database;
 using GameLibrary.Gameplay.Challenges;
@@ -25,12 +24,7 @@ namespace ECDS2017.Tests
         // the app on the free-roam HUD (as a driving scene leaves it) with a new game
         private static UserWallet StartOnTheHUD()
         {
-            GameScenes.Register();
-            SceneManager.Register(GameScenes.APP, "App", () =>
-            {
-                AppScene.Build();
-                Object.FindObjectOfType<GameApp>().Addons.OfType<UIBackendAddonConfig>().First().InitialWindow = WindowId.G000_HUD;
-            });
+            RegisterScenesWithoutStart(WindowId.G000_HUD);
             SceneManager.LoadScene(GameScenes.APP);
             Assert.True(EngineLoop.RunUntil(() => GameApp.IsInstanceValid && GameApp.Instance.IsReady
                 && GameApp.Instance.GetAddon<TweaksBackendAddon>(TweaksBackendAddon.ADDON_TOKEN).Data != null, 10f));

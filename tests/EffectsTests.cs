@@ -14,7 +14,7 @@ namespace ECDS2017.Tests
     {
         private static void StartApp()
         {
-            GameScenes.Register();
+            RegisterScenesWithoutStart();
             SceneManager.LoadScene(GameScenes.APP);
             Assert.True(EngineLoop.RunUntil(() => GameApp.Instance != null && GameApp.Instance.IsReady, 10f));
         }

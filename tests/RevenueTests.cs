@@ -56,7 +56,7 @@ namespace ECDS2017.Tests
         /// Starts the app scene as the player does and a new game (_newUser may change the user first).
         void StartNewGame(Action<UserData> _newUser = null)
         {
-            GameScenes.Register();
+            RegisterScenesWithoutStart();
             SceneManager.LoadScene(GameScenes.APP);
             EngineLoop.Frame();
             m_app = GameApp.Instance;

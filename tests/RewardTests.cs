@@ -51,7 +51,7 @@ namespace ECDS2017.Tests
                 TimeServers.Start("ntp");
                 TimeServers.Ntp.Clock = () => m_clock;
             }
-            GameScenes.Register();
+            RegisterScenesWithoutStart();
             SceneManager.LoadScene(GameScenes.APP);
             EngineLoop.Frame();
             GameApp.Instance.UserDataClassName = typeof(User).AssemblyQualifiedName;

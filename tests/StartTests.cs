@@ -1,7 +1,16 @@
 using System.Collections.Generic;
 using System.Linq;
+using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
+using DRATAVIO.ECDS2017.SaveGame.Data;
+using DRATAVIO.ECDS2017.UI.Garage;
 using ECDS2017.Player;
 using GameLibrary.Core.App;
+using GameLibrary.Core.SaveGame.Data;
+using GameLibrary.Core.UI.Addons;
+using GameLibrary.Core.UI.Windows.Controller;
+using GameLibrary.Core.UI.Windows.Database;
+using GameLibrary.Revenue.IAP.Addons;
+using GameLibrary.Revenue.IAP.Addons.Config;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -10,6 +19,24 @@ namespace ECDS2017.Tests
 {
     public class StartTests : EngineTest
     {
+        /// The player's start: scene 0 until Home shows with the loading overlay gone (the tweaks load on a thread: paced).
+        internal static WindowManager ToHome()
+        {
+            GameScenes.Register();
+            SceneManager.LoadScene(GameScenes.APP);
+            EngineLoop.Paced = true;
+            Assert.True(EngineLoop.RunUntil(() => GameApp.IsInstanceValid && GameApp.Instance.IsReady, 10f));
+            WindowManager windows = GameApp.Instance.GetAddon<UIBackendAddon>(UIBackendAddon.ADDON_TOKEN).WindowManager;
+            Assert.True(EngineLoop.RunUntil(() => windows.CurrentWindow.WindowId == WindowId.M100_Home && windows.IsReady && !windows.IsLoadingWindowShown, 10f));
+            EngineLoop.Paced = false;
+            return windows;
+        }
+
+        private static ECDS2017User User
+        {
+            get { return (ECDS2017User)GameApp.Instance.UserMgr.GetCurrentUser; }
+        }
+
         [Fact]
         public void AppSceneInitialisesAddonsRingByRingThenIsReady()
         {
@@ -25,6 +52,53 @@ namespace ECDS2017.Tests
             Assert.True(EngineLoop.RunUntil(() => app.IsReady, 10f));
             Assert.True(ready);
             Assert.Equal(new[] { "BinaryStream", "Dual" }, order.Intersect(new[] { "BinaryStream", "Dual" }));
+        }
+
+        [Fact]
+        public void TheFirstStartMakesANewGameToHomeAndTheNextLoadsIt()
+        {
+            WindowManager windows = ToHome();
+            Assert.Equal(new[] { WindowId.M100_Home }, windows.WindowHistory);
+            Assert.Equal(1f, Time.timeScale);
+            ECDS2017Slot slot = User.GetCurrentSlot<ECDS2017Slot>();
+            Assert.True(User.IsNew);
+            Assert.Equal((50u, 1000u), (User.Wallet.GetQuantityOfCurrency("Hard"), User.Wallet.GetQuantityOfCurrency("Soft")));
+            Assert.Equal((1, CarType.SC07_FORZONGTX), (slot.OwnedCarCount, slot.SelectedCarType));
+            Assert.All(CarAssets.Available().Cars, c => Assert.NotNull(slot.GetCarData(c.CarType)));
+            Assert.All(new[] { ZoneType.CITY, ZoneType.OFFROAD, ZoneType.AIRPORT }, z => Assert.True(slot.GetZoneData(z).Owned.StoredValue));
+            Assert.Equal("SC07_FORZONGTX Garage(Clone)", Object.FindObjectOfType<GarageStandCarSelector>().transform.GetChild(1).name);
+
+            // the save goes through the app's own serializers (Dual over BinaryStream, LZ4 and AES) and comes back
+            User.Wallet.EarnOfCurrency("Soft", 234);
+            bool saved = false;
+            GameApp.Instance.RequestSaveGame(_ok => saved = _ok);
+            EngineLoop.RunUntil(() => saved, 2f);
+            EngineLoop.Reset();
+            ToHome();
+            Assert.False(User.IsNew);
+            Assert.Equal(1234u, User.Wallet.GetQuantityOfCurrency("Soft"));
+        }
+
+        [Fact]
+        public void NoInternetOpensP400()
+        {
+            WindowManager windows = ToHome();
+            Application.internetReachability = NetworkReachability.NotReachable;
+            Assert.True(EngineLoop.RunUntil(() => windows.CurrentPopup != null && windows.CurrentPopup.WindowId == WindowId.P400_Error, 120f));
+        }
+
+        [Fact]
+        public void ShortOfCurrencyOpensP302AndAFailedPurchaseP404()
+        {
+            WindowManager windows = ToHome();
+            Assert.False(User.Wallet.HasOfCurrencyAtLeast("Hard", 51));
+            Assert.True(EngineLoop.RunUntil(() => windows.IsReady && windows.CurrentPopup != null && windows.CurrentPopup.WindowId == WindowId.P302_Purchase, 2f));
+            Assert.True(PlayerScreen.Tap("Ok"));
+            Assert.True(EngineLoop.RunUntil(() => windows.IsReady && windows.CurrentPopup == null, 2f));
+
+            RevenueInAppBackendAddon iap = GameApp.Instance.GetAddon<RevenueInAppBackendAddon>(RevenueInAppBackendAddon.ADDON_TOKEN);
+            iap.BuyProductID(((RevenueInAppBackendAddonConfig)iap.AddonConfig).InAppPurchaseCatalog.Products.Single(p => p.ProductName == StoreAssets.HC + 3));
+            Assert.True(EngineLoop.RunUntil(() => windows.CurrentPopup != null && windows.CurrentPopup.WindowId == WindowId.P404_Purchase, 2f));
         }
     }
 }

@@ -1,6 +1,12 @@
 using System;
 using System.IO;
+using System.Linq;
+using ECDS2017.Player;
+using GameLibrary.Core.App;
+using GameLibrary.Core.UI.Addons.Config;
+using GameLibrary.Core.UI.Windows.Database;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -16,6 +22,20 @@ namespace ECDS2017.Tests
         {
             EngineLoop.Reset();
             Environment.SetEnvironmentVariable("ECDS2017_DATA", DataFolder);
+        }
+
+        /// The scenes with scene 0 less the start (no game manager, another first window): for the tests of other
+        /// jobs that make their own game.
+        protected static void RegisterScenesWithoutStart(WindowId _initialWindow = WindowId.M100_Home)
+        {
+            GameScenes.Register();
+            SceneManager.Register(GameScenes.APP, "App", () =>
+            {
+                AppScene.Build();
+                GameApp app = UnityEngine.Object.FindObjectOfType<GameApp>();
+                app.GameManager = null;
+                app.Addons.OfType<UIBackendAddonConfig>().First().InitialWindow = _initialWindow;
+            });
         }
 
         public void Dispose()

@@ -29,7 +29,7 @@ namespace ECDS2017.Tests
 
         private static TimeManagerBackendAddon StartApp(Action<TimeManagerBackendAddonConfig> _setup = null)
         {
-            GameScenes.Register();
+            RegisterScenesWithoutStart();
             SceneManager.LoadScene(GameScenes.APP);
             EngineLoop.Frame();
             _setup?.Invoke(GameApp.Instance.Addons.OfType<TimeManagerBackendAddonConfig>().Single());

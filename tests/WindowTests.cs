@@ -20,9 +20,7 @@ namespace ECDS2017.Tests
     {
         private static UIBackendAddon Start()
         {
-            GameScenes.Register();
-            SceneManager.LoadScene(GameScenes.APP);
-            Assert.True(EngineLoop.RunUntil(() => GameApp.IsInstanceValid && GameApp.Instance.IsReady, 10f));
+            StartTests.ToHome();
             return GameApp.Instance.GetAddon<UIBackendAddon>(UIBackendAddon.ADDON_TOKEN);
         }
 
@@ -42,7 +40,7 @@ namespace ECDS2017.Tests
             windows.OnBackEvent.AddListener((_result, _last, _current) => backs.Add(_result));
             Assert.Equal("M100_Home M200_Garage M300_Rewards", Loaded(windows));
 
-            Assert.True(PlayerScreen.Tap("M201_Garage"));
+            windows.NavigateTo(WindowId.M201_Garage);
             Assert.Equal(WindowId.M100_Home, windows.CurrentWindow.WindowId);
             PlayerScreen.Tap("M200_Garage");
             PlayerScreen.Tap("M201_Garage");
@@ -118,6 +116,7 @@ namespace ECDS2017.Tests
         public void ChangingTheLocaleRetranslatesOpenWindowsAndIsKeptForTheNextStart()
         {
             WindowManager windows = Start().WindowManager;
+            PlayerScreen.Tap("M200_Garage");
             windows.NavigateTo(WindowId.P400_Error);
             EngineLoop.Frame();
             var p400 = (P400_ErrorWindowViewController)windows.GetActiveWindow(WindowId.P400_Error).ViewController;

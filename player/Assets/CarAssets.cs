@@ -87,6 +87,12 @@ namespace ECDS2017.Player
             })).ToArray()));
         }
 
+        /// The AvailableCars asset of the garage and the user loader.
+        public static AvailableCars Available()
+        {
+            return Shared(() => AddonAssets.Create<AvailableCars>(a => a.Cars = Cars()));
+        }
+
         /// The entries of AvailableCars: each car with its stock paint, and garage and driving prefabs whose body
         /// wears that paint.
         public static CarInfo[] Cars()
@@ -98,12 +104,13 @@ namespace ECDS2017.Player
                 i.CarType = c.Car;
                 i.StockColor = c.Stock;
                 i.CarSprite = new Sprite { name = c.Car.ToString() };
-                i.GarageCarPrefab = CarPrefab(c.Car + " Garage", colors.GetMaterial4CarColor(c.Stock));
-                i.ActionCarPrefab = CarPrefab(c.Car.ToString(), colors.GetMaterial4CarColor(c.Stock, false));
+                i.GarageCarPrefab = CarPrefab(c.Car + " Garage", colors.GetMaterial4CarColor(c.Stock), true);
+                i.ActionCarPrefab = CarPrefab(c.Car.ToString(), colors.GetMaterial4CarColor(c.Stock, false), false);
             })).ToArray();
         }
 
-        static GameObject CarPrefab(string _name, Material _paint)
+        // the garage's car has the CarStatus that repaints its body
+        static GameObject CarPrefab(string _name, Material _paint, bool _garage)
         {
             return EngineLoop.Asset(() =>
             {
@@ -111,6 +118,10 @@ namespace ECDS2017.Player
                 GameObject body = new GameObject("Body");
                 body.transform.SetParent(car.transform, false);
                 body.AddComponent<MeshRenderer>().sharedMaterial = _paint;
+                if (_garage)
+                {
+                    car.AddComponent<CarStatus>().Body = new Renderer[] { body.GetComponent<MeshRenderer>() };
+                }
                 return car;
             });
         }

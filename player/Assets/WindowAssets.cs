@@ -16,7 +16,8 @@ using UnityEngine.UI;
 namespace ECDS2017.Player
 {
     /// The UI backend's config asset: the canvas, the window database (each window's prefab, registered where
-    /// Resources.Load finds it, and its connections) and the memory strategies.
+    /// Resources.Load finds it, and its connections; the game's windows where their controllers compile, plain
+    /// placeholders for the rest) and the memory strategies. The start: Splash, Z001 loading, M001 Welcome, M100 Home.
     public static class WindowAssets
     {
         public static UIBackendAddonConfig Config()
@@ -28,21 +29,26 @@ namespace ECDS2017.Player
                 c.CanvasPrefab = EngineLoop.Asset(() => new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)));
                 c.WindowsData.AddRange(new[]
                 {
-                    Navigation(WindowId.M100_Home, 0, bar, new[] { WindowId.M200_Garage, WindowId.M300_Rewards },
-                        WindowId.M200_Garage, WindowId.M300_Rewards, WindowId.M201_Garage, WindowId.P400_Error, WindowId.P403_Error, WindowId.P500_AppExit),
+                    StartWindows.Splash(),
+                    StartWindows.Welcome(),
+                    StartWindows.Home(bar),
                     Navigation(WindowId.M200_Garage, 1, bar, new[] { WindowId.M100_Home, WindowId.M201_Garage }, WindowId.M201_Garage, WindowId.P401_Error),
                     Navigation(WindowId.M201_Garage, 2, bar, new[] { WindowId.M200_Garage }, WindowId.P402_Error),
                     Navigation(WindowId.M300_Rewards, 1, bar, new[] { WindowId.M100_Home }, WindowId.P401_Error),
-                    Window(WindowId.Z001_Loading, WindowType.Loading, () => Button(Root<PlainLoadingViewController>(WindowId.Z001_Loading), "Done", "HideLoading")),
+                    StartWindows.Loading(),
                     Popup<P400_ErrorWindowViewController>(WindowId.P400_Error, popupOut, "Ok"),
                     Popup<P401_ErrorWindowViewController>(WindowId.P401_Error, popupOut, "Go2Gacha"),
                     Popup<P402_ErrorWindowViewController>(WindowId.P402_Error, popupOut, "Go2Zone"),
                     Popup<P403_ErrorWindowViewController>(WindowId.P403_Error, popupOut, "Ok"),
+                    Popup<P404_PurchaseWindowViewController>(WindowId.P404_Purchase, popupOut, "Ok"),
+                    Popup<P200_PurchaseWindowViewController>(WindowId.P200_Purchase, popupOut, v => v.ItemPrefab = EngineLoop.Asset(() =>
+                        Placeholders.Fill(new GameObject("Item", typeof(RectTransform), typeof(PurchaseItemDetail)))), "Continue"),
+                    Popup<PlainPopupViewController>(WindowId.P302_Purchase, popupOut, "Ok"),
                     Popup<AppExitWindowViewController>(WindowId.P500_AppExit, popupOut, "Cancel", "Exit:CloseApp"),
                 });
                 c.WindowsData.AddRange(HUDAssets.Windows(bar, popupOut));
                 c.LoadingWindow = WindowId.Z001_Loading;
-                c.InitialWindow = WindowId.M100_Home;
+                c.InitialWindow = WindowId.S000_Splash;
                 c.PreLoadStrategy = WindowCategory.Connected;
                 c.UnLoadStrategy = WindowCategory.Connected;
                 c.StopAllCoroutines = true;
@@ -58,8 +64,8 @@ namespace ECDS2017.Player
             return bar.gameObject;
         }
 
-        // a window whose game controller comes with a later issue: a button to each window it offers, and two that
-        // stand for the settings' language switch and a scene's loading
+        // a window whose game controller comes with a later issue: a button to each window it offers, and one that
+        // stands for the settings' language switch
         private static WindowData Navigation(WindowId _id, int _level, GameObject _bar, WindowId[] _connections, params WindowId[] _buttons)
         {
             WindowData data = Window(_id, WindowType.Navigation, () =>
@@ -69,12 +75,9 @@ namespace ECDS2017.Player
                 view.NavigationBarPrefab = _bar;
                 foreach (WindowId target in _buttons)
                 {
-                    InputWindowNavigation nav = Button(view.gameObject, target.ToString()).AddComponent<InputWindowNavigation>();
-                    nav.WindowId = target;
-                    Click(nav.gameObject).AddPersistentListener(nav, "Action");
+                    StartWindows.Navigation(view.gameObject, target.ToString(), target);
                 }
-                Button(view, "Language", "ChangeLocale");
-                return Button(view, "Loading", "ShowLoading");
+                return Button(view, "Language", "ChangeLocale");
             }, "InputBack", "WindowConfiguration");
             data.Level = _level;
             data.Connections = _connections.ToList();
@@ -84,9 +87,15 @@ namespace ECDS2017.Player
         // a popup whose buttons close it (through its InputBack), or call the controller's method after the colon
         private static WindowData Popup<T>(WindowId _id, AnimationClip _out, params string[] _buttons) where T : PopupWindowViewController
         {
+            return Popup<T>(_id, _out, null, _buttons);
+        }
+
+        private static WindowData Popup<T>(WindowId _id, AnimationClip _out, System.Action<T> _setup, params string[] _buttons) where T : PopupWindowViewController
+        {
             WindowData data = Window(_id, WindowType.Popup, () =>
             {
                 T view = Root<T>(_id);
+                _setup?.Invoke(view);
                 view.InputBack = view.gameObject.AddComponent<GUIInputBack>();
                 foreach (string[] button in _buttons.Select(b => b.Split(':')))
                 {
@@ -140,19 +149,10 @@ namespace ECDS2017.Player
             TranslationMgr.LoadLocale(data.Locale);
             GameApp.Instance.RequestSaveAppData();
         }
-
-        public void ShowLoading()
-        {
-            WindowMgr.ShowLoading();
-        }
     }
 
-    /// The loading overlay until the game's Z001 comes with a later issue.
-    public class PlainLoadingViewController : WindowViewController
+    /// A popup of the database whose game controller comes with a later issue (P302: the store's).
+    public class PlainPopupViewController : PopupWindowViewController
     {
-        public void HideLoading()
-        {
-            WindowMgr.HideLoading();
-        }
     }
 }

@@ -139,7 +139,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components
 
         #region // Configure methods
 
-        public void ConfigureCard(ItemType _itemType, uint _quantity, bool _isDoubleReward, bool _hide)
+        public void ConfigureCard(ItemType _itemType, uint _quantity, bool _isDoubleReward = false, bool _hide = false)
         {
             this.m_itemType = _itemType;
             this.m_isMystery = _hide;
