@@ -37,6 +37,19 @@ namespace ECDS2017.Player
             Selectable target = Visible<Selectable>()
                 .Where(s => string.Equals(s.name, _name, System.StringComparison.OrdinalIgnoreCase) && s.IsInteractable())
                 .OrderBy(s => Order(s.transform), System.StringComparer.Ordinal).LastOrDefault();
+            // or else the one button of the item that shows that text (a store's pack by its title, amount or price)
+            Component label = target != null ? null : Visible<Component>()
+                .Where(c => string.Equals(((c as TMP_Text)?.text ?? (c as Text)?.text)?.Trim(), _name, System.StringComparison.OrdinalIgnoreCase))
+                .OrderBy(c => Order(c.transform), System.StringComparer.Ordinal).LastOrDefault();
+            for (Transform t = label != null ? label.transform : null; t != null && target == null; t = t.parent)
+            {
+                Selectable[] inside = t.GetComponentsInChildren<Selectable>().Where(s => s.enabled && s.IsInteractable()).ToArray();
+                if (inside.Length > 1)
+                {
+                    break;
+                }
+                target = inside.FirstOrDefault();
+            }
             return target != null && target.Press();
         }
 
@@ -69,6 +82,10 @@ namespace ECDS2017.Player
             {
                 text.AppendLine("[garage stand] " + string.Join(", ", Enumerable.Range(0, stand.transform.childCount)
                     .Select(i => stand.transform.GetChild(i).gameObject).Where(g => g.activeSelf).Select(g => g.name)));
+            }
+            if (IronSource.Banner != null)
+            {
+                text.AppendLine("[banner] " + IronSource.Banner);
             }
             string[] sounds = Visible<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name).ToArray();
             if (sounds.Length > 0)

@@ -6,8 +6,6 @@ using DRATAVIO.ECDS2017.SaveGame.Data;
 using ECDS2017.Player;
 using GameLibrary.Core.Addons.Interfaces;
 using GameLibrary.Core.App;
-using GameLibrary.Core.Data;
-using GameLibrary.Core.Data.Attributes;
 using GameLibrary.Core.SaveGame.Data;
 using GameLibrary.Revenue.Ads.Addons.Config;
 using GameLibrary.Revenue.Ads.Addons.Interfaces;
@@ -18,30 +16,12 @@ using GameLibrary.Revenue.IAP.Addons.Data;
 using GameLibrary.Revenue.IAP.SaveGame.Data;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using UnityEngine.SceneManagement;
-using GameLibrary.Gameplay.Tweaks.Addons;
 using Xunit;
 
 namespace ECDS2017.Tests
 {
     public class RevenueTests : EngineTest
     {
-        /// A user with the game's wallet and an empty slot (a container of the game's assembly, where loading finds its type by name).
-        [DataClass("Revenue Test User")]
-        public sealed class User : UserData
-        {
-            protected override void DefaultPostInitWithPropertiesCustom()
-            {
-                base.DefaultPostInitWithPropertiesCustom();
-                Wallet = Wallet ?? new ECDS2017Wallet();
-            }
-
-            protected override DataContainer CreateSaveSlot()
-            {
-                return new RevenueInAppBackendAddonData();
-            }
-        }
-
         GameApp m_app;
         RevenueInAppBackendAddon m_iap;
         RevenueInAppBackendAddonConfig m_iapConfig;
@@ -53,15 +33,11 @@ namespace ECDS2017.Tests
         RevenueInAppAddonUserData IapData => (RevenueInAppAddonUserData)m_app.UserMgr.GetCurrentUser.GetAddonData(RevenueInAppBackendAddon.ADDON_TOKEN);
         T Item<T>(string _id) where T : InAppPurchaseItem => (T)m_iapConfig.InAppPurchaseCatalog.Products.Single(p => p.ProductName == _id);
 
-        /// Starts the app scene as the player does and a new game (_newUser may change the user first).
+        /// The player's start to Home on a new game (_newUser may change the user first).
         void StartNewGame(Action<UserData> _newUser = null)
         {
-            RegisterScenesWithoutStart();
-            SceneManager.LoadScene(GameScenes.APP);
-            EngineLoop.Frame();
+            StartTests.ToHome(_app => _app.OnNewUserEvent.AddListener(_u => _newUser?.Invoke(_u)));
             m_app = GameApp.Instance;
-            m_app.UserDataClassName = typeof(User).AssemblyQualifiedName;
-            Assert.True(EngineLoop.RunUntil(() => m_app.IsReady && m_app.GetAddon<TweaksBackendAddon>(TweaksBackendAddon.ADDON_TOKEN).Data != null, 10f));
             m_iap = (RevenueInAppBackendAddon)m_app.GetAddon<IBackendAddon>(RevenueInAppBackendAddon.ADDON_TOKEN);
             m_iapConfig = (RevenueInAppBackendAddonConfig)m_iap.AddonConfig;
             m_ads = m_app.GetAddon<IRevenueAdsAddon>(IronSourceBackendAddon.ADDON_TOKEN) as IronSourceRevenueAdsAddon;
@@ -70,18 +46,12 @@ namespace ECDS2017.Tests
             m_iapConfig.OnInAppPurchasePendingEvent.AddListener(_i => m_events.Add("pending " + _i.ProductName));
             m_iapConfig.OnInAppPurchaseFailEvent.AddListener((_i, _r) => m_events.Add("fail " + _i.ProductName + " " + _r));
             m_iapConfig.OnTimeLimitedProductExpiredEvent.AddListener(_i => m_events.Add("expired " + _i.ProductName));
-            m_adsConfig.OnBannerAdInDisplayEvent.AddListener((_on, _t) => m_events.Add("banner " + _on));
+            m_adsConfig.OnBannerAdInDisplayEvent.AddListener((_on, _t) => m_events.Add(_t == "menu" ? "banner " + _on : "")); // not Home's
             m_adsConfig.OnIncentivizedAdNothing2ShowEvent.AddListener(_t => m_events.Add("nothing " + _t));
             m_adsConfig.OnIncentivizedAdAudioMuteRequestEvent.AddListener((_on, _t) => m_events.Add("mute " + _on));
             m_adsConfig.OnIncentivizedAdInDisplayEvent.AddListener((_on, _t) => m_events.Add("video " + _on));
             m_adsConfig.OnIncentivizedAdShouldGiveRewardEvent.AddListener((_on, _t) => m_events.Add("reward " + _on));
             m_adsConfig.OnInterstitialAdInDisplayEvent.AddListener((_on, _t) => m_events.Add(_on ? "interstitial" : ""));
-            if (_newUser != null)
-            {
-                m_app.OnNewUserEvent.AddListener(_u => _newUser(_u));
-            }
-            m_app.RequestNewGame();
-            Assert.True(EngineLoop.RunUntil(() => m_app.UserMgr.GetCurrentUser != null, 5f));
             EngineLoop.Frame();
             m_events.Clear();
         }

@@ -9,8 +9,6 @@ using GameLibrary.Core.SaveGame.Data;
 using GameLibrary.Core.UI.Addons;
 using GameLibrary.Core.UI.Windows.Controller;
 using GameLibrary.Core.UI.Windows.Database;
-using GameLibrary.Revenue.IAP.Addons;
-using GameLibrary.Revenue.IAP.Addons.Config;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -19,11 +17,17 @@ namespace ECDS2017.Tests
 {
     public class StartTests : EngineTest
     {
-        /// The player's start: scene 0 until Home shows with the loading overlay gone (the tweaks load on a thread: paced).
-        internal static WindowManager ToHome()
+        /// The player's start: scene 0 until Home shows with the loading overlay gone (the tweaks load on a thread: paced);
+        /// _first gets the app before its game starts.
+        internal static WindowManager ToHome(System.Action<GameApp> _first = null)
         {
             GameScenes.Register();
             SceneManager.LoadScene(GameScenes.APP);
+            if (_first != null)
+            {
+                EngineLoop.Frame();
+                _first(GameApp.Instance);
+            }
             EngineLoop.Paced = true;
             Assert.True(EngineLoop.RunUntil(() => GameApp.IsInstanceValid && GameApp.Instance.IsReady, 10f));
             WindowManager windows = GameApp.Instance.GetAddon<UIBackendAddon>(UIBackendAddon.ADDON_TOKEN).WindowManager;
@@ -85,20 +89,6 @@ namespace ECDS2017.Tests
             WindowManager windows = ToHome();
             Application.internetReachability = NetworkReachability.NotReachable;
             Assert.True(EngineLoop.RunUntil(() => windows.CurrentPopup != null && windows.CurrentPopup.WindowId == WindowId.P400_Error, 120f));
-        }
-
-        [Fact]
-        public void ShortOfCurrencyOpensP302AndAFailedPurchaseP404()
-        {
-            WindowManager windows = ToHome();
-            Assert.False(User.Wallet.HasOfCurrencyAtLeast("Hard", 51));
-            Assert.True(EngineLoop.RunUntil(() => windows.IsReady && windows.CurrentPopup != null && windows.CurrentPopup.WindowId == WindowId.P302_Purchase, 2f));
-            Assert.True(PlayerScreen.Tap("Ok"));
-            Assert.True(EngineLoop.RunUntil(() => windows.IsReady && windows.CurrentPopup == null, 2f));
-
-            RevenueInAppBackendAddon iap = GameApp.Instance.GetAddon<RevenueInAppBackendAddon>(RevenueInAppBackendAddon.ADDON_TOKEN);
-            iap.BuyProductID(((RevenueInAppBackendAddonConfig)iap.AddonConfig).InAppPurchaseCatalog.Products.Single(p => p.ProductName == StoreAssets.HC + 3));
-            Assert.True(EngineLoop.RunUntil(() => windows.CurrentPopup != null && windows.CurrentPopup.WindowId == WindowId.P404_Purchase, 2f));
         }
     }
 }

@@ -69,6 +69,7 @@ namespace ECDS2017.Player
                 {
                     Navigation(view.gameObject, target.ToString(), target);
                 }
+                StoreWindows.AddToHome(view);
                 return view.gameObject;
             }, "InputBack", "WindowConfiguration");
             data.ClearHistory = true;

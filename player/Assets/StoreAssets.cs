@@ -21,7 +21,23 @@ namespace ECDS2017.Player
 
         public static void Setup(RevenueInAppBackendAddonConfig _config)
         {
-            _config.InAppPurchaseCatalog = AddonAssets.Create<InAppPurchaseCatalog>(c => c.Products = Products().ToList());
+            _config.InAppPurchaseCatalog = Catalog();
+        }
+
+        /// The catalog, made once per run (kept under Resources), so the store windows list the addon's own items.
+        public static InAppPurchaseCatalog Catalog()
+        {
+            InAppPurchaseCatalog catalog = Resources.Load<InAppPurchaseCatalog>("Store/InAppPurchaseCatalog");
+            if (catalog == null)
+            {
+                Resources.Register("Store/InAppPurchaseCatalog", catalog = AddonAssets.Create<InAppPurchaseCatalog>(c => c.Products = Products().ToList()));
+            }
+            return catalog;
+        }
+
+        public static InAppPurchaseItem Item(string _id)
+        {
+            return Catalog().Products.Single(p => p.ProductName == _id);
         }
 
         static IEnumerable<InAppPurchaseItem> Products()

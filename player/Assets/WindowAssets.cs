@@ -41,9 +41,11 @@ namespace ECDS2017.Player
                     Popup<P402_ErrorWindowViewController>(WindowId.P402_Error, popupOut, "Go2Zone"),
                     Popup<P403_ErrorWindowViewController>(WindowId.P403_Error, popupOut, "Ok"),
                     Popup<P404_PurchaseWindowViewController>(WindowId.P404_Purchase, popupOut, "Ok"),
-                    Popup<P200_PurchaseWindowViewController>(WindowId.P200_Purchase, popupOut, v => v.ItemPrefab = EngineLoop.Asset(() =>
-                        Placeholders.Fill(new GameObject("Item", typeof(RectTransform), typeof(PurchaseItemDetail)))), "Continue"),
-                    Popup<PlainPopupViewController>(WindowId.P302_Purchase, popupOut, "Ok"),
+                    Popup<P200_PurchaseWindowViewController>(WindowId.P200_Purchase, popupOut, v => { v.StoreWindowConfiguration = StoreWindows.Configuration(); v.ItemPrefab = EngineLoop.Asset(() =>
+                        Placeholders.Fill(new GameObject("Item", typeof(RectTransform), typeof(PurchaseItemDetail)))); }, "Continue"),
+                    StoreWindows.NotEnoughCurrency(popupOut),
+                    StoreWindows.Store(bar, popupOut),
+                    StoreWindows.Bundle(popupOut),
                     Popup<AppExitWindowViewController>(WindowId.P500_AppExit, popupOut, "Cancel", "Exit:CloseApp"),
                 });
                 c.WindowsData.AddRange(HUDAssets.Windows(bar, popupOut));
@@ -149,10 +151,5 @@ namespace ECDS2017.Player
             TranslationMgr.LoadLocale(data.Locale);
             GameApp.Instance.RequestSaveAppData();
         }
-    }
-
-    /// A popup of the database whose game controller comes with a later issue (P302: the store's).
-    public class PlainPopupViewController : PopupWindowViewController
-    {
     }
 }

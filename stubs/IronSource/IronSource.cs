@@ -14,10 +14,14 @@ public static class IronSource
 
     public static string AppKey { get; private set; }
 
+    /// The placement of the banner on screen (null: none).
+    public static string Banner { get; private set; }
+
     public static void Init(string _appKey)
     {
         AppKey = _appKey;
         NothingToShow = false;
+        Banner = null;
         Debug.Log("IronSource: session started for app " + _appKey);
     }
 
@@ -38,6 +42,7 @@ public static class IronSource
         _onEvent(IronSourceAdEvent.Opened);
         if (_kind == IronSourceAdKind.Banner)
         {
+            Banner = _placement;
             return true;
         }
         if (_kind == IronSourceAdKind.RewardedVideo)
@@ -51,5 +56,6 @@ public static class IronSource
     public static void HideBanner(string _placement)
     {
         Debug.Log("IronSource: banner at " + _placement + " hidden");
+        Banner = null;
     }
 }

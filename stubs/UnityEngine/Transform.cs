@@ -67,7 +67,7 @@ namespace UnityEngine
             SetParent(_parent, true);
         }
 
-        public void SetParent(Transform _parent, bool _worldPositionStays)
+        public void SetParent(Transform _parent, bool worldPositionStays)
         {
             if (_parent == m_parent)
             {
@@ -88,7 +88,7 @@ namespace UnityEngine
                     gameObject.MoveToScene(_parent.gameObject.m_scene);
                 }
             }
-            if (_worldPositionStays)
+            if (worldPositionStays)
             {
                 rotation = rot;
                 Vector3 parentScale = _parent != null ? _parent.lossyScale : Vector3.one;

@@ -4,7 +4,6 @@ using DRATAVIO.ECDS2017.UI.Windows.Components;
 using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
 using DRATAVIO.ECDS2017.Gameplay.Revenue;
 using DRATAVIO.ECDS2017.Gameplay.Tweaks;
-using DRATAVIO.ECDS2017.Gameplay.Tweaks.Addons;
 using DRATAVIO.ECDS2017.Gameplay.Tweaks.Data.Store;
 using GameLibrary.Core.Addons.Interfaces;
 using GameLibrary.Core.App;

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DRATAVIO.ECDS2017.Gameplay.Common;
 using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
-using DRATAVIO.ECDS2017.Gameplay.Data;
 using GameLibrary.Core;
 using TMPro;
 
