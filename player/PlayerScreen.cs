@@ -5,6 +5,7 @@ using DRATAVIO.ECDS2017.UI.Garage;
 using GameLibrary.Core.App;
 using GameLibrary.Core.UI.Addons;
 using GameLibrary.Core.UI.Windows.Controller;
+using GameLibrary.Core.UI.Windows.Utils;
 using GameLibrary.Core.UI.Windows.WindowModel;
 using TMPro;
 using UnityEngine;
@@ -31,17 +32,55 @@ namespace ECDS2017.Player
             return Object.FindObjectsOfType<T>().Where(c => !(c is Behaviour b) || b.enabled);
         }
 
-        /// Presses the topmost visible button or toggle of that name, as a touch would.
+        /// Presses the topmost visible button or toggle of that name, as a touch would ("name#2": the second of
+        /// that name on screen).
         public static bool Tap(string _name)
         {
-            Selectable target = Visible<Selectable>()
-                .Where(s => string.Equals(s.name, _name, System.StringComparison.OrdinalIgnoreCase) && s.IsInteractable())
-                .OrderBy(s => Order(s.transform), System.StringComparer.Ordinal).LastOrDefault();
+            Selectable target = Find<Selectable>(_name);
             return target != null && target.Press();
         }
 
+        /// Drags the visible slider of that name to the value.
+        public static bool Set(string _name, float _value)
+        {
+            Slider target = Find<Slider>(_name);
+            if (target != null)
+            {
+                target.value = _value;
+            }
+            return target != null;
+        }
+
+        private static T Find<T>(string _name) where T : Selectable
+        {
+            string[] parts = _name.Split('#');
+            List<T> found = Visible<T>().Where(s => string.Equals(NameOf(s), parts[0], System.StringComparison.OrdinalIgnoreCase) && s.IsInteractable())
+                .OrderBy(s => Order(s.transform), System.StringComparer.Ordinal).ToList();
+            return parts.Length == 1 ? found.LastOrDefault() : int.TryParse(parts[1], out int n) ? found.ElementAtOrDefault(n - 1) : null;
+        }
+
+        // the name a control goes by: an entry of a list by the item it shows (a car, a paint…), else its own
+        private static string NameOf(Selectable _control)
+        {
+            MonoBehaviour entry = _control.GetComponents<MonoBehaviour>().FirstOrDefault(m => IsProxyItem(m.GetType()));
+            Object item = entry != null ? entry.GetType().GetProperty("Item").GetValue(entry) as Object : null;
+            return item != null ? item.name : _control.name;
+        }
+
+        private static bool IsProxyItem(System.Type _type)
+        {
+            for (System.Type t = _type; t != null; t = t.BaseType)
+            {
+                if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(ProxyItem<>))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         /// The open windows and popups (as the window manager has them, the topmost last) with their visible texts
-        /// and buttons; then the UI of the scene, the car on the garage's stand, and the sounds playing.
+        /// and buttons; then the UI of the scene, the car on the garage's stand with its paint, and the sounds playing.
         public static string Show()
         {
             StringBuilder text = new StringBuilder();
@@ -68,7 +107,8 @@ namespace ECDS2017.Player
             if (stand != null)
             {
                 text.AppendLine("[garage stand] " + string.Join(", ", Enumerable.Range(0, stand.transform.childCount)
-                    .Select(i => stand.transform.GetChild(i).gameObject).Where(g => g.activeSelf).Select(g => g.name)));
+                    .Select(i => stand.transform.GetChild(i).gameObject).Where(g => g.activeSelf)
+                    .Select(g => g.name + string.Concat(g.GetComponentsInChildren<Renderer>().Select(r => " (" + r.sharedMaterial.name + ")").Distinct()))));
             }
             string[] sounds = Visible<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name).ToArray();
             if (sounds.Length > 0)
@@ -90,7 +130,8 @@ namespace ECDS2017.Player
                 }
                 else if (c is Selectable s)
                 {
-                    _text.AppendLine("  <" + s.name + (s.IsInteractable() ? "" : " (off)") + ">");
+                    _text.AppendLine("  <" + NameOf(s) + (s is Toggle toggle && toggle.isOn ? " (on)" : "") + (s is Slider slider ? " " + slider.value : "")
+                        + (s.IsInteractable() ? "" : " (off)") + ">");
                 }
             }
         }

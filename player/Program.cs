@@ -47,7 +47,7 @@ namespace ECDS2017.Player
             return 0;
         }
 
-        /// Runs one typed command: tap, wait, show, move, load, quit.
+        /// Runs one typed command: tap, set, wait, show, move, load, quit.
         public static void Execute(string _command)
         {
             string[] words = _command.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -59,6 +59,9 @@ namespace ECDS2017.Player
             {
                 case "tap":
                     Console.WriteLine(PlayerScreen.Tap(string.Join(" ", words, 1, words.Length - 1)) ? "tapped" : "no such button");
+                    break;
+                case "set":
+                    Console.WriteLine(words.Length > 2 && PlayerScreen.Set(string.Join(" ", words, 1, words.Length - 2), Float(words, words.Length - 1)) ? "set" : "no such slider");
                     break;
                 case "wait":
                     bool paced = EngineLoop.Paced;
@@ -79,7 +82,7 @@ namespace ECDS2017.Player
                     Application.Quit();
                     break;
                 default:
-                    Console.WriteLine("commands: tap <button>, wait <seconds>, show, move <x> <y> <z>, load <scene>, quit");
+                    Console.WriteLine("commands: tap <button>, set <slider> <value>, wait <seconds>, show, move <x> <y> <z>, load <scene>, quit");
                     break;
             }
         }

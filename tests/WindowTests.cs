@@ -116,7 +116,8 @@ namespace ECDS2017.Tests
         public void ChangingTheLocaleRetranslatesOpenWindowsAndIsKeptForTheNextStart()
         {
             WindowManager windows = Start().WindowManager;
-            PlayerScreen.Tap("M200_Garage");
+            PlayerScreen.Tap("P001_Settings");
+            EngineLoop.RunUntil(() => windows.IsReady, 1f);
             windows.NavigateTo(WindowId.P400_Error);
             EngineLoop.Frame();
             var p400 = (P400_ErrorWindowViewController)windows.GetActiveWindow(WindowId.P400_Error).ViewController;
@@ -133,6 +134,9 @@ namespace ECDS2017.Tests
             Assert.Equal(english, ok.Text);
 
             PlayerScreen.Tap("Language");
+            windows.Back();
+            EngineLoop.RunUntil(() => windows.IsReady, 1f);
+            windows.Back();
             EngineLoop.RunFor(0.5f);
             EngineLoop.Reset();
             Assert.Equal("ACEPTAR", Start().TranslationMgr.GetString("STR_OK_BUTTON"));

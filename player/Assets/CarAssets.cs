@@ -2,12 +2,14 @@ using System;
 using System.Linq;
 using DRATAVIO.ECDS2017.Gameplay.Common;
 using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
+using DRATAVIO.ECDS2017.Gameplay.Revenue;
 using UnityEngine;
 
 namespace ECDS2017.Player
 {
-    /// The garage's data assets: paints, car classes, spawn locations and the cars, with blank sprites and prefabs.
-    /// Each list asset is made once per run (kept under Resources), so the scenes share its entries as in Unity.
+    /// The garage's data assets: paints (with the item that buys each), car classes, spawn locations and the cars,
+    /// with blank sprites and prefabs. Each list asset is made once per run (kept under Resources), so the scenes
+    /// share its entries as in Unity.
     public static class CarAssets
     {
         // paint, colour (the order of CarColorType)
@@ -57,6 +59,7 @@ namespace ECDS2017.Player
                 c.Color = p.Color;
                 c.MaterialGarage = new Material { name = p.Id + " Garage" };
                 c.MaterialActionPhase = new Material { name = p.Id + " Action" };
+                c.PurchaseItem = AddonAssets.Create<TweakableCarPaintInAppPurchaseItem>(i => { i.name = i.ProductName = "paint." + p.Id.ToString().ToLower(); i.Color = p.Id; });
             })).ToArray()));
         }
 

@@ -69,6 +69,7 @@ namespace ECDS2017.Player
                 {
                     Navigation(view.gameObject, target.ToString(), target);
                 }
+                Navigation(view.gameObject, WindowId.P001_Settings.ToString(), WindowId.P001_Settings);
                 return view.gameObject;
             }, "InputBack", "WindowConfiguration");
             data.ClearHistory = true;

@@ -36,7 +36,7 @@ namespace ECDS2017.Player
         // car, class, initial rank, price in soft currency or in its blueprints (0: the car every user has)
         static readonly (CarType Car, CarClassType Class, int Rank, int Soft, int Blueprints)[] s_cars =
         {
-            (CarType.SC01_MAXI5, CarClassType.LIGHTWEIGHT, 10, 2000, 10),
+            (CarType.SC01_MAXI5, CarClassType.LIGHTWEIGHT, 10, 500, 10),
             (CarType.SC02_SUPERLIGHT, CarClassType.LIGHTWEIGHT, 12, 3000, 15),
             (CarType.SC03_GALLOPGT, CarClassType.CLASSIC, 15, 5000, 20),
             (CarType.SC04_SUPERWASP, CarClassType.SPORT, 20, 8000, 25),
@@ -54,10 +54,11 @@ namespace ECDS2017.Player
         const int BLUEPRINT_ITEM = 100;
 
         // every stat of every car: factor at levels 0..3, and each level's price, the other stats' level needed, ranks gained
+        // (a new game's 1000 soft currency buys the first car, a paint and a first upgrade)
         static readonly float[] s_statFactors = { 1f, 1.1f, 1.2f, 1.3f };
         static readonly (int Soft, int Points, int Blueprints, int OtherStatsAt, int Ranks)[] s_statLevels =
         {
-            (200, 2, 0, 0, 5),
+            (100, 0, 0, 0, 5),
             (500, 4, 2, 1, 5),
             (1000, 8, 4, 2, 10),
         };
@@ -73,7 +74,7 @@ namespace ECDS2017.Player
         // paint, price in soft currency
         static readonly (CarColorType Color, uint Price)[] s_paints =
         {
-            (CarColorType.WHITE, 200), (CarColorType.BLACK, 200), (CarColorType.RED, 300),
+            (CarColorType.WHITE, 100), (CarColorType.BLACK, 100), (CarColorType.RED, 300),
             (CarColorType.BLUE, 300), (CarColorType.YELLOW, 500), (CarColorType.GREEN, 500),
         };
 
@@ -261,7 +262,10 @@ namespace ECDS2017.Player
                 {
                     UpgradeLevel level = new UpgradeLevel { RankIncrement = l.Ranks };
                     level.Requirements.Add(Price(Need.SOFT_CURRENCY, l.Soft));
-                    level.Requirements.Add(Price(stat.Points, l.Points));
+                    if (l.Points > 0)
+                    {
+                        level.Requirements.Add(Price(stat.Points, l.Points));
+                    }
                     if (l.Blueprints > 0)
                     {
                         level.Requirements.Add(Price(Need.BLUEPRINT, l.Blueprints));

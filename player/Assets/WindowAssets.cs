@@ -32,8 +32,6 @@ namespace ECDS2017.Player
                     StartWindows.Splash(),
                     StartWindows.Welcome(),
                     StartWindows.Home(bar),
-                    Navigation(WindowId.M200_Garage, 1, bar, new[] { WindowId.M100_Home, WindowId.M201_Garage }, WindowId.M201_Garage, WindowId.P401_Error),
-                    Navigation(WindowId.M201_Garage, 2, bar, new[] { WindowId.M200_Garage }, WindowId.P402_Error),
                     Navigation(WindowId.M300_Rewards, 1, bar, new[] { WindowId.M100_Home }, WindowId.P401_Error),
                     StartWindows.Loading(),
                     Popup<P400_ErrorWindowViewController>(WindowId.P400_Error, popupOut, "Ok"),
@@ -47,6 +45,7 @@ namespace ECDS2017.Player
                     Popup<AppExitWindowViewController>(WindowId.P500_AppExit, popupOut, "Cancel", "Exit:CloseApp"),
                 });
                 c.WindowsData.AddRange(HUDAssets.Windows(bar, popupOut));
+                c.WindowsData.AddRange(GarageWindows.Windows(bar, popupOut));
                 c.LoadingWindow = WindowId.Z001_Loading;
                 c.InitialWindow = WindowId.S000_Splash;
                 c.PreLoadStrategy = WindowCategory.Connected;

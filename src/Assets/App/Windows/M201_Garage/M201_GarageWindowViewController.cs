@@ -10,7 +10,6 @@ using GameLibrary.Core.App;
 using GameLibrary.Core.SaveGame.Data;
 using GameLibrary.Core.UI.Localization;
 using UnityEngine;
-using GameLibrary.Core.UI.Components;
 using TMPro;
 using UnityEngine.Events;
 using DRATAVIO.ECDS2017.Analytics.Data;

@@ -1,4 +1,5 @@
 using DRATAVIO.ECDS2017.Analytics.Data;
+using GameLibrary.OnLine.Analytics.Addons.Data;
 using DRATAVIO.ECDS2017.Gameplay.Common;
 using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
 using DRATAVIO.ECDS2017.UI.Windows.Components;
@@ -13,7 +14,6 @@ using DRATAVIO.ECDS2017.Gameplay.Tweaks.Data;
 using GameLibrary.Core.UI.Windows.ViewController;
 using GameLibrary.Gameplay.Tweaks.Addons;
 using UnityEngine;
-using GameLibrary.Core.UI.Components;
 using TMPro;
 using UnityEngine.UI;
 using DRATAVIO.ECDS2017.GarageCameraSystem;

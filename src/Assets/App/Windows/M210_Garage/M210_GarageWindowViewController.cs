@@ -8,6 +8,7 @@ using GameLibrary.Core.UI.Windows.ViewController;
 using UnityEngine;
 using TMPro;
 using DRATAVIO.ECDS2017.Analytics.Data;
+using GameLibrary.OnLine.Analytics.Addons.Data;
 
 namespace DRATAVIO.ECDS2017.UI.Windows
 {

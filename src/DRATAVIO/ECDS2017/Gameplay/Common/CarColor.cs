@@ -1,4 +1,5 @@
 using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
+using DRATAVIO.ECDS2017.Gameplay.Revenue;
 using UnityEngine;
 
 namespace DRATAVIO.ECDS2017.Gameplay.Common
@@ -11,6 +12,7 @@ namespace DRATAVIO.ECDS2017.Gameplay.Common
         public Color Color;
         public Material MaterialGarage;
         public Material MaterialActionPhase;
+        public TweakableCarPaintInAppPurchaseItem PurchaseItem;
 
         /// The place of the paint in a car's owned colours (the paints in their order, without INVALID).
         public static int GetIndex4CarColor(CarColorType _color)

@@ -1,6 +1,10 @@
 using System.Linq;
 using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
 using DRATAVIO.ECDS2017.SaveGame.Data;
+using GameLibrary.Core.Addons.Interfaces;
+using GameLibrary.Core.App;
+using GameLibrary.Core.UI.Addons;
+using GameLibrary.Core.Utils;
 using UnityEngine;
 
 namespace DRATAVIO.ECDS2017.Gameplay.Common
@@ -15,11 +19,11 @@ namespace DRATAVIO.ECDS2017.Gameplay.Common
         public GameObject GarageCarPrefab;
         public GameObject ActionCarPrefab;
 
-        /// The car's name as shown: its id less the range prefix (SC07_FORZONGTX: FORZONGTX).
+        /// The car's name as shown: the translation of STR_ and its id (the keys AvailableCars.LocalizationHelper lists).
         public static string GetDisplayName(CarType _carType)
         {
-            string id = _carType.ToString();
-            return id.Substring(id.IndexOf('_') + 1);
+            UIBackendAddon ui = Singleton<GameApp>.Instance.GetAddon<IBackendAddon>(UIBackendAddon.ADDON_TOKEN) as UIBackendAddon;
+            return ui.TranslationMgr.GetString("STR_" + _carType);
         }
 
         public GameObject InstanciateGarageCar(Transform _parent, CarData _carData, AvailableCarColors _carColors)

@@ -41,7 +41,7 @@ namespace DRATAVIO.ECDS2017.Gameplay.Tweaks.Data.CarUpgrade
             }
         }
 
-        private string GetCurrencyName(CarType _carId)
+        internal string GetCurrencyName(CarType _carId)
         {
             switch (RequirementType)
             {
