@@ -99,7 +99,7 @@ namespace ECDS2017.Tests
             Assert.Equal((CarType.SC07_FORZONGTX, 1000u), (Slot.SelectedCarType, User.Wallet.GetQuantityOfCurrency("Soft")));
 
             // leaving the garage puts the current car back on the stand
-            Tap("Ok", "Back");
+            Tap("Close", "Back");
             Assert.Equal("SC07_FORZONGTX Garage(Clone) RED Garage", Stand);
         }
 
