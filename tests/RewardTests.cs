@@ -5,45 +5,35 @@ using DRATAVIO.ECDS2017.Gameplay.Rewards;
 using DRATAVIO.ECDS2017.Gameplay.Rewards.Implementation;
 using DRATAVIO.ECDS2017.SaveGame.Data;
 using DRATAVIO.ECDS2017.UI.Windows;
+using DRATAVIO.ECDS2017.UI.Windows.Components;
 using ECDS2017.Player;
 using GameLibrary.Core.App;
-using GameLibrary.Core.Data;
 using GameLibrary.Core.SaveGame.Data;
+using GameLibrary.Core.UI.Windows.Controller;
+using GameLibrary.Core.UI.Windows.Database;
 using GameLibrary.Gameplay.Rewards.Addons;
-using GameLibrary.Gameplay.Rewards.Addons.Config;
 using GameLibrary.Gameplay.Rewards.Addons.Data;
 using GameLibrary.Gameplay.Rewards.Addons.Data.Implementation;
 using GameLibrary.Gameplay.Rewards.SaveGame.Data;
-using GameLibrary.Gameplay.Tweaks.Addons;
 using GameLibrary.OnLine.Time.Addons;
+using GameLibrary.OnLine.Time.Utils;
 using TMPro;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace ECDS2017.Tests
 {
     public class RewardTests : EngineTest
     {
-        // ECDS2017User waits for its slot's other types: a user with the game's wallet carries the rewards meanwhile.
-        public sealed class User : UserData
-        {
-            protected override void DefaultPostInitWithPropertiesCustom()
-            {
-                base.DefaultPostInitWithPropertiesCustom();
-                Wallet = new ECDS2017Wallet();
-            }
-
-            protected override DataContainer CreateSaveSlot() { return null; }
-        }
-
         private DateTime m_clock = new DateTime(2030, 1, 1, 12, 0, 0, DateTimeKind.Utc);
+        private WindowManager m_windows;
 
         private static RewardBackendAddon Addon => GameApp.Instance.GetAddon<RewardBackendAddon>(RewardBackendAddon.ADDON_TOKEN);
         private static RewardAddonUserData Data => (RewardAddonUserData)GameApp.Instance.UserMgr.GetCurrentUser.GetAddonData(RewardBackendAddon.ADDON_TOKEN);
         private static UserWallet Wallet => GameApp.Instance.UserMgr.GetCurrentUser.Wallet;
 
-        /// A new game, its first boxes in the world; with _ntp the online time is the NTP server's, set by m_clock.
+        /// The start to Home on a new game, its first boxes in the world; with _ntp the online time is the NTP
+        /// server's, set by m_clock.
         private void NewGame(bool _ntp = false)
         {
             if (_ntp)
@@ -51,18 +41,11 @@ namespace ECDS2017.Tests
                 TimeServers.Start("ntp");
                 TimeServers.Ntp.Clock = () => m_clock;
             }
-            RegisterScenesWithoutStart();
-            SceneManager.LoadScene(GameScenes.APP);
-            EngineLoop.Frame();
-            GameApp.Instance.UserDataClassName = typeof(User).AssemblyQualifiedName;
-            Assert.True(EngineLoop.RunUntil(() => GameApp.Instance.IsReady, 10f));
-            // the tweaks load on a thread, the online time comes from a server: both in real time
+            m_windows = StartTests.ToHome();
             EngineLoop.Paced = true;
-            Assert.True(EngineLoop.RunUntil(() => GameApp.Instance.GetAddon<TweaksBackendAddon>(TweaksBackendAddon.ADDON_TOKEN).Data != null
-                && (!_ntp || GameApp.Instance.GetAddon<TimeManagerBackendAddon>(TimeManagerBackendAddon.ADDON_TOKEN).HasReceivedTime), 5f));
+            Assert.True(EngineLoop.RunUntil(() => !_ntp || GameApp.Instance.GetAddon<TimeManagerBackendAddon>(TimeManagerBackendAddon.ADDON_TOKEN).HasReceivedTime, 5f));
             EngineLoop.Paced = false;
-            GameApp.Instance.RequestNewGame();
-            Assert.True(EngineLoop.RunUntil(() => GameApp.Instance.UserMgr.GetCurrentUser != null && Data.WorldSpawnPointsWithRewards.Length > 0, 5f));
+            Assert.NotEmpty(Data.WorldSpawnPointsWithRewards);
         }
 
         /// The online time once the NTP server answered again.
@@ -83,6 +66,26 @@ namespace ECDS2017.Tests
             RewardItem item = Data.GetWorldRewardForSpawnPoint(_spawnPointId);
             Assert.True(Addon.AddReward2InventoryFromWorld(_spawnPointId, item));
             return item;
+        }
+
+        private void Tap(string _button, WindowId _popup = WindowId.None)
+        {
+            Assert.True(PlayerScreen.Tap(_button), _button);
+            Assert.True(EngineLoop.RunUntil(() => m_windows.IsReady, 2f));
+            Assert.Equal(_popup, m_windows.CurrentPopup == null ? WindowId.None : m_windows.CurrentPopup.WindowId);
+        }
+
+        // P301: the box opened, all its cards turned over, Continue; the cards shown
+        private CardItem[] Reveal()
+        {
+            Tap("TapToOpen", WindowId.P301_Rewards);
+            EngineLoop.RunFor(4f);
+            Tap("OpenAll", WindowId.P301_Rewards);
+            EngineLoop.RunFor(4f);
+            CardItem[] cards = UnityEngine.Object.FindObjectsOfType<CardItem>();
+            Assert.All(cards, c => Assert.True(c.FrontFaceGO.activeSelf && !c.IsHidden));
+            Tap("Continue");
+            return cards;
         }
 
         // all the wallet holds of what boxes pay
@@ -142,55 +145,70 @@ namespace ECDS2017.Tests
         }
 
         [Fact]
-        public void AChestUnlocksOnTheServersTimeKeepsItsCountdownInTheSaveAndPaysWhatItHolds()
+        public void ChestsUnlockSkipAndClaimInTheRewardsWindowAndTheRevealPaysWhatTheCardsShow()
         {
-            NewGame(true);
-            RewardItem box = PickUp(Data.WorldSpawnPointsWithRewards.First());
-            int unlocks = 0;
-            ((RewardBackendAddonConfig)Addon.AddonConfig).OnStartUnlockEvent.AddListener(() => unlocks++);
-            Assert.True(Addon.Start2UnlockFromInventory(box));
-            Assert.False(Addon.Start2UnlockFromInventory(box));
-            Assert.Equal(1, unlocks);
+            NewGame();
+            RewardItem first = PickUp(Data.WorldSpawnPointsWithRewards.First());
+            RewardItem second = PickUp(Data.WorldSpawnPointsWithRewards.First());
+            Tap("M300_Rewards");
+            Tap("Unlock1");
             RewardUnlocker unlocker = Data.RewardUnlockerSlots[0];
-            Assert.InRange(box.RequiredTime2UnlockInSeconds - unlocker.Time2Display.TotalSeconds, 0.0, 2.0);
+            Assert.Same(first, unlocker.Reward);
+            EngineLoop.RunFor(3f);
+            Assert.InRange(first.RequiredTime2UnlockInSeconds - unlocker.Time2Display.TotalSeconds, 2.0, 4.0);
+            Assert.Contains(TimeUtils.GetDisplayTime(unlocker.Time2Display, true), PlayerScreen.Show());
 
-            bool loaded = false;
-            GameApp.Instance.RequestSaveGame(_ok => GameApp.Instance.RequestLoadGame(_done => loaded = _done));
-            Assert.True(EngineLoop.RunUntil(() => loaded, 2f));
-            unlocker = Data.RewardUnlockerSlots[0];
-            Assert.False(unlocker.CanBeClaim);
-            Assert.InRange(box.RequiredTime2UnlockInSeconds - unlocker.Time2Display.TotalSeconds, 0.0, 2.0);
-
-            m_clock = m_clock.AddSeconds(box.RequiredTime2UnlockInSeconds + 60);
-            Sync();
-            Assert.True(unlocker.CanBeClaim);
+            // the unlock slot is busy: unlock the second chest now (P305), at the price shown
+            Tap("Unlock2", WindowId.P305_Rewards);
+            uint price = uint.Parse(UnityEngine.Object.FindObjectOfType<ECDS2017_Inventory_UnLockWithHardCurrencyPopUp>().lb_UnlockNowPopUp_ButtonHardCurrency.text);
             long before = WalletTotal();
-            Assert.True(Data.ClaimRewardFromUnlocker(unlocker));
-            Assert.Equal(before + Contents(unlocker.Reward), WalletTotal());
-            Assert.Null(Data.RewardUnlockerSlots[0]);
-            Assert.False(unlocker.Claim());
+            Tap("UnlockNow", WindowId.P301_Rewards);
+            Assert.Equal(((RewardItemMisteryBox)second).Rewards.Count, Reveal().Length);
+            Assert.Equal(before - price + Contents(second), WalletTotal());
+
+            // skip the first's time with hard currency (P304), claim it x2 after a video (P303)
+            Tap("Skip1", WindowId.P304_Rewards);
+            price = unlocker.RequiredHardCurrency2Unlock;
+            before = WalletTotal();
+            Tap("OpenNow");
+            Tap("Claim1", WindowId.P303_Rewards);
+            Tap("ClaimX2", WindowId.P303_Rewards);
+            Assert.True(EngineLoop.RunUntil(() => m_windows.IsReady && m_windows.CurrentPopup.WindowId == WindowId.P301_Rewards, 2f));
+            Assert.All(Reveal(), c => Assert.True(c.DoubleReward.activeSelf));
+            Assert.Equal(before - price + 2 * Contents(first), WalletTotal());
+            Assert.Equal(new RewardItem[] { null, null, null, null }, Data.RewardInventorySlots);
+
+            // saved
+            EngineLoop.RunFor(1f);
+            EngineLoop.Reset();
+            StartTests.ToHome();
+            Assert.Equal((before - price + 2 * Contents(first), 0), (WalletTotal(), Data.CurrentRewardCount));
         }
 
         [Fact]
-        public void ABoughtGachaCratePaysOutAndANewOneTakesItsPlace()
+        public void APremiumCrateBoughtInTheRewardsWindowPaysOutAndTheNextWaitsForItsCurrency()
         {
             NewGame();
             GachaUnlocker crate = Data.GachaInventory.First();
-            Assert.True(crate.CanBeClaim && crate.CanUseSoftCurrency && !crate.CanUseHardCurrency);
-            Assert.Equal(5000u, crate.RequiredSoftCurrency2Unlock);
-            Assert.False(Wallet.HasOfCurrencyAtLeast("Soft", crate.RequiredSoftCurrency2Unlock));
-
-            Wallet.EarnOfCurrency("Soft", 5000);
-            Assert.True(Wallet.SpendOfCurrency("Soft", crate.RequiredSoftCurrency2Unlock));
-            Data.AddPending2ClaimReward(crate.Reward, false);
-            Assert.True(Data.HasPending2ClaimReward(Data.GachaInventory.First().Reward));
+            Wallet.EarnOfCurrency("Soft", 4000);
+            Tap("M300_Rewards");
             long before = WalletTotal();
-            Assert.True(Data.ClaimGachaFromUnlocker(crate));
-            Data.RemovePending2ClaimReward(crate.Reward);
-            Assert.Equal(before + Contents(crate.Reward), WalletTotal());
+            Tap("BuyCrate", WindowId.P301_Rewards);
+            Assert.True(Data.HasPending2ClaimReward(crate.Reward));
+            Assert.Equal(((RewardItemMisteryBox)crate.Reward).Rewards.Count, Reveal().Length);
+            Assert.Equal(before - 5000 + Contents(crate.Reward), WalletTotal());
             Assert.Equal(0, Data.Pending2ClaimRewardCount);
-            Assert.Equal(new[] { 1, 2 }, Data.GachaInventory.Select(g => g.UserIdData).OrderBy(i => i));
             Assert.DoesNotContain(crate, Data.GachaInventory);
+
+            // saved with the claim; the next crate costs 60 hard currency: short of it, the game offers more (P302)
+            EngineLoop.RunFor(1f);
+            EngineLoop.Reset();
+            m_windows = StartTests.ToHome();
+            Assert.Equal(0, Data.Pending2ClaimRewardCount);
+            Tap("M300_Rewards");
+            Assert.Equal("60", UnityEngine.Object.FindObjectOfType<M300_GachaClaimController>().GachaPriceLabel.text);
+            Tap("BuyCrate", WindowId.P302_Purchase);
+            Assert.Equal((50u, 0), (Wallet.GetQuantityOfCurrency("Hard"), Data.Pending2ClaimRewardCount));
         }
 
         [Fact]

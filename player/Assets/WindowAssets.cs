@@ -34,7 +34,6 @@ namespace ECDS2017.Player
                     StartWindows.Home(bar),
                     Navigation(WindowId.M200_Garage, 1, bar, new[] { WindowId.M100_Home, WindowId.M201_Garage }, WindowId.M201_Garage, WindowId.P401_Error),
                     Navigation(WindowId.M201_Garage, 2, bar, new[] { WindowId.M200_Garage }, WindowId.P402_Error),
-                    Navigation(WindowId.M300_Rewards, 1, bar, new[] { WindowId.M100_Home }, WindowId.P401_Error),
                     StartWindows.Loading(),
                     Popup<P400_ErrorWindowViewController>(WindowId.P400_Error, popupOut, "Ok"),
                     Popup<P401_ErrorWindowViewController>(WindowId.P401_Error, popupOut, "Go2Gacha"),
@@ -47,6 +46,7 @@ namespace ECDS2017.Player
                     Popup<AppExitWindowViewController>(WindowId.P500_AppExit, popupOut, "Cancel", "Exit:CloseApp"),
                 });
                 c.WindowsData.AddRange(HUDAssets.Windows(bar, popupOut));
+                c.WindowsData.AddRange(RewardWindows.Windows(bar, popupOut));
                 c.LoadingWindow = WindowId.Z001_Loading;
                 c.InitialWindow = WindowId.S000_Splash;
                 c.PreLoadStrategy = WindowCategory.Connected;

@@ -21,6 +21,7 @@ namespace ECDS2017.Player
             app.OnGameSavedEvent.AddListener(_ok => Debug.Log("GameApp: game saved: " + _ok));
             AudioScene.Build(app);
             ToolScenes.AddAndroidHelpers();
+            RewardWindows.RenderToTexturePool();
         }
     }
 }

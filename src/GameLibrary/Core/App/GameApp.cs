@@ -259,8 +259,10 @@ namespace GameLibrary.Core.App
             _onDone?.Invoke(loaded);
         }
 
+        /// Saves at the end of the frame, with every change the frame made after the request.
         private IEnumerator SaveGame(Action<bool> _onDone)
         {
+            yield return new WaitForEndOfFrame();
             UserData user = UserMgr.GetCurrentUser;
             bool saved = false;
             if (user != null)

@@ -121,7 +121,9 @@ public class ECDS2017_Inventory_UnLockWithHardCurrencyPopUp : LocalizableMonoBeh
         TimeSpan ts = new TimeSpan(0, 0, _rewardData.RewardInventorySlots[_rewardIndex].RequiredTime2UnlockInSeconds);
         lb_UnlockNowPopUp_TimeLeft.text = TimeUtils.GetDisplayTime(ts);
 
-        lb_UnlockNowPopUp_ButtonHardCurrency.text = (_rewardData.RewardUnlockerSlots[0].RequiredHardCurrency2Unlock).ToString();
+        RewardUnlocker unlocker = new RewardUnlocker();
+        unlocker.SetRewardAndStartUnlock(_rewardData.RewardInventorySlots[_rewardIndex], DateTime.UtcNow, _rewardIndex);
+        lb_UnlockNowPopUp_ButtonHardCurrency.text = (unlocker.RequiredHardCurrency2Unlock).ToString();
         lb_UnlockNowPopUp_ButtonDescription.text = TranslationMgr.GetString("STR_FREE_ROAM_OPEN_NOW");
 
     }

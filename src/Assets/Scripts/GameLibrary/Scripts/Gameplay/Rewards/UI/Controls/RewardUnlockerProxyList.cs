@@ -11,6 +11,7 @@ using GameLibrary.Core.Addons.Utils;
 using GameLibrary.Core.UI.Windows.Utils;
 
 using GameLibrary.Gameplay.Rewards.Addons.Data;
+using GameLibrary.Gameplay.Rewards.Addons;
 using GameLibrary.Gameplay.Rewards.SaveGame.Data;
 
 namespace GameLibrary.Gameplay.Rewards.UI.Windows.Components
