@@ -32,7 +32,6 @@ namespace ECDS2017.Player
                     StartWindows.Splash(),
                     StartWindows.Welcome(),
                     StartWindows.Home(bar),
-                    Navigation(WindowId.M300_Rewards, 1, bar, new[] { WindowId.M100_Home }, WindowId.P401_Error),
                     StartWindows.Loading(),
                     Popup<P400_ErrorWindowViewController>(WindowId.P400_Error, popupOut, "Ok"),
                     Popup<P401_ErrorWindowViewController>(WindowId.P401_Error, popupOut, "Go2Gacha"),
@@ -48,6 +47,7 @@ namespace ECDS2017.Player
                 });
                 c.WindowsData.AddRange(HUDAssets.Windows(bar, popupOut));
                 c.WindowsData.AddRange(GarageWindows.Windows(bar, popupOut));
+                c.WindowsData.AddRange(RewardWindows.Windows(bar, popupOut));
                 c.LoadingWindow = WindowId.Z001_Loading;
                 c.InitialWindow = WindowId.S000_Splash;
                 c.PreLoadStrategy = WindowCategory.Connected;
