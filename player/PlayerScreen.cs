@@ -8,6 +8,7 @@ using GameLibrary.Core.UI.Windows.Controller;
 using GameLibrary.Core.UI.Windows.WindowModel;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 namespace ECDS2017.Player
@@ -37,11 +38,15 @@ namespace ECDS2017.Player
             Selectable target = Visible<Selectable>()
                 .Where(s => string.Equals(s.name, _name, System.StringComparison.OrdinalIgnoreCase) && s.IsInteractable())
                 .OrderBy(s => Order(s.transform), System.StringComparer.Ordinal).LastOrDefault();
+            // else the one that shows that text (the items of a list share a name)
+            target = target ?? Visible<Selectable>().Where(s => s.IsInteractable() && s.GetComponentsInChildren<TMP_Text>().Any(t => t.text == _name))
+                .OrderBy(s => Order(s.transform), System.StringComparer.Ordinal).LastOrDefault();
             return target != null && target.Press();
         }
 
         /// The open windows and popups (as the window manager has them, the topmost last) with their visible texts
-        /// and buttons; then the UI of the scene, the car on the garage's stand, and the sounds playing.
+        /// and buttons; then the UI of the scene, the car on the garage's stand, the driven car (where, the camera,
+        /// the scenes loaded), the effects and the sounds playing.
         public static string Show()
         {
             StringBuilder text = new StringBuilder();
@@ -69,6 +74,20 @@ namespace ECDS2017.Player
             {
                 text.AppendLine("[garage stand] " + string.Join(", ", Enumerable.Range(0, stand.transform.childCount)
                     .Select(i => stand.transform.GetChild(i).gameObject).Where(g => g.activeSelf).Select(g => g.name)));
+            }
+            GameObject car = GameObject.FindWithTag("Player");
+            RCC_Camera view = Object.FindObjectOfType<RCC_Camera>();
+            if (car != null && view != null)
+            {
+                Vector3 p = car.transform.position;
+                string[] scenes = Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name).ToArray();
+                text.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "[driving] {0} at ({1:0.#}, {2:0.#}, {3:0.#}), {4} on; scenes {5}",
+                    car.name, p.x, p.y, p.z, view.currentCameraReference.name, string.Join(", ", scenes)));
+            }
+            string[] effects = Visible<ParticleSystem>().Where(s => s.isPlaying).Select(s => s.name).ToArray();
+            if (effects.Length > 0)
+            {
+                text.AppendLine("[effects] " + string.Join(", ", effects));
             }
             string[] sounds = Visible<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name).ToArray();
             if (sounds.Length > 0)
@@ -108,7 +127,8 @@ namespace ECDS2017.Player
             return null;
         }
 
-        /// Drives the player's car to a point, a step each physics frame, so that it meets what lies on the way.
+        /// Drives the player's car to a point, a step each physics frame, so that it meets what lies on the way; the
+        /// drive ends early where the game puts the car elsewhere (a respawn, a teleport).
         public static bool MovePlayerCar(Vector3 _target)
         {
             GameObject car = GameObject.FindWithTag("Player");
@@ -117,11 +137,12 @@ namespace ECDS2017.Player
                 return false;
             }
             const float speed = 20f;
-            while (Vector3.Distance(car.transform.position, _target) > 0.01f && !EngineLoop.QuitRequested)
+            Vector3 placed = car.transform.position;
+            while (car != null && Vector3.Distance(car.transform.position, placed) < 0.01f && Vector3.Distance(placed, _target) > 0.01f && !EngineLoop.QuitRequested)
             {
-                Vector3 delta = _target - car.transform.position;
+                Vector3 delta = _target - placed;
                 float step = speed * EngineLoop.FrameStep;
-                car.transform.position = delta.magnitude <= step ? _target : car.transform.position + delta.normalized * step;
+                car.transform.position = placed = delta.magnitude <= step ? _target : placed + delta.normalized * step;
                 EngineLoop.Frame();
             }
             return true;

@@ -38,7 +38,7 @@ namespace ECDS2017.Tests
             WindowManager windows = Start().WindowManager;
             var backs = new System.Collections.Generic.List<WindowManager.BackResult>();
             windows.OnBackEvent.AddListener((_result, _last, _current) => backs.Add(_result));
-            Assert.Equal("M100_Home M200_Garage M300_Rewards", Loaded(windows));
+            Assert.Equal("M100_Home M200_Garage M300_Rewards M401_GamePlay", Loaded(windows));
 
             windows.NavigateTo(WindowId.M201_Garage);
             Assert.Equal(WindowId.M100_Home, windows.CurrentWindow.WindowId);

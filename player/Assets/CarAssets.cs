@@ -122,6 +122,10 @@ namespace ECDS2017.Player
                 {
                     car.AddComponent<CarStatus>().Body = new Renderer[] { body.GetComponent<MeshRenderer>() };
                 }
+                else
+                {
+                    DrivingAssets.ActionCar(car);
+                }
                 return car;
             });
         }

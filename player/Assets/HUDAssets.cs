@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
+using DRATAVIO.ECDS2017.Analytics;
 using DRATAVIO.ECDS2017.Gameplay.Compass;
+using DRATAVIO.ECDS2017.Gameplay.RepositionPlayerTool;
 using DRATAVIO.ECDS2017.UI.Components;
 using DRATAVIO.ECDS2017.UI.Windows;
 using GameLibrary.Core.UI.Input.Model.Navigation;
@@ -11,9 +13,10 @@ using UnityEngine;
 
 namespace ECDS2017.Player
 {
-    /// The driving HUDs of the window database: G000 (free roam, with the challenge toast), G100 (a challenge:
-    /// clock, distance, compass, next tier, the start and end popup, and ReadySetGo, whose clip ends with the
-    /// ChallengeReady animation event) and the challenge's pause popup G101.
+    /// The driving HUDs of the window database: G000 (free roam: camera, repair, respawn and pause buttons, the box
+    /// counter, the challenge and wrong-vehicle toasts) with its pause popup G001 (the car's stats, back to the
+    /// garage), G100 (a challenge: clock, distance, compass, next tier, the start and end popup, and ReadySetGo, whose
+    /// clip ends with the ChallengeReady animation event) and the challenge's pause popup G101.
     public static class HUDAssets
     {
         // the colours of the tiers: gift, gold, silver, bronze
@@ -24,14 +27,16 @@ namespace ECDS2017.Player
             WindowData freeRoam = WindowAssets.Window(WindowId.G000_HUD, WindowType.Navigation, FreeRoamHUD,
                 "DashboardInputs", "Go2GarageToast", "CarClassWarningToast", "getChestFX", "fullChestFX");
             freeRoam.Level = 1;
-            freeRoam.Connections = new List<WindowId> { WindowId.G100_HUD };
+            freeRoam.Connections = new List<WindowId> { WindowId.G100_HUD, WindowId.M100_Home };
             WindowData challenge = WindowAssets.Window(WindowId.G100_HUD, WindowType.Navigation, ChallengeHUD,
                 "DashboardInputs", "ChallengeToast", "Go2GarageToast", "CarClassWarningToast", "getChestFX", "fullChestFX");
             challenge.Level = 1;
             challenge.Connections = new List<WindowId> { WindowId.G000_HUD };
             WindowData pause = WindowAssets.Window(WindowId.G101_Pause, WindowType.Popup, () => ChallengePause(_bar));
             pause.Animations.Add(new GUIAnimation { AnimationContext = GUIAnimationContext.Exit, Animation = _popupOut });
-            return new[] { freeRoam, challenge, pause };
+            WindowData freeRoamPause = WindowAssets.Window(WindowId.G001_Pause, WindowType.Popup, () => FreeRoamPause(_bar));
+            freeRoamPause.Animations.Add(new GUIAnimation { AnimationContext = GUIAnimationContext.Exit, Animation = _popupOut });
+            return new[] { freeRoam, challenge, pause, freeRoamPause };
         }
 
         private static GameObject FreeRoamHUD()
@@ -41,6 +46,35 @@ namespace ECDS2017.Player
             view.ChallengeToast = Child<ChallengeToast>(view, "ChallengeToast");
             view.ChallengeToast.AvailableCarClasses = CarAssets.Classes();
             Button(view.ChallengeToast, "Start", view.ChallengeToast, "OnStartClickEventHandler");
+            view.CarClassWarningToast = Child<CarClassWarningToast>(view, "CarClassWarningToast").gameObject;
+            view.ShowInventory = true;
+            view.getChestFX = Child<DratavioUIFX_ComplexTween>(view, "GetChestFX");
+            view.fullChestFX = Child<DratavioUIFX_ComplexTween>(view, "FullChestFX");
+
+            // the camera and repair buttons first bind the HUD to the car of the driving scene
+            foreach (string action in new[] { "ChangeCamera", "RepairCar" })
+            {
+                WindowAssets.Click(Button(view, action == "RepairCar" ? "Repair" : "Camera", view, "OnActionPhaseSceneLoaded")).AddPersistentListener(view, action);
+            }
+            GameObject respawn = WindowAssets.Button(view.gameObject, "Respawn");
+            WindowAssets.Click(respawn).AddPersistentListener(respawn.AddComponent<AxesRepositionButtonBehaviour>(), "RepositionCar");
+            StartWindows.Navigation(view.gameObject, "Pause", WindowId.G001_Pause);
+            return view.gameObject;
+        }
+
+        private static GameObject FreeRoamPause(GameObject _bar)
+        {
+            G001_PauseWindowViewController view = WindowAssets.Root<G001_PauseWindowViewController>(WindowId.G001_Pause);
+            view.WindowId = WindowId.G001_Pause;
+            view.NavigationBarPrefab = _bar;
+            view.InputBack = view.gameObject.AddComponent<GUIInputBack>();
+            view.StatPrefab = EngineLoop.Asset(() => Placeholders.Fill(new GameObject("Stat", typeof(RectTransform), typeof(PauseUpgradeStatItem))));
+            GameObject garage = WindowAssets.Button(view.gameObject, "Go2Garage");
+            view.Go2GarageButton = garage.GetComponent<UnityEngine.UI.Button>();
+            WindowAssets.Click(garage).AddPersistentListener(garage.AddComponent<ExitFreeRoamFireAnalytics>(), "OnClick");
+            WindowAssets.Click(garage).AddPersistentListener(view.InputBack, "Action");
+            StartWindows.Navigation(view.gameObject, "Inventory", view.InventoryWindowId);
+            Button(view, "Resume", view.InputBack, "Action");
             return view.gameObject;
         }
 

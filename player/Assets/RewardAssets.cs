@@ -15,7 +15,7 @@ namespace ECDS2017.Player
     /// group that a driving scene places for its zone.
     public static class RewardAssets
     {
-        // zone, the spawn points of the tweaks' reward groups there (1: the tutorial's box) and where each is
+        // zone, the spawn points of the tweaks' reward groups there (1: the tutorial's box) and where each is in the zone
         static readonly (ZoneType Zone, (int Id, Vector3 Position)[] Points)[] s_spawnPoints =
         {
             (ZoneType.CITY, new[]
@@ -93,7 +93,7 @@ namespace ECDS2017.Player
             {
                 s.name = "Spawn Point " + p.Id;
                 s.Id = p.Id;
-                s.Position = p.Position;
+                s.Position = go.transform.TransformPoint(p.Position);
             })).ToArray();
             go.SetActive(true);
             return group;

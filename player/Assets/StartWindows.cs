@@ -40,6 +40,7 @@ namespace ECDS2017.Player
             {
                 LoadingWindowViewController view = WindowAssets.Root<LoadingWindowViewController>(WindowId.Z001_Loading);
                 view.Screens = new[] { new Texture2D(1920, 1080) { name = "LoadingScreen1" }, new Texture2D(1920, 1080) { name = "LoadingScreen2" } };
+                view.SubstanceLoader = DrivingAssets.Substances(view);
                 return view.gameObject;
             }, "NextLevelLoader");
         }
@@ -69,9 +70,11 @@ namespace ECDS2017.Player
                 {
                     Navigation(view.gameObject, target.ToString(), target);
                 }
+                Navigation(view.gameObject, "M401_GamePlay", WindowId.M401_GamePlay);
                 return view.gameObject;
             }, "InputBack", "WindowConfiguration");
             data.ClearHistory = true;
+            data.Connections.Add(WindowId.M401_GamePlay);
             data.Connections.AddRange(new[] { WindowId.M200_Garage, WindowId.M300_Rewards });
             return data;
         }

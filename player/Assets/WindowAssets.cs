@@ -32,6 +32,7 @@ namespace ECDS2017.Player
                     StartWindows.Splash(),
                     StartWindows.Welcome(),
                     StartWindows.Home(bar),
+                    DrivingAssets.ZoneSelection(bar),
                     Navigation(WindowId.M200_Garage, 1, bar, new[] { WindowId.M100_Home, WindowId.M201_Garage }, WindowId.M201_Garage, WindowId.P401_Error),
                     Navigation(WindowId.M201_Garage, 2, bar, new[] { WindowId.M200_Garage }, WindowId.P402_Error),
                     Navigation(WindowId.M300_Rewards, 1, bar, new[] { WindowId.M100_Home }, WindowId.P401_Error),

@@ -1,5 +1,5 @@
 // Stand-in for the RCC vehicle-physics asset's car controller and wheel colliders (see README): plain; the player moves
-// the car by its position, and speed (km/h) and grounded wheels follow from that movement.
+// the car by its position, and speed (km/h) and grounded wheels follow from that movement; a repair is logged.
 using UnityEngine;
 
 public class RCC_WheelCollider : MonoBehaviour
@@ -34,6 +34,12 @@ public class RCC_CarControllerV3 : MonoBehaviour
 
     void Update()
     {
+        if (repairNow)
+        {
+            repairNow = false;
+            Debug.Log(name + ": repaired");
+        }
+
         Vector3 position = transform.position;
         Vector3 moved = position - m_lastPosition;
         m_lastPosition = position;

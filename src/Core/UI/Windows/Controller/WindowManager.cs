@@ -662,8 +662,7 @@ namespace GameLibrary.Core.UI.Windows.Controller
 				{
 					LoadingWindow.Show(false, null, _configuration);
 				}
-
-				if (_configuration != null)
+				else if (_configuration != null)
 				{
 					LoadingWindow.ReconfigureView(_configuration);
 				}
