@@ -9,6 +9,7 @@ using GameLibrary.Core.UI.Windows.Utils;
 using GameLibrary.Core.UI.Windows.WindowModel;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 namespace ECDS2017.Player
@@ -93,7 +94,8 @@ namespace ECDS2017.Player
         }
 
         /// The open windows and popups (as the window manager has them, the topmost last) with their visible texts
-        /// and buttons; then the UI of the scene, the car on the garage's stand with its paint, and the sounds playing.
+        /// and buttons; then the UI of the scene, the car on the garage's stand with its paint, the driven car (where,
+        /// the camera, the scenes loaded), the ad banner, the effects and the sounds playing.
         public static string Show()
         {
             StringBuilder text = new StringBuilder();
@@ -126,6 +128,20 @@ namespace ECDS2017.Player
             if (IronSource.Banner != null)
             {
                 text.AppendLine("[banner] " + IronSource.Banner);
+            }
+            GameObject car = GameObject.FindWithTag("Player");
+            RCC_Camera view = Object.FindObjectOfType<RCC_Camera>();
+            if (car != null && view != null)
+            {
+                Vector3 p = car.transform.position;
+                string[] scenes = Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name).ToArray();
+                text.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "[driving] {0} at ({1:0.#}, {2:0.#}, {3:0.#}), {4} on; scenes {5}",
+                    car.name, p.x, p.y, p.z, view.currentCameraReference.name, string.Join(", ", scenes)));
+            }
+            string[] effects = Visible<ParticleSystem>().Where(s => s.isPlaying).Select(s => s.name).ToArray();
+            if (effects.Length > 0)
+            {
+                text.AppendLine("[effects] " + string.Join(", ", effects));
             }
             string[] sounds = Visible<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name).ToArray();
             if (sounds.Length > 0)
@@ -166,7 +182,8 @@ namespace ECDS2017.Player
             return null;
         }
 
-        /// Drives the player's car to a point, a step each physics frame, so that it meets what lies on the way.
+        /// Drives the player's car to a point, a step each physics frame, so that it meets what lies on the way; the
+        /// drive ends early where the game puts the car elsewhere (a respawn, a teleport).
         public static bool MovePlayerCar(Vector3 _target)
         {
             GameObject car = GameObject.FindWithTag("Player");
@@ -175,11 +192,12 @@ namespace ECDS2017.Player
                 return false;
             }
             const float speed = 20f;
-            while (Vector3.Distance(car.transform.position, _target) > 0.01f && !EngineLoop.QuitRequested)
+            Vector3 placed = car.transform.position;
+            while (car != null && Vector3.Distance(car.transform.position, placed) < 0.01f && Vector3.Distance(placed, _target) > 0.01f && !EngineLoop.QuitRequested)
             {
-                Vector3 delta = _target - car.transform.position;
+                Vector3 delta = _target - placed;
                 float step = speed * EngineLoop.FrameStep;
-                car.transform.position = delta.magnitude <= step ? _target : car.transform.position + delta.normalized * step;
+                car.transform.position = placed = delta.magnitude <= step ? _target : placed + delta.normalized * step;
                 EngineLoop.Frame();
             }
             return true;

@@ -40,6 +40,7 @@ namespace ECDS2017.Player
             {
                 LoadingWindowViewController view = WindowAssets.Root<LoadingWindowViewController>(WindowId.Z001_Loading);
                 view.Screens = new[] { new Texture2D(1920, 1080) { name = "LoadingScreen1" }, new Texture2D(1920, 1080) { name = "LoadingScreen2" } };
+                view.SubstanceLoader = DrivingAssets.Substances(view);
                 return view.gameObject;
             }, "NextLevelLoader");
         }
@@ -71,9 +72,11 @@ namespace ECDS2017.Player
                 }
                 StoreWindows.AddToHome(view);
                 Navigation(view.gameObject, WindowId.P001_Settings.ToString(), WindowId.P001_Settings);
+                Navigation(view.gameObject, "M401_GamePlay", WindowId.M401_GamePlay);
                 return view.gameObject;
             }, "InputBack", "WindowConfiguration");
             data.ClearHistory = true;
+            data.Connections.Add(WindowId.M401_GamePlay);
             data.Connections.AddRange(new[] { WindowId.M200_Garage, WindowId.M300_Rewards });
             return data;
         }

@@ -32,6 +32,7 @@ namespace ECDS2017.Player
                     StartWindows.Splash(),
                     StartWindows.Welcome(),
                     StartWindows.Home(bar),
+                    DrivingAssets.ZoneSelection(bar),
                     StartWindows.Loading(),
                     Popup<P400_ErrorWindowViewController>(WindowId.P400_Error, popupOut, "Ok"),
                     Popup<P401_ErrorWindowViewController>(WindowId.P401_Error, popupOut, "Go2Gacha"),
