@@ -2,13 +2,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using DRATAVIO.ECDS2017.SaveGame.Data;
-using ECDS2017.Player;
 using GameLibrary.Core.App;
 using GameLibrary.Core.Data.Serialization.Conflict;
 using GameLibrary.Core.Data.Serialization.Implementation;
-using GameLibrary.Gameplay.Tweaks.Addons;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using GameLibrary.Core.Data;
 using GameLibrary.Core.Data.Attributes;
 using GameLibrary.Core.Data.Serialization;
@@ -74,16 +71,6 @@ namespace ECDS2017.Tests
             Assert.Null(Read(null, new byte[] { 1, 2, 3 }));
         }
 
-        private static GameApp StartApp()
-        {
-            GameScenes.Register();
-            SceneManager.LoadScene(GameScenes.APP);
-            EngineLoop.Frame();
-            GameApp app = GameApp.Instance;
-            Assert.True(EngineLoop.RunUntil(() => app.IsReady && app.GetAddon<TweaksBackendAddon>(TweaksBackendAddon.ADDON_TOKEN).Data != null, 10f));
-            return app;
-        }
-
         private static DataContextReader ReadSide(bool _sideA)
         {
             DataSerializerReader reader = DataSerializerFactory.CreateReader("Dual", null, GameApp.Instance.GetOverrideCAPA("Dual"));
@@ -101,7 +88,8 @@ namespace ECDS2017.Tests
         [Fact]
         public void TheDualSerializerWritesItsActiveSideAndReadsBackTheChosenOne()
         {
-            GameApp app = StartApp();
+            StartTests.ToHome();
+            GameApp app = GameApp.Instance;
             Box box = new Box { Text = "settings" };
             DataSerializerWriter writer = DataSerializerFactory.CreateWriter("Dual", new Dictionary<string, object> { { "ActivateSerializerA", false } }, app.GetOverrideCAPA("Dual"));
             writer.CreateContext(GameApp.APP_CONTEXT, null);
@@ -119,7 +107,7 @@ namespace ECDS2017.Tests
         [Fact]
         public void OlderSlotDataIsUpgradedThroughUpgradeCustom()
         {
-            StartApp();
+            StartTests.ToHome();
             DataSerializerWriter writer = DataSerializerFactory.CreateWriter("BinaryStream", null, null);
             DataContextWriter context = writer.CreateContext("OldSlot", null);
             context.WriteMasterHeader();

@@ -71,6 +71,7 @@ namespace GameLibrary.Core.App
         #endregion
 
         private readonly List<Addon> m_addons = new List<Addon>();
+        private List<KeyValuePair<Addon, MethodInfo>> m_lateUpdates = new List<KeyValuePair<Addon, MethodInfo>>();
 
         public bool IsReady { get; private set; }
         public UserManager UserMgr { get; private set; }
@@ -144,6 +145,8 @@ namespace GameLibrary.Core.App
             {
                 config.CreateAddon();
             }
+            m_lateUpdates = m_addons.Select(a => new KeyValuePair<Addon, MethodInfo>(a, a.GetType().GetMethod("LateUpdate", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)))
+                .Where(p => p.Value != null).ToList();
         }
 
         private IEnumerator Start()
@@ -183,7 +186,10 @@ namespace GameLibrary.Core.App
         /// Addons are no components: the app passes its LateUpdate on to those that have one.
         private void LateUpdate()
         {
-            m_addons.ForEach(a => a.GetType().GetMethod("LateUpdate", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(a, null));
+            foreach (KeyValuePair<Addon, MethodInfo> late in m_lateUpdates)
+            {
+                late.Value.Invoke(late.Key, null);
+            }
         }
 
         private void OnDestroy()
