@@ -9,6 +9,8 @@ using GameLibrary.Core.SaveGame.Data;
 using GameLibrary.Core.UI.Addons;
 using GameLibrary.Core.UI.Windows.Controller;
 using GameLibrary.Core.UI.Windows.Database;
+using GameLibrary.OnLine.Time.Addons;
+using GameLibrary.OnLine.Time.SaveGame.Data;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -81,6 +83,12 @@ namespace ECDS2017.Tests
             ToHome();
             Assert.False(User.IsNew);
             Assert.Equal(1234u, User.Wallet.GetQuantityOfCurrency("Soft"));
+
+            // a start that buys nothing is still counted on the next: the app saves when it quits
+            Application.Quit();
+            EngineLoop.Reset();
+            ToHome();
+            Assert.Equal(3d, ((TimeManagerAddonUserData)User.GetAddonData(TimeManagerBackendAddon.ADDON_TOKEN)).TotalSessions);
         }
 
         [Fact]

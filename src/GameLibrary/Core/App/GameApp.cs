@@ -192,6 +192,20 @@ namespace GameLibrary.Core.App
             }
         }
 
+        /// A mobile app may be ended while in the background: the game and the app data are written at once.
+        private void OnApplicationPause(bool _paused)
+        {
+            if (_paused)
+            {
+                SaveAllNow();
+            }
+        }
+
+        private void OnApplicationQuit()
+        {
+            SaveAllNow();
+        }
+
         private void OnDestroy()
         {
             if (UserMgr == null)
@@ -308,6 +322,18 @@ namespace GameLibrary.Core.App
                 yield return writer.Close();
             }
             _onDone(saved);
+        }
+
+        private void SaveAllNow()
+        {
+            if (UserMgr != null && UserMgr.GetCurrentUser != null)
+            {
+                ConsumeIterator(Save(USER_CONTEXT, UserMgr.GetCurrentUser, _ok => { }));
+            }
+            if (AppData != null)
+            {
+                ConsumeIterator(Save(APP_CONTEXT, AppData, _ok => { }));
+            }
         }
 
         private void LoadAppData()
