@@ -133,8 +133,10 @@ namespace ECDS2017.Tests
 
             PlayerScreen.MovePlayerCar(new Vector3(300f, 0f, 0f));
             Assert.Equal((true, false, ZoneType.OFFROAD), (loading, windows.IsLoadingWindowShown, Slot.CurrenZone));
-            Assert.Equal(new[] { 0f, 1f / 3f, 2f / 3f }, substances);
-            Assert.Equal(new[] { 0f, 0.3f, 0.6f, 1f }, level.Select(p => (float)System.Math.Round(p, 2)));
+            // ShowLoading configures the loading window as it shows it and once more: the substances bake twice and the level
+            // is asked for twice, but streams once (the second ask finds it listed, loading)
+            Assert.Equal(new[] { 0f, 1f / 3f, 2f / 3f, 0f, 1f / 3f, 2f / 3f }, substances);
+            Assert.Equal(new[] { 0f, 0f, 0.3f, 0.6f, 1f }, level.Select(p => (float)System.Math.Round(p, 2)));
             Assert.Equal("ActionPhase, City, Offroad", Scenes);
             Assert.Single(Object.FindObjectsOfType<WrongVehicleWarning>());
 

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.SceneManagement (part of the plain Unity engine stand-in, see README): scenes that the
 // player registers (build index and name -> code that builds them); single and additive loads, sync (done at
-// the start of the next frame, as in Unity) and async (AsyncOperation over a few frames), unloads, sceneLoaded.
+// the start of the next frame, as in Unity) and async (AsyncOperation over a few frames; the scene is listed, not yet
+// loaded, from the call on, as in Unity), unloads, sceneLoaded.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -91,6 +92,7 @@ namespace UnityEngine.SceneManagement
             public Registered Scene;
             public LoadSceneMode Mode;
             public AsyncOperation Operation;
+            public SceneData Data;
             public int Frames;
         }
 
@@ -201,7 +203,12 @@ namespace UnityEngine.SceneManagement
                 Debug.LogError("Scene '" + _what + "' couldn't be loaded because it has not been added to the build settings");
                 return null;
             }
-            s_pending.Add(new Pending { Scene = _scene, Mode = _mode, Operation = _op });
+            SceneData data = new SceneData { Name = _scene.Name, BuildIndex = _scene.BuildIndex };
+            if (_op != null)
+            {
+                s_loaded.Add(data);
+            }
+            s_pending.Add(new Pending { Scene = _scene, Mode = _mode, Operation = _op, Data = data });
             return _op;
         }
 
@@ -253,7 +260,7 @@ namespace UnityEngine.SceneManagement
                     }
                 }
                 s_pending.Remove(p);
-                DoLoad(p.Scene, p.Mode);
+                DoLoad(p.Scene, p.Mode, p.Data);
                 p.Operation?.Complete();
             }
         }
@@ -273,23 +280,26 @@ namespace UnityEngine.SceneManagement
             sceneUnloaded?.Invoke(new Scene(_scene));
         }
 
-        static void DoLoad(Registered _scene, LoadSceneMode _mode)
+        static void DoLoad(Registered _scene, LoadSceneMode _mode, SceneData _data)
         {
             if (_mode == LoadSceneMode.Single)
             {
-                foreach (SceneData loaded in s_loaded.ToList())
+                foreach (SceneData loaded in s_loaded.Where(s => s.Loaded).ToList())
                 {
                     DoUnload(loaded);
                 }
             }
-            SceneData data = new SceneData { Name = _scene.Name, BuildIndex = _scene.BuildIndex, Loaded = true };
-            s_loaded.Add(data);
+            _data.Loaded = true;
+            if (!s_loaded.Contains(_data))
+            {
+                s_loaded.Add(_data);
+            }
             if (_mode == LoadSceneMode.Single)
             {
-                s_active = data;
+                s_active = _data;
             }
-            EngineLoop.Deferred(data, _scene.Build);
-            sceneLoaded?.Invoke(new Scene(data), _mode);
+            EngineLoop.Deferred(_data, _scene.Build);
+            sceneLoaded?.Invoke(new Scene(_data), _mode);
         }
 
         internal static void ResetScenes()

@@ -662,7 +662,8 @@ namespace GameLibrary.Core.UI.Windows.Controller
 				{
 					LoadingWindow.Show(false, null, _configuration);
 				}
-				else if (_configuration != null)
+
+				if (_configuration != null)
 				{
 					LoadingWindow.ReconfigureView(_configuration);
 				}
