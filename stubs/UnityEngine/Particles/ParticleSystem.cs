@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine.ParticleSystem and ParticleSystemRenderer (part of the plain Unity engine stand-in, see
-// README): a system holds its main-module settings and its playing state; no particles are emitted.
+// README): a system holds its main-module settings and its playing state (a system that does not loop stops once its
+// duration has passed in scaled time, as in Unity); no particles are emitted.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -61,7 +63,9 @@ namespace UnityEngine
         [SerializeField] MinMaxCurve m_StartSize = 1f;
         [SerializeField] bool m_Looping = true;
         [SerializeField] int m_MaxParticles = 1000;
+        [SerializeField] float m_Duration = 5f;
         bool m_playing;
+        float m_playTime;
 
         public MainModule main
         {
@@ -70,7 +74,7 @@ namespace UnityEngine
 
         public bool isPlaying
         {
-            get { return m_playing; }
+            get { return m_playing && (m_Looping || Time.time - m_playTime < m_Duration); }
         }
 
         IEnumerable<ParticleSystem> Systems(bool _withChildren)
@@ -80,9 +84,10 @@ namespace UnityEngine
 
         public void Play(bool _withChildren = true)
         {
-            foreach (ParticleSystem ps in Systems(_withChildren))
+            foreach (ParticleSystem ps in Systems(_withChildren).Where(ps => !ps.isPlaying))
             {
                 ps.m_playing = true;
+                ps.m_playTime = Time.time;
             }
         }
 
