@@ -33,18 +33,26 @@ namespace ECDS2017.Player
             return Object.FindObjectsOfType<T>().Where(c => !(c is Behaviour b) || b.enabled);
         }
 
+        // while a popup is open, its background covers the whole screen: a touch reaches only the topmost popup
+        private static bool Reachable(Component _c)
+        {
+            UIBackendAddon ui = GameApp.IsInstanceValid ? GameApp.Instance.GetAddon<UIBackendAddon>(UIBackendAddon.ADDON_TOKEN) : null;
+            PopupWindow popup = ui != null && ui.WindowManager != null ? ui.WindowManager.CurrentPopup : null;
+            return popup == null || !popup.IsLoaded || _c.transform.IsChildOf(popup.ViewController.transform);
+        }
+
         /// Presses the topmost visible button or toggle of that name, as a touch would ("name#2": the second of
-        /// that name on screen).
+        /// that name on screen); under an open popup, only the topmost popup's.
         public static bool Tap(string _name)
         {
             Selectable target = Find<Selectable>(_name);
             // or else the one button of the item that shows that text (a store's pack by its title, amount or price)
             Component label = target != null ? null : Visible<Component>()
-                .Where(c => string.Equals(((c as TMP_Text)?.text ?? (c as Text)?.text)?.Trim(), _name, System.StringComparison.OrdinalIgnoreCase))
+                .Where(c => string.Equals(((c as TMP_Text)?.text ?? (c as Text)?.text)?.Trim(), _name, System.StringComparison.OrdinalIgnoreCase) && Reachable(c))
                 .OrderBy(c => Order(c.transform), System.StringComparer.Ordinal).LastOrDefault();
             for (Transform t = label != null ? label.transform : null; t != null && target == null; t = t.parent)
             {
-                Selectable[] inside = t.GetComponentsInChildren<Selectable>().Where(s => s.enabled && s.IsInteractable()).ToArray();
+                Selectable[] inside = t.GetComponentsInChildren<Selectable>().Where(s => s.enabled && s.IsInteractable() && Reachable(s)).ToArray();
                 if (inside.Length > 1)
                 {
                     break;
@@ -68,7 +76,7 @@ namespace ECDS2017.Player
         private static T Find<T>(string _name) where T : Selectable
         {
             string[] parts = _name.Split('#');
-            List<T> found = Visible<T>().Where(s => string.Equals(NameOf(s), parts[0], System.StringComparison.OrdinalIgnoreCase) && s.IsInteractable())
+            List<T> found = Visible<T>().Where(s => string.Equals(NameOf(s), parts[0], System.StringComparison.OrdinalIgnoreCase) && s.IsInteractable() && Reachable(s))
                 .OrderBy(s => Order(s.transform), System.StringComparer.Ordinal).ToList();
             return parts.Length == 1 ? found.LastOrDefault() : int.TryParse(parts[1], out int n) ? found.ElementAtOrDefault(n - 1) : null;
         }

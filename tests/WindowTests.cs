@@ -116,11 +116,11 @@ namespace ECDS2017.Tests
         public void ChangingTheLocaleRetranslatesOpenWindowsAndIsKeptForTheNextStart()
         {
             WindowManager windows = Start().WindowManager;
-            PlayerScreen.Tap("P001_Settings");
-            EngineLoop.RunUntil(() => windows.IsReady, 1f);
             windows.NavigateTo(WindowId.P400_Error);
             EngineLoop.Frame();
             var p400 = (P400_ErrorWindowViewController)windows.GetActiveWindow(WindowId.P400_Error).ViewController;
+            windows.NavigateTo(WindowId.P001_Settings);
+            EngineLoop.RunUntil(() => windows.IsReady, 1f);
             OkLabel ok = new GameObject("ok").AddComponent<OkLabel>();
             string english = ok.Text;
 
