@@ -15,6 +15,7 @@ namespace ECDS2017.Player
         public static NtpServer Ntp;
         public static HttpDateServer Http;
         private static float s_shownSync = float.NaN;
+        private static int s_httpAnswered;
 
         /// Starts both on free ports of 127.0.0.1; those not named in _running ("ntp,http") stop at once, so that the
         /// config lists a server that is down.
@@ -39,6 +40,7 @@ namespace ECDS2017.Player
             Http?.Dispose();
             Ntp = null;
             Http = null;
+            s_httpAnswered = 0;
         }
 
         /// The config's ServerList: the NTP server, then the HTTP one (none when they were not started).
@@ -53,14 +55,18 @@ namespace ECDS2017.Player
             return list;
         }
 
-        /// Prints the time that a sync brought (the ticks in between repeat it).
+        /// Prints the time that a sync brought, at the sync's own event (the ticks, also while it runs, repeat the time and
+        /// say no server), and which server answered: the HTTP one is asked only once the NTP one failed.
         public static void Show(bool _fromServer, DateTime _time)
         {
             TimeManagerBackendAddon addon = GameApp.Instance.GetAddon<TimeManagerBackendAddon>(TimeManagerBackendAddon.ADDON_TOKEN);
-            if (addon != null && addon.HasReceivedTime && addon.LastSyncTime != s_shownSync)
+            if (addon != null && addon.HasReceivedTime && !addon.RequestInProgess && addon.LastSyncTime != s_shownSync)
             {
                 s_shownSync = addon.LastSyncTime;
-                Debug.Log("TimeManager: time received from " + (_fromServer ? "a time server" : "no server, local clock") + ": " + _time.ToString("yyyy-MM-dd HH:mm:ss.fff"));
+                int httpAnswered = Http != null ? Http.Answered : 0;
+                string server = !_fromServer ? "no server, local clock" : httpAnswered != s_httpAnswered ? "the HTTP server" : "the NTP server";
+                s_httpAnswered = httpAnswered;
+                Debug.Log("TimeManager: time received from " + server + ": " + _time.ToString("yyyy-MM-dd HH:mm:ss.fff"));
             }
         }
     }

@@ -1,8 +1,6 @@
 using System.Linq;
 using DRATAVIO.ECDS2017.UI.Windows;
 using DRATAVIO.ECDS2017.UI.Windows.Components;
-using GameLibrary.Core.App;
-using GameLibrary.Core.UI.Addons;
 using GameLibrary.Core.UI.Addons.Config;
 using GameLibrary.Core.UI.Input.Model.Navigation;
 using GameLibrary.Core.UI.Windows.Animation.Model;
@@ -66,26 +64,6 @@ namespace ECDS2017.Player
             return bar.gameObject;
         }
 
-        // a window whose game controller comes with a later issue: a button to each window it offers, and one that
-        // stands for the settings' language switch
-        private static WindowData Navigation(WindowId _id, int _level, GameObject _bar, WindowId[] _connections, params WindowId[] _buttons)
-        {
-            WindowData data = Window(_id, WindowType.Navigation, () =>
-            {
-                PlainWindowViewController view = Root<PlainWindowViewController>(_id);
-                view.WindowId = _id;
-                view.NavigationBarPrefab = _bar;
-                foreach (WindowId target in _buttons)
-                {
-                    StartWindows.Navigation(view.gameObject, target.ToString(), target);
-                }
-                return Button(view, "Language", "ChangeLocale");
-            }, "InputBack", "WindowConfiguration");
-            data.Level = _level;
-            data.Connections = _connections.ToList();
-            return data;
-        }
-
         // a popup whose buttons close it (through its InputBack), or call the controller's method after the colon
         private static WindowData Popup<T>(WindowId _id, AnimationClip _out, params string[] _buttons) where T : PopupWindowViewController
         {
@@ -128,28 +106,9 @@ namespace ECDS2017.Player
             return button;
         }
 
-        private static GameObject Button(Component _view, string _name, string _method)
-        {
-            Click(Button(_view.gameObject, _name)).AddPersistentListener(_view, _method);
-            return _view.gameObject;
-        }
-
         internal static UnityEvent Click(GameObject _button)
         {
             return _button.GetComponent<Button>().onClick;
-        }
-    }
-
-    /// A navigation window of the database whose game controller comes with a later issue.
-    public class PlainWindowViewController : ECDS2017NavigationWindowViewController
-    {
-        // as the settings popup (P001) does: the next language, kept in the app data
-        public void ChangeLocale()
-        {
-            UIAddonData data = (UIAddonData)GameApp.Instance.AppData.GetAddonData(UIBackendAddon.ADDON_TOKEN);
-            data.Locale = data.Locale == SystemLanguage.English ? SystemLanguage.Spanish : SystemLanguage.English;
-            TranslationMgr.LoadLocale(data.Locale);
-            GameApp.Instance.RequestSaveAppData();
         }
     }
 }

@@ -1,10 +1,11 @@
 // Stands in for a web server used as a time source (stubs/Servers, see README): a small working HTTP server on
-// 127.0.0.1 that answers every request with 200 and a real Date header from its clock.
+// 127.0.0.1 that answers every request with 200 and a real Date header from its clock (and counts its answers).
 using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Servers
@@ -17,6 +18,14 @@ namespace Servers
         public Func<DateTime> Clock = () => DateTime.UtcNow;
 
         public int Port { get; private set; }
+
+        // the requests it has answered
+        public int Answered
+        {
+            get { return m_answered; }
+        }
+
+        int m_answered;
 
         public string Url
         {
@@ -61,6 +70,7 @@ namespace Servers
                     {
                     }
                     string date = Clock().ToString("r");
+                    Interlocked.Increment(ref m_answered);
                     byte[] reply = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nDate: " + date + "\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
                     stream.Write(reply, 0, reply.Length);
                     Console.WriteLine("HTTP stand-in 127.0.0.1:" + Port + ": sent Date: " + date);
