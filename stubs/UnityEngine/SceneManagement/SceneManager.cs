@@ -229,7 +229,7 @@ namespace UnityEngine.SceneManagement
 
         static AsyncOperation Unload(SceneData _scene)
         {
-            if (_scene == null || s_loaded.Count <= 1)
+            if (_scene == null || !_scene.Loaded || s_loaded.Count <= 1)
             {
                 return null;
             }
