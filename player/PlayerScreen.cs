@@ -51,18 +51,43 @@ namespace ECDS2017.Player
                 }
                 target = inside.FirstOrDefault();
             }
-            return target != null && target.Press();
+            // or else the immediate-mode GUI button of that text drawn in the last frame (it answers in the next)
+            return target != null ? target.Press() : GUI.Press(_name);
         }
 
-        /// Drags the visible slider of that name to the value.
+        /// Drags the visible slider of that name to the value, or picks that entry (from 0) of the dropdown.
         public static bool Set(string _name, float _value)
         {
             Slider target = Find<Slider>(_name);
+            Dropdown dropdown = target != null ? null : Find<Dropdown>(_name);
             if (target != null)
             {
                 target.value = _value;
             }
-            return target != null;
+            else if (dropdown != null)
+            {
+                dropdown.value = (int)_value;
+            }
+            return target != null || dropdown != null;
+        }
+
+        /// A finger pressed at _from, moved to _to over the next frames with that pressure, then lifted (screen pixels).
+        public static void Drag(Vector2 _from, Vector2 _to, float _pressure)
+        {
+            const int steps = 10;
+            Vector2 at = _from;
+            for (int i = 0; i <= steps + 1 && !EngineLoop.QuitRequested; i++)
+            {
+                Vector2 next = Vector3.Lerp(_from, _to, System.Math.Min(i, steps) / (float)steps);
+                Input.SetTouches(new Touch
+                {
+                    position = next, deltaPosition = next - at, pressure = _pressure, maximumPossiblePressure = Input.MaximumPossiblePressure,
+                    phase = i == 0 ? TouchPhase.Began : i > steps ? TouchPhase.Ended : TouchPhase.Moved
+                });
+                at = next;
+                EngineLoop.Frame();
+            }
+            Input.SetTouches();
         }
 
         private static T Find<T>(string _name) where T : Selectable
@@ -118,6 +143,10 @@ namespace ECDS2017.Player
             {
                 Print(text, group.Key != null ? group.Key.name : "scene", group);
             }
+            if (GUI.Drawn.Count > 0)
+            {
+                text.AppendLine("[GUI]" + string.Concat(GUI.Drawn.Select(d => "\n  " + (d.Value ? "<" + d.Key + ">" : d.Key.Trim()))));
+            }
             GarageStandCarSelector stand = Object.FindObjectOfType<GarageStandCarSelector>();
             if (stand != null)
             {
@@ -128,6 +157,17 @@ namespace ECDS2017.Player
             if (IronSource.Banner != null)
             {
                 text.AppendLine("[banner] " + IronSource.Banner);
+            }
+            // the garage's free view: its orbit camera the only garage camera on
+            foreach (DRATAVIO_OrbitCamera orbit in Visible<DRATAVIO_OrbitCamera>().Where(o => Visible<Camera>().Count(c => c.transform.parent == o.transform.parent) == 1))
+            {
+                Vector3 angles = orbit.transform.eulerAngles;
+                text.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "[orbit camera] round the stand: yaw {0:0}°, pitch {1:0}°",
+                    (angles.y + 540f) % 360f - 180f, (angles.x + 540f) % 360f - 180f));
+            }
+            foreach (MaterialDropdown paints in Visible<MaterialDropdown>())
+            {
+                text.AppendLine("[materials] " + string.Join(", ", paints.meshes.Select(m => m.name + " (" + m.sharedMaterial.name + ")")));
             }
             GameObject car = GameObject.FindWithTag("Player");
             RCC_Camera view = Object.FindObjectOfType<RCC_Camera>();

@@ -47,7 +47,7 @@ namespace ECDS2017.Player
             return 0;
         }
 
-        /// Runs one typed command: tap, set, wait, show, move, load, quit.
+        /// Runs one typed command: tap, set, wait, show, move, drag, load, quit.
         public static void Execute(string _command)
         {
             string[] words = _command.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -61,7 +61,7 @@ namespace ECDS2017.Player
                     Console.WriteLine(PlayerScreen.Tap(string.Join(" ", words, 1, words.Length - 1)) ? "tapped" : "no such button");
                     break;
                 case "set":
-                    Console.WriteLine(words.Length > 2 && PlayerScreen.Set(string.Join(" ", words, 1, words.Length - 2), Float(words, words.Length - 1)) ? "set" : "no such slider");
+                    Console.WriteLine(words.Length > 2 && PlayerScreen.Set(string.Join(" ", words, 1, words.Length - 2), Float(words, words.Length - 1)) ? "set" : "no such slider or dropdown");
                     break;
                 case "wait":
                     bool paced = EngineLoop.Paced;
@@ -75,6 +75,10 @@ namespace ECDS2017.Player
                 case "move":
                     Console.WriteLine(PlayerScreen.MovePlayerCar(new Vector3(Float(words, 1), Float(words, 2), Float(words, 3))) ? "moved" : "no car");
                     break;
+                case "drag":
+                    PlayerScreen.Drag(new Vector2(Float(words, 1), Float(words, 2)), new Vector2(Float(words, 3), Float(words, 4)), words.Length > 5 ? Float(words, 5) : 1f);
+                    Console.WriteLine("dragged");
+                    break;
                 case "load":
                     SceneManager.LoadScene(string.Join(" ", words, 1, words.Length - 1));
                     break;
@@ -82,7 +86,7 @@ namespace ECDS2017.Player
                     Application.Quit();
                     break;
                 default:
-                    Console.WriteLine("commands: tap <button>, set <slider> <value>, wait <seconds>, show, move <x> <y> <z>, load <scene>, quit");
+                    Console.WriteLine("commands: tap <button>, set <slider> <value>, wait <seconds>, show, move <x> <y> <z>, drag <x0> <y0> <x1> <y1> [pressure], load <scene>, quit");
                     break;
             }
         }

@@ -231,7 +231,7 @@ namespace ECDS2017.Player
         {
             RuntimeAnimatorController clips = new RuntimeAnimatorController().AddState("RestingBox", new AnimationClip("RestingBox", 2f), null, true)
                 .AddState("Open", new AnimationClip("OpenBox", 1.5f, new AnimationEvent { time = 0.5f, functionName = "FxChestPlay" },
-                    new AnimationEvent { time = 1.5f, functionName = "OnOpenAnimationFinish" }), "OpenNew");
+                    new AnimationEvent { time = 1.5f, functionName = "OnOpenAnimationFinish" }), "OpenNew", false, ScriptableObject.CreateInstance<OpenNew>());
             MisteryBoxVisual box = Child<MisteryBoxVisual>(_parent, _name);
             box.rawImage = Child<RawImage>(box, "Image");
             box.renderToTextureObjects = Child<RectTransform>(box, "Chests").gameObject;

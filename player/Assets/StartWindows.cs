@@ -3,6 +3,7 @@ using DRATAVIO.ECDS2017.UI.Windows;
 using GameLibrary.Core.App.Utils;
 using GameLibrary.Core.UI.Input.Model.Navigation;
 using GameLibrary.Core.UI.Windows.Database;
+using GameLibrary.Core.UI.Windows.Utils;
 using TMPro;
 using UnityEngine;
 
@@ -41,6 +42,8 @@ namespace ECDS2017.Player
                 LoadingWindowViewController view = WindowAssets.Root<LoadingWindowViewController>(WindowId.Z001_Loading);
                 view.Screens = new[] { new Texture2D(1920, 1080) { name = "LoadingScreen1" }, new Texture2D(1920, 1080) { name = "LoadingScreen2" } };
                 view.SubstanceLoader = DrivingAssets.Substances(view);
+                view.BetaVersionLabel = Child<TextMeshProUGUI>(view, "BetaVersionLabel");
+                view.BetaVersionLabel.gameObject.AddComponent<ShowBuildVersion>().VersionLabel = view.BetaVersionLabel;
                 return view.gameObject;
             }, "NextLevelLoader");
         }

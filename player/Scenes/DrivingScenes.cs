@@ -10,9 +10,11 @@ using DRATAVIO.ECDS2017.Gameplay.MiniMap;
 using DRATAVIO.ECDS2017.SceneTools;
 using DRATAVIO.ECDS2017.UI.Utils;
 using DRATAVIO.ECDS2017.UI.Windows;
+using DRATAVIO.ECDS2017.UI.Windows.Components;
 using GameLibrary.Core.App.Utils;
 using GameLibrary.Core.UI.Windows.Database;
 using GameLibrary.Core.UI.Windows.Utils;
+using TMPro;
 using UnityEngine;
 
 namespace ECDS2017.Player
@@ -49,6 +51,12 @@ namespace ECDS2017.Player
             minimap.TargetBlip = new GameObject("PlayerBlip").transform;
             minimap.TargetBlip.SetParent(minimap.transform, false);
             loader.SpawnLocations = s_zones.Select(z => SpawnLocation(z.Zone, z.Scene, z.X)).ToArray();
+            // the debug label of the car's position: it finds the car loader when a level is loaded (and removes itself)
+            DebugPosition position = new GameObject("DebugPosition", typeof(RectTransform), typeof(TextMeshProUGUI)).AddComponent<DebugPosition>();
+            foreach (SpawnLocationBehaviour spawn in loader.SpawnLocations)
+            {
+                spawn.LevelLoader.OnLoadFinishedEvent.AddPersistentListener(position, "OnLoadFinishedEventHandler");
+            }
 
             Tunnel(loader.SpawnLocations[0], loader.SpawnLocations[1], DrivingAssets.LoadingConfiguration());
             Tunnel(loader.SpawnLocations[0], loader.SpawnLocations[2], null);

@@ -1,3 +1,4 @@
+using System.Linq;
 using Extreme2017.Testing.SaveGame.UI;
 using DRATAVIO.ECDS2017.UI.Utils;
 using GameLibrary.Core.App;
@@ -50,7 +51,9 @@ namespace ECDS2017.Player
         }
 
         /// The save-game test menu: New and Load (Load only once the app is ready and has a save), then the game
-        /// panel. The app of scene 0 stands in for the test scene's own app, whose events the menu listens to.
+        /// panel; and its tools: a scene list whose button has RCC's demo load the chosen build index, and a material
+        /// list that paints a car body. The app of scene 0 stands in for the test scene's own app, whose events the
+        /// menu listens to.
         public static void SaveGameTest()
         {
             MenuLogic menu = new GameObject("SaveGameMenu", typeof(RectTransform)).AddComponent<MenuLogic>();
@@ -60,6 +63,17 @@ namespace ECDS2017.Player
             menu.NextWindow = (RectTransform)new GameObject("Game", typeof(RectTransform)).transform;
             Label(menu.NextWindow.gameObject, "Title").text = "Game ready";
             menu.NextWindow.gameObject.SetActive(false);
+            DRATAVIO_DropDownSceneSelection scenes = new GameObject("SceneSelection", typeof(RectTransform)).AddComponent<DRATAVIO_DropDownSceneSelection>();
+            scenes.mainUIscript = scenes.gameObject.AddComponent<RCC_Demo>();
+            scenes.option = Dropdown(scenes.gameObject, "Scenes");
+            scenes.option.options.AddRange(new[] { "App", "Empty", "Garage", "City", "Offroad", "Airport", "ActionPhase" }.Select(n => new Dropdown.OptionData(n)));
+            scenes.option.RefreshShownValue();
+            Button(scenes.gameObject, "LoadScene", scenes, "buttonPressed");
+            MaterialDropdown paint = new GameObject("MaterialSelection", typeof(RectTransform)).AddComponent<MaterialDropdown>();
+            paint.materialDropdown = Dropdown(paint.gameObject, "Materials");
+            paint.materialDropdown.onValueChanged.AddPersistentListener(paint, "ChangeMaterial");
+            paint.meshes = new Renderer[] { new GameObject("CarBody").AddComponent<MeshRenderer>() };
+            paint.materialList = CarAssets.Colors().Colors.Select(c => c.MaterialGarage).ToArray();
             GameApp app = GameApp.Instance;
             app.OnAppReadyEvent.AddPersistentListener(menu, "OnAppReadyEventHandler");
             app.OnGameNewEvent.AddPersistentListener(menu, "OnLoadOrNewEvent");
@@ -83,6 +97,13 @@ namespace ECDS2017.Player
         private static Text Label(GameObject _parent, string _name)
         {
             return Child(_parent, _name).AddComponent<Text>();
+        }
+
+        private static Dropdown Dropdown(GameObject _parent, string _name)
+        {
+            Dropdown dropdown = Child(_parent, _name).AddComponent<Dropdown>();
+            dropdown.captionText = Label(dropdown.gameObject, "Label");
+            return dropdown;
         }
 
         private static Button Button(GameObject _parent, string _name, Object _target, string _method)

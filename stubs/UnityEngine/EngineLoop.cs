@@ -1,5 +1,5 @@
 // Part of the plain Unity engine stand-in (see README): the frame loop with simulated time that the Unity
-// player runs (Start, FixedUpdate and physics, Update, Invoke, coroutines, LateUpdate, end of frame, Destroy),
+// player runs (Start, FixedUpdate and physics, Update, Invoke, coroutines, LateUpdate, OnGUI, end of frame, Destroy),
 // the messages called by reflection, and the deferred Awake/OnEnable of scenes and instantiated hierarchies.
 // The player (player/) and the tests drive it.
 using System;
@@ -399,6 +399,9 @@ namespace UnityEngine
             }
             Coroutines.ResumeUpdate();
             Broadcast("LateUpdate", true);
+            GUI.BeginPass();
+            Broadcast("OnGUI", true);
+            GUI.EndPass();
             Coroutines.ResumeEndOfFrame();
 
             foreach (KeyValuePair<Object, float> d in s_destroyQueue.Where(d => d.Value <= Time.time).ToList())
@@ -476,6 +479,8 @@ namespace UnityEngine
             SceneManager.ResetScenes();
             Resources.Clear();
             Application.ResetState();
+            GUI.BeginPass();
+            GUI.EndPass();
             AndroidJavaClass.ResetState();
             GameLibrary.Platform.iOS.ReplayKit.Binding.ResetState();
         }

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.AnimationClip, AnimationEvent, RuntimeAnimatorController and StateMachineBehaviour (part
 // of the plain Unity engine stand-in, see README): clips animate nothing but have a length and events; the
-// controller is the clip data the player gives an Animator (its first state is the default state).
+// controller is the clip data the player gives an Animator (its first state is the default state), its states
+// with their StateMachineBehaviours.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -43,14 +44,17 @@ namespace UnityEngine
             public AnimationClip Clip;
             public string Parameter;
             public bool Loop;
+            public StateMachineBehaviour[] Behaviours;
         }
 
         internal readonly List<State> m_states = new List<State>();
 
-        // stand-in: adds a state playing _clip; setting the trigger (or the bool to true) named _parameter enters it
-        public RuntimeAnimatorController AddState(string _state, AnimationClip _clip, string _parameter = null, bool _loop = false)
+        // stand-in: adds a state playing _clip; setting the trigger (or the bool to true) named _parameter enters it;
+        // its behaviours hear it entered, updated and left
+        public RuntimeAnimatorController AddState(string _state, AnimationClip _clip, string _parameter = null, bool _loop = false,
+            params StateMachineBehaviour[] _behaviours)
         {
-            m_states.Add(new State { Name = _state, Clip = _clip, Parameter = _parameter, Loop = _loop });
+            m_states.Add(new State { Name = _state, Clip = _clip, Parameter = _parameter, Loop = _loop, Behaviours = _behaviours });
             return this;
         }
 

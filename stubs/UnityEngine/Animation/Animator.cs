@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Animator (part of the plain Unity engine stand-in, see README): records its parameters
 // and the state played, and plays the clips of the controller the player gives it (states entered by Play, by a
-// trigger or by a bool set to true), raising their animation events with SendMessage as Unity does.
+// trigger or by a bool set to true), raising their animation events with SendMessage as Unity does, and telling the
+// states' behaviours.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -118,8 +119,10 @@ namespace UnityEngine
 
         public void Play(int _stateNameHash, int _layer = -1, float _normalizedTime = float.NegativeInfinity)
         {
+            Notify("OnStateExit");
             m_state = m_Controller != null ? m_Controller.Find(_stateNameHash) : null;
             m_stateHash = _stateNameHash;
+            Notify("OnStateEnter");
             float length = m_state != null && m_state.Clip != null ? m_state.Clip.length : 0f;
             m_time = float.IsNegativeInfinity(_normalizedTime) ? 0f : _normalizedTime * length;
         }
@@ -136,9 +139,20 @@ namespace UnityEngine
 
         void Enter(RuntimeAnimatorController.State _state)
         {
+            Notify("OnStateExit");
             m_state = _state;
             m_stateHash = StringToHash(_state.Name);
             m_time = 0f;
+            Notify("OnStateEnter");
+        }
+
+        // the state's StateMachineBehaviours get OnStateEnter, OnStateUpdate and OnStateExit, as in Unity
+        void Notify(string _message)
+        {
+            foreach (StateMachineBehaviour b in m_state != null ? m_state.Behaviours : new StateMachineBehaviour[0])
+            {
+                EngineLoop.SendMessage(b, _message, this, GetCurrentAnimatorStateInfo(0), 0);
+            }
         }
 
         void EnterDefaultState()
@@ -161,6 +175,7 @@ namespace UnityEngine
 
         void Update()
         {
+            Notify("OnStateUpdate");
             if (m_state == null || m_state.Clip == null)
             {
                 return;

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Input, Touch, TouchPhase and KeyCode (part of the plain Unity engine stand-in, see
-// README): no touches and no keys unless the player or a test sets them with SetTouches / PressKey.
+// README): a touch screen that reports pressure; no touches and no keys unless the player or a test sets them with
+// SetTouches / PressKey.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -34,7 +35,10 @@ namespace UnityEngine
         static Touch[] s_touches = new Touch[0];
         static readonly Dictionary<KeyCode, int> s_keyDownFrame = new Dictionary<KeyCode, int>();
 
-        public static bool touchPressureSupported;
+        public static bool touchPressureSupported = true;
+
+        // stand-in: the device's Touch.maximumPossiblePressure (1 is the pressure of an average touch)
+        public const float MaximumPossiblePressure = 5f;
 
         public static int touchCount
         {
