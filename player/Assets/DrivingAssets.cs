@@ -26,7 +26,7 @@ namespace ECDS2017.Player
                 view.AvailableSpawnLocations = CarAssets.SpawnLocations();
                 view.ZoneLoaderPrefab = EngineLoop.Asset(() =>
                 {
-                    GameObject zone = new GameObject("Zone", typeof(RectTransform), typeof(Button));
+                    GameObject zone = WindowAssets.Sounding(new GameObject("Zone", typeof(RectTransform), typeof(Button)));
                     WindowAssets.Click(zone).AddPersistentListener(zone.AddComponent<ZoneLoaderButton>(), "OnClickEventHandler");
                     return Placeholders.Fill(zone, "Zone2Load");
                 });

@@ -112,10 +112,10 @@ namespace ECDS2017.Player
             Button(panel.StartParentObject, "Exit", panel, "ExitButton");
             panel.EndParentObject = Child<RectTransform>(panel, "EndButtons").gameObject;
             Button(panel.EndParentObject, "Claim", panel, "ClaimButton");
-            Button(panel.EndParentObject, "ClaimX2", panel, "ClaimX2Button", "challenge_x2_incentivized");
+            RewardWindows.WatchVideo(Button(panel.EndParentObject, "ClaimX2", panel, "ClaimX2Button", "challenge_x2_incentivized"), "challenge_x2_incentivized");
 
             InputWindowNavigation pause = Child<InputWindowNavigation>(view, "Pause");
-            pause.gameObject.AddComponent<UnityEngine.UI.Button>();
+            WindowAssets.Sounding(pause.gameObject.AddComponent<UnityEngine.UI.Button>().gameObject);
             pause.WindowId = WindowId.G101_Pause;
             WindowAssets.Click(pause.gameObject).AddPersistentListener(pause, "Action");
             return view.gameObject;

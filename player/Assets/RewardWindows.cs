@@ -66,7 +66,9 @@ namespace ECDS2017.Player
                     ECDS2017_Inventory_SkipTimePopup skip = v.SkipTimePopUPController = Child<ECDS2017_Inventory_SkipTimePopup>(v, "SkipTime");
                     skip.InputBack = v.InputBack;
                     skip.lb_OpenNowButtonText = Label(Button(skip, "OpenNow", skip, "SkipTimeWithHardCurrency"), "Price");
-                    skip.lb_SkipTimeButtonText = Label(Button(skip, "SkipWithVideo", skip, "SkipTimeWithVideoReward"), "Label");
+                    GameObject video = Button(skip, "SkipWithVideo", skip, "SkipTimeWithVideoReward");
+                    skip.lb_SkipTimeButtonText = Label(video, "Label");
+                    WatchVideo(video, skip.SkiptTimeTocken_VideoReward);
                 }),
                 Popup<P305_RewardsWindowViewController>(WindowId.P305_Rewards, null, v =>
                 {
@@ -194,7 +196,7 @@ namespace ECDS2017.Player
             cards.ContinueLabel = Label(next, "Label");
             cards.CardItemPrefab = EngineLoop.Asset(() =>
             {
-                RewardCardItem card = new GameObject("Card", typeof(RectTransform), typeof(Button)).AddComponent<RewardCardItem>();
+                RewardCardItem card = WindowAssets.Sounding(new GameObject("Card", typeof(RectTransform), typeof(Button))).AddComponent<RewardCardItem>();
                 card.CardItemPrefab = EngineLoop.Asset(CardFace).GetComponent<CardItem>();
                 card.CardParent = card.transform;
                 WindowAssets.Click(card.gameObject).AddPersistentListener(card, "OnTap");
@@ -255,6 +257,14 @@ namespace ECDS2017.Player
             GameObject child = new GameObject(_name, typeof(RectTransform));
             child.transform.SetParent(_parent.transform, false);
             return child.GetComponent<T>() ?? child.AddComponent<T>();
+        }
+
+        /// A video button's analytics: an incentivized video at its location, sent on its click (P303's x2 sends its own).
+        internal static void WatchVideo(GameObject _button, string _location)
+        {
+            WatchVideoFireAnalytics watch = _button.AddComponent<WatchVideoFireAnalytics>();
+            watch.Location = _location;
+            WindowAssets.Click(_button).AddPersistentListener(watch, "OnClick");
         }
 
         private static TMP_Text Label(Component _parent, string _name)

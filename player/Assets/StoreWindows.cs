@@ -1,4 +1,5 @@
 using System.Linq;
+using DRATAVIO.ECDS2017.Analytics;
 using DRATAVIO.ECDS2017.Gameplay.Revenue;
 using DRATAVIO.ECDS2017.UI.Components;
 using DRATAVIO.ECDS2017.UI.Utils;
@@ -40,7 +41,7 @@ namespace ECDS2017.Player
                 P900_StoreWindowViewController view = WindowAssets.Root<P900_StoreWindowViewController>(WindowId.P900_Store);
                 view.WindowId = WindowId.P900_Store;
                 view.NavigationBarPrefab = _bar;
-                view.StoreItemPrefab = Item(false);
+                view.StoreItemPrefab = Item(false, "store");
                 ToggleGroup tabs = view.gameObject.AddComponent<ToggleGroup>();
                 view.CashToggle = Tab(view, tabs, "Cash", out view.CashToggleLabel, out view.CashStoreParent);
                 view.GoldToggle = Tab(view, tabs, "Gold", out view.GoldToggleLabel, out view.GoldStoreParent);
@@ -51,19 +52,22 @@ namespace ECDS2017.Player
             }, "InputBack");
         }
 
-        public static WindowData NotEnoughCurrency(AnimationClip _out)
+        // no exit clip: P302 hands over to the store at once (the window manager drops a navigation asked for while a
+        // popup animates out)
+        public static WindowData NotEnoughCurrency()
         {
-            return Popup(WindowId.P302_Purchase, _out, () =>
+            return Popup(WindowId.P302_Purchase, null, () =>
             {
                 P302_PurchaseWindowViewController view = WindowAssets.Root<P302_PurchaseWindowViewController>(WindowId.P302_Purchase);
                 view.Catalog = StoreAssets.Catalog();
                 view.StoreWindowConfiguration = Configuration();
-                view.ItemPrefab = Item(true);
+                view.ItemPrefab = Item(true, "not_enough_currency");
                 view.TitleLabel = Label(view, "Title");
                 view.ItemParent = Child(view, "Items");
-                InputWindowNavigation store = Navigation(view.gameObject, "GoToStore", WindowId.P900_Store, Configuration());
-                view.ButtonLabel = Label(store, "Label");
                 view.InputBack = Closing(view.gameObject);
+                // the store button closes P302 as it opens the store, which may ask for P302 again
+                InputWindowNavigation store = Navigation(view.gameObject, "GoToStore", WindowId.P900_Store, Configuration(), view.InputBack);
+                view.ButtonLabel = Label(store, "Label");
                 return view.gameObject;
             });
         }
@@ -93,6 +97,7 @@ namespace ECDS2017.Player
                 // a cover on the pack: tapped off, it shows the buy button with its price refreshed
                 PurchasePackItem pack = view.gameObject.AddComponent<PurchasePackItem>();
                 pack.RealButton = view.BuyButton = BuyButton(view.gameObject, "Buy", StoreAssets.Item(StoreAssets.STARTER_PACK));
+                RevenueStarted(view.BuyButton, "starter_pack");
                 pack.PurchaseButton = WindowAssets.Button(view.gameObject, "Pack");
                 WindowAssets.Click(pack.PurchaseButton).AddPersistentListener(pack, "HidePurchaseButton");
                 view.InputBack = Closing(view.gameObject);
@@ -100,11 +105,14 @@ namespace ECDS2017.Player
             });
         }
 
-        /// Home's part: the balances, the store, the entry points; and a banner while Home is in front.
+        /// Home's part: the balances, the store, the entry points; a banner while Home is in front, and an interstitial
+        /// each time Home comes to the front (back from driving, the garage or a popup) once its delay has passed.
         public static void AddToHome(M100_HomeWindowViewController _home)
         {
             _home.ShowBanner = true;
             _home.BannerToken = "home";
+            _home.ShowInterestitial = true;
+            _home.InterestitialToken = "home";
             Label(_home, "HardCurrency").gameObject.AddComponent<HardCurrencyDisplay>();
             Label(_home, "SoftCurrency").gameObject.AddComponent<SoftCurrencyDisplay>();
             Navigation(_home.gameObject, "P900_Store", WindowId.P900_Store, Configuration());
@@ -126,12 +134,13 @@ namespace ECDS2017.Player
             roam.SubTitle = Label(roam, "SubTitle");
         }
 
-        // a pack of a store: what it gives and, in P302, its price on its buy button (the whole item)
-        private static GameObject Item(bool _priceOnButton)
+        // a pack of a store: what it gives and, in P302, its price on its buy button (the whole item); the analytics
+        // of a real-money pack and of a video pack (the item fires the one of its kind)
+        private static GameObject Item(bool _priceOnButton, string _attribution)
         {
             return EngineLoop.Asset(() =>
             {
-                GameObject item = new GameObject("StoreItem", typeof(RectTransform), typeof(Button));
+                GameObject item = WindowAssets.Sounding(new GameObject("StoreItem", typeof(RectTransform), typeof(Button)));
                 ECDS2017BuyProductButton buy = item.AddComponent<ECDS2017BuyProductButton>();
                 PurchaseInAppWithButton view = item.AddComponent<PurchaseInAppWithButton>();
                 view.BuyButton = buy;
@@ -139,6 +148,8 @@ namespace ECDS2017.Player
                 view.QuantityLabel = Label(item.transform, "Quantity");
                 view.PriceLabel = Label(item.transform, "Price");
                 buy.AmountLabel = _priceOnButton ? Label(item.transform, "Amount") : null;
+                item.AddComponent<RevenueStartedFireAnalytics>().Attribution = _attribution;
+                item.AddComponent<WatchVideoFireAnalytics>();
                 return Placeholders.Fill(item, "AmountLabel", "HeaderAmountLabel");
             });
         }
@@ -152,6 +163,14 @@ namespace ECDS2017.Player
             return buy;
         }
 
+        // a real-money purchase started, sent on the buy button's click
+        private static void RevenueStarted(BuyProductButton _button, string _attribution)
+        {
+            RevenueStartedFireAnalytics revenue = _button.gameObject.AddComponent<RevenueStartedFireAnalytics>();
+            revenue.Attribution = _attribution;
+            WindowAssets.Click(_button.gameObject).AddPersistentListener(revenue, "OnClick");
+        }
+
         private static Toggle Tab(Component _view, ToggleGroup _group, string _name, out TMP_Text _label, out Transform _store)
         {
             Toggle toggle = new GameObject(_name, typeof(RectTransform)).AddComponent<Toggle>();
@@ -163,11 +182,15 @@ namespace ECDS2017.Player
             return toggle;
         }
 
-        private static InputWindowNavigation Navigation(GameObject _parent, string _name, WindowId _target, WindowConfiguration _config)
+        private static InputWindowNavigation Navigation(GameObject _parent, string _name, WindowId _target, WindowConfiguration _config, GUIInputBack _closing = null)
         {
             InputWindowNavigation nav = WindowAssets.Button(_parent, _name).AddComponent<InputWindowNavigation>();
             nav.WindowId = _target;
             nav.WindowConfiguration = _config;
+            if (_closing != null)
+            {
+                WindowAssets.Click(nav.gameObject).AddPersistentListener(_closing, "Action");
+            }
             WindowAssets.Click(nav.gameObject).AddPersistentListener(nav, "Action");
             return nav;
         }
@@ -194,7 +217,10 @@ namespace ECDS2017.Player
         private static WindowData Popup(WindowId _id, AnimationClip _out, System.Func<GameObject> _build, params string[] _leaveNull)
         {
             WindowData data = WindowAssets.Window(_id, WindowType.Popup, _build, _leaveNull);
-            data.Animations.Add(new GUIAnimation { AnimationContext = GUIAnimationContext.Exit, Animation = _out });
+            if (_out != null)
+            {
+                data.Animations.Add(new GUIAnimation { AnimationContext = GUIAnimationContext.Exit, Animation = _out });
+            }
             return data;
         }
     }

@@ -1,4 +1,5 @@
 using System.Linq;
+using DRATAVIO.ECDS2017.Audio.ManagerAudio;
 using DRATAVIO.ECDS2017.UI.Windows;
 using DRATAVIO.ECDS2017.UI.Windows.Components;
 using GameLibrary.Core.App;
@@ -41,7 +42,7 @@ namespace ECDS2017.Player
                     Popup<P404_PurchaseWindowViewController>(WindowId.P404_Purchase, popupOut, "Ok"),
                     Popup<P200_PurchaseWindowViewController>(WindowId.P200_Purchase, popupOut, v => { v.StoreWindowConfiguration = StoreWindows.Configuration(); v.ItemPrefab = EngineLoop.Asset(() =>
                         Placeholders.Fill(new GameObject("Item", typeof(RectTransform), typeof(PurchaseItemDetail)))); }, "Continue"),
-                    StoreWindows.NotEnoughCurrency(popupOut),
+                    StoreWindows.NotEnoughCurrency(),
                     StoreWindows.Store(bar, popupOut),
                     StoreWindows.Bundle(popupOut),
                     Popup<AppExitWindowViewController>(WindowId.P500_AppExit, popupOut, "Cancel", "Exit:CloseApp"),
@@ -123,9 +124,18 @@ namespace ECDS2017.Player
 
         internal static GameObject Button(GameObject _parent, string _name)
         {
-            GameObject button = new GameObject(_name, typeof(RectTransform), typeof(Button));
+            GameObject button = Sounding(new GameObject(_name, typeof(RectTransform), typeof(Button)));
             button.transform.SetParent(_parent.transform, false);
             return button;
+        }
+
+        /// A button's click sound, played first on its click: the Back sound on back and close buttons, else Click.
+        internal static GameObject Sounding(GameObject _button)
+        {
+            UI_AudioEvent sound = _button.AddComponent<UI_AudioEvent>();
+            sound.uiSoundType = _button.name == "Back" || _button.name == "Close" ? UI_SOUND_TYPE.Back : UI_SOUND_TYPE.Click;
+            Click(_button).AddPersistentListener(sound, "ReproduceUISoundEffect");
+            return _button;
         }
 
         private static GameObject Button(Component _view, string _name, string _method)

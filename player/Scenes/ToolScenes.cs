@@ -88,6 +88,7 @@ namespace ECDS2017.Player
         private static Button Button(GameObject _parent, string _name, Object _target, string _method)
         {
             Button button = Child(_parent, _name).AddComponent<Button>();
+            WindowAssets.Sounding(button.gameObject);
             button.onClick.AddPersistentListener(_target, _method);
             return button;
         }

@@ -1,3 +1,4 @@
+using DRATAVIO.ECDS2017.Analytics;
 using DRATAVIO.ECDS2017.Gameplay.Revenue;
 using GameLibrary.Revenue.IAP.Addons.Data;
 using UnityEngine.Events;
@@ -6,12 +7,16 @@ using UnityEngine.UI;
 namespace DRATAVIO.ECDS2017.UI.Windows.Components
 {
     /// A store item with its buy button (on the same object, before this one): buys the item, then tells who listens
-    /// that it was clicked. A video item is shown for the given rewarded-video placement.
+    /// that it was clicked. A video item is shown for the given rewarded-video placement. The analytics components of
+    /// the item fire on its click for their kind of item: a real-money purchase started, a video at its placement.
     public class PurchaseInAppWithButton : PurchaseItemDetail
     {
         public ECDS2017BuyProductButton BuyButton;
 
         public UnityEvent OnClickEvent = new UnityEvent();
+
+        private RevenueStartedFireAnalytics m_revenueStarted;
+        private WatchVideoFireAnalytics m_watchVideo;
 
         private void OnEnable()
         {
@@ -34,10 +39,25 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components
             SetInAppPurchaseItem(_item, _showPrice);
             BuyButton.Product = _item;
             BuyButton.UpdateLabel();
+
+            m_revenueStarted = _item.PurchaseWithRealMoney ? GetComponent<RevenueStartedFireAnalytics>() : null;
+            m_watchVideo = video != null ? GetComponent<WatchVideoFireAnalytics>() : null;
+            if (m_watchVideo != null)
+            {
+                m_watchVideo.Location = video.VideoToken;
+            }
         }
 
         private void OnClickHandler()
         {
+            if (m_revenueStarted != null)
+            {
+                m_revenueStarted.OnClick();
+            }
+            if (m_watchVideo != null)
+            {
+                m_watchVideo.OnClick();
+            }
             OnClickEvent.Invoke();
         }
     }
