@@ -98,8 +98,12 @@ namespace ECDS2017.Tests
             Assert.False(Slot.GetCarData(CarType.SC02_SUPERLIGHT).Owned.StoredValue);
             Assert.Equal((CarType.SC07_FORZONGTX, 1000u), (Slot.SelectedCarType, User.Wallet.GetQuantityOfCurrency("Soft")));
 
+            // P302's store button hands over to the store, which asks for P302 again when short; closing both, then
             // leaving the garage puts the current car back on the stand
-            Tap("Close", "Back");
+            Tap("GoToStore");
+            Assert.Equal(new[] { WindowId.P900_Store }, m_windows.PopupStack.Select(p => p.WindowId));
+            Tap("12,000", "Close", "Back", "Back");
+            Assert.Equal((WindowId.M100_Home, 0), (m_windows.CurrentWindow.WindowId, m_windows.PopupStack.Count));
             Assert.Equal("SC07_FORZONGTX Garage(Clone) RED Garage", Stand);
         }
 

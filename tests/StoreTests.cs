@@ -1,4 +1,6 @@
 using System.Linq;
+using AmplitudeNS;
+using DRATAVIO.ECDS2017.Audio.ManagerAudio;
 using DRATAVIO.ECDS2017.Gameplay.Revenue;
 using DRATAVIO.ECDS2017.UI.Components;
 using DRATAVIO.ECDS2017.UI.Utils;
@@ -46,12 +48,14 @@ namespace ECDS2017.Tests
             Assert.True(EngineLoop.RunUntil(() => IronSource.Banner == "home", 1f));
 
             Assert.True(PlayerScreen.Tap("P900_Store"));
+            Assert.Contains(ManagerAudio.Instance.ui_AudioControllerManager.AudioPlayers, p => p.audiosource.isPlaying && p.audiosource.clip.name == "ui_click_1");
             Assert.True(Shows(windows, WindowId.P900_Store));
             EngineLoop.Frame();
             Assert.Null(IronSource.Banner);
             Assert.True(PlayerScreen.Tap("Gold"));
             Assert.True(PlayerScreen.Tap(StoreAssets.HC + 3));
             Assert.True(Shows(windows, WindowId.P404_Purchase));
+            Assert.Single(Amplitude.Instance.Events, e => e.Key == "revenue_start");
             Assert.Equal(("50", "1,100"), Balances);
             Assert.True(PlayerScreen.Tap("Ok"));
             Assert.True(Shows(windows, WindowId.P900_Store));
@@ -64,6 +68,7 @@ namespace ECDS2017.Tests
             Assert.Equal(("40", "1,200"), Balances);
             Assert.True(Shows(windows, WindowId.P200_Purchase));
             Assert.Equal(("40", "1,300"), Balances);
+            Assert.Single(Amplitude.Instance.Events, e => e.Key == "incentivized_video" && (string)e.Value["video_location"] == "sc_shop");
             Assert.True(PlayerScreen.Tap("Continue"));
             Assert.True(Shows(windows, WindowId.P900_Store));
 
