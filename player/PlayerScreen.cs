@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text;
+using DRATAVIO.ECDS2017;
 using DRATAVIO.ECDS2017.UI.Garage;
 using GameLibrary.Core.App;
 using GameLibrary.Core.UI.Addons;
@@ -147,6 +149,45 @@ namespace ECDS2017.Player
             if (sounds.Length > 0)
             {
                 text.AppendLine("[sound] " + string.Join(", ", sounds));
+            }
+            text.Append(DrivingEffects());
+            return text.ToString();
+        }
+
+        // what the driving effects do that shows nowhere else: the HUD's chest effects that play, the car's brake lights
+        // and blob shadow, the view's distances (its far camera, the culled layers, the fog) and how far it rose over the
+        // ground, the reward boxes turning and their sparkles run on in a pause
+        private static string DrivingEffects()
+        {
+            StringBuilder text = new StringBuilder();
+            System.Globalization.CultureInfo en = System.Globalization.CultureInfo.InvariantCulture;
+            FieldInfo animating = typeof(Dratavio_Tween).GetField("canAnimate", BindingFlags.Instance | BindingFlags.NonPublic);
+            string[] chestFX = Visible<DratavioUIFX_ComplexTween>().Where(fx => fx.fx_Array.Any(t => (bool)animating.GetValue(t))).Select(fx => fx.name).ToArray();
+            if (chestFX.Length > 0)
+            {
+                text.AppendLine("[HUD effects] " + string.Join(", ", chestFX));
+            }
+            foreach (BrakeLightsEffect car in Visible<BrakeLightsEffect>())
+            {
+                Transform blob = car.GetComponent<DRATAVIOShadowBehaviour>().shadowTransform;
+                text.AppendLine(string.Format(en, "[car] brake lights {0}, shadow {1}", car.brakeLights.Any(l => l.main.startSize.constant > 0f) ? "lit" : "off",
+                    blob.gameObject.activeSelf ? string.Format(en, "at y {0:0.#}, alpha {1:0.##}", blob.position.y, blob.GetComponent<MeshRenderer>().sharedMaterial.GetColor("_TintColor").a) : "none"));
+            }
+            RCC_Camera rcc = Object.FindObjectOfType<RCC_Camera>();
+            AdaptCamerasToPerformance adapt = rcc != null ? rcc.GetComponent<AdaptCamerasToPerformance>() : null;
+            if (adapt != null)
+            {
+                Camera near = rcc.currentCameraReference;
+                Camera far = adapt.farCamerasReference[System.Array.IndexOf(adapt.closeCamerasReference, near)];
+                text.AppendLine(string.Format(en, "[view] {0} to {1} m{2}, {3} from {4} m, fog from {5} m, raised {6:0.#} m", near.name, near.farClipPlane,
+                    string.Concat(near.layerCullDistances.Select((d, l) => d > 0f && d < near.farClipPlane ? string.Format(en, " (layer {0} to {1} m)", l, d) : "")),
+                    far.name, far.nearClipPlane, adapt.fogSettginsReference.minDistanceView, rcc.wantedHeightAdjustment));
+            }
+            string[] boxes = Visible<ChestBoxMovements>().Select(b => string.Format(en, "{0} turned {1:0}°{2}", b.name, b.boxRotation.transform.localEulerAngles.y,
+                b.GetComponentInChildren<ParticleSystem>().time > 0f ? string.Format(en, " (sparkles ran {0:0.#} s in pauses)", b.GetComponentInChildren<ParticleSystem>().time) : "")).ToArray();
+            if (boxes.Length > 0)
+            {
+                text.AppendLine("[reward boxes] " + string.Join(", ", boxes));
             }
             return text.ToString();
         }

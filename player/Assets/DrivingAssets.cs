@@ -1,4 +1,5 @@
 using System.Linq;
+using DRATAVIO.ECDS2017;
 using DRATAVIO.ECDS2017.Gameplay.ActionPhase;
 using DRATAVIO.ECDS2017.Gameplay.MaterialTools;
 using DRATAVIO.ECDS2017.Gameplay.RepositionPlayerTool;
@@ -11,9 +12,9 @@ using UnityEngine.UI;
 namespace ECDS2017.Player
 {
     /// The driving assets: the zone list M401 (a ZoneLoaderButton per spawn location), what the driving prefab of
-    /// each car carries (the RCC controller and wheels, the safe points, the rescue below the world), the tunnel
-    /// blocker, the loading window's configuration for streamed levels and the substance libraries of the levels
-    /// (blank procedural materials) that the loading window bakes.
+    /// each car carries (the RCC controller and wheels, the safe points, the rescue below the world, the pickup
+    /// sparkles, brake lights and blob shadow), the tunnel blocker, the loading window's configuration for streamed
+    /// levels and the substance libraries of the levels (blank procedural materials) that the loading window bakes.
     public static class DrivingAssets
     {
         public static WindowData ZoneSelection(GameObject _bar)
@@ -56,6 +57,39 @@ namespace ECDS2017.Player
             saver.MinimumY = -10f;
             saver.target = _car.transform;
             saver.CarReposition = axes;
+
+            // a pickup's sparkles; the brake lights, lit by the controller's brake input; the blob shadow on the ground
+            ParticleSystem sparkles = Part<ParticleSystem>(_car, "PickUp Sparkles", Vector3.up);
+            ParticleSystem.MainModule burst = sparkles.main;
+            burst.loop = false;
+            burst.duration = 1.5f;
+            _car.AddComponent<DRATAVIO_CarRewardFX>().ItemFX = new[] { sparkles };
+            BrakeLightsEffect brake = _car.AddComponent<BrakeLightsEffect>();
+            brake.rccController = axes.carController;
+            brake.brakeLights = new[] { Part<ParticleSystem>(_car, "Brake Light L", new Vector3(-0.7f, 0.5f, -2f)), Part<ParticleSystem>(_car, "Brake Light R", new Vector3(0.7f, 0.5f, -2f)) };
+            brake.brakeLightSpeed = 10f;
+            brake.brakeParticleSize = 1f;
+            DRATAVIOShadowBehaviour shadow = _car.AddComponent<DRATAVIOShadowBehaviour>();
+            shadow.carController = axes.carController;
+            shadow.castMask = 1 << DrivingScenes.GROUND_LAYER;
+            shadow.shadow = Part<MeshRenderer>(_car, "Shadow", new Vector3(0f, -0.9f, 0f));
+            shadow.shadow.sharedMaterial = new Material { name = "Blob Shadow" };
+            shadow.shadowTransform = shadow.shadow.transform;
+            shadow.originalColor = new Color(0f, 0f, 0f, 0.6f);
+            shadow.lineCastOrigin = Part<Transform>(_car, "ShadowCast", Vector3.up);
+            shadow.lineCastMaxReach = Part<Transform>(_car, "ShadowReach", new Vector3(0f, -3f, 0f));
+            shadow.leftLineCastOrigin = Part<Transform>(_car, "ShadowCastL", new Vector3(-1f, 1f, 0f));
+            shadow.leftLineCastEnd = Part<Transform>(_car, "ShadowReachL", new Vector3(-1f, -3f, 0f));
+            shadow.rightLineCastOrigin = Part<Transform>(_car, "ShadowCastR", new Vector3(1f, 1f, 0f));
+            shadow.rightLineCastEnd = Part<Transform>(_car, "ShadowReachR", new Vector3(1f, -3f, 0f));
+        }
+
+        static T Part<T>(GameObject _car, string _name, Vector3 _at) where T : Component
+        {
+            GameObject part = new GameObject(_name);
+            part.transform.SetParent(_car.transform, false);
+            part.transform.localPosition = _at;
+            return part.GetComponent<T>() ?? part.AddComponent<T>();
         }
 
         public static GameObject TunnelBlocker()

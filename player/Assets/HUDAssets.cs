@@ -14,9 +14,10 @@ using UnityEngine;
 namespace ECDS2017.Player
 {
     /// The driving HUDs of the window database: G000 (free roam: camera, repair, respawn and pause buttons, the box
-    /// counter, the challenge and wrong-vehicle toasts) with its pause popup G001 (the car's stats, back to the
-    /// garage), G100 (a challenge: clock, distance, compass, next tier, the start and end popup, and ReadySetGo, whose
-    /// clip ends with the ChallengeReady animation event) and the challenge's pause popup G101.
+    /// counter with its pickup and full effects, the challenge and wrong-vehicle toasts) with its pause popup G001 (the
+    /// car's stats, back to the garage), G100 (a challenge: clock, distance, compass, next tier, the start and end
+    /// popup, and ReadySetGo, whose clip ends with the ChallengeReady animation event) and the challenge's pause popup
+    /// G101.
     public static class HUDAssets
     {
         // the colours of the tiers: gift, gold, silver, bronze
@@ -48,8 +49,22 @@ namespace ECDS2017.Player
             Button(view.ChallengeToast, "Start", view.ChallengeToast, "OnStartClickEventHandler");
             view.CarClassWarningToast = Child<CarClassWarningToast>(view, "CarClassWarningToast").gameObject;
             view.ShowInventory = true;
-            view.getChestFX = Child<DratavioUIFX_ComplexTween>(view, "GetChestFX");
-            view.fullChestFX = Child<DratavioUIFX_ComplexTween>(view, "FullChestFX");
+            // the box counter's chest pops as a box comes in, and blinks red while the inventory is full
+            RectTransform chest = (RectTransform)Child<UnityEngine.UI.Image>(view, "Chest").transform;
+            AnimationCurve upAndBack = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f), new Keyframe(1f, 0f));
+            view.getChestFX = ChestFX<DratavioUIFX_TweenScale>(view, "GetChestFX", chest, t =>
+            {
+                t.originalScale = Vector3.one;
+                t.targetScale = Vector3.one * 1.3f;
+                t.animationCurve = upAndBack;
+                t.animationTime = 0.5f;
+            });
+            view.fullChestFX = ChestFX<DratavioUIFX_TweenColor>(view, "FullChestFX", chest, t =>
+            {
+                t.originalColor = Color.white;
+                t.targetColor = new Color(1f, 0f, 0f, 1f);
+                t.animationCurve = upAndBack;
+            });
 
             // the camera and repair buttons first bind the HUD to the car of the driving scene
             foreach (string action in new[] { "ChangeCamera", "RepairCar" })
@@ -132,6 +147,17 @@ namespace ECDS2017.Player
             WindowAssets.Click(exit).AddPersistentListener(view.InputBack, "Action");
             Button(view, "Resume", view.InputBack, "Action");
             return view.gameObject;
+        }
+
+        private static DratavioUIFX_ComplexTween ChestFX<T>(Component _view, string _name, RectTransform _chest, System.Action<T> _set) where T : DratavioUIFX_Tween
+        {
+            DratavioUIFX_ComplexTween fx = Child<DratavioUIFX_ComplexTween>(_view, _name);
+            T tween = fx.gameObject.AddComponent<T>();
+            tween.animationTarget = _chest;
+            tween.singleAnimation = false;
+            _set(tween);
+            fx.fx_Array = new DratavioUIFX_Tween[] { tween };
+            return fx;
         }
 
         private static T Child<T>(Component _parent, string _name) where T : Component

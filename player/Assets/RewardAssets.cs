@@ -1,7 +1,9 @@
 using System.Linq;
+using DRATAVIO.ECDS2017;
 using DRATAVIO.ECDS2017.Gameplay.Common;
 using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
 using DRATAVIO.ECDS2017.Gameplay.Rewards;
+using DRATAVIO.ECDS2017.UI.Utils;
 using GameLibrary.Core.App;
 using GameLibrary.Gameplay.Rewards;
 using GameLibrary.Gameplay.Rewards.Addons;
@@ -34,13 +36,15 @@ namespace ECDS2017.Player
             }),
         };
 
-        /// One unlock slot: the chest screens show the unlocker of slot 0 only.
+        /// One unlock slot: the chest screens show the unlocker of slot 0 only. The inventory is full when its four
+        /// queue slots are, a chest that unlocks keeping its queue slot: then a pickup is refused and the HUD shows full.
         public static RewardBackendAddonConfig Config()
         {
             return AddonAssets.Create<RewardBackendAddonConfig>(c =>
             {
                 c.SpawnManager = Spawner();
                 c.AvailableUnlockSlots = 1;
+                c.MaxAllowedQueueAndUnlocks = c.AvailableQueueSlots;
                 c.OnPickUpEvent.AddListener(PrintPickUp);
             });
         }
@@ -67,7 +71,8 @@ namespace ECDS2017.Player
             });
         }
 
-        /// A box that the car picks up by driving into it.
+        /// A box that the car picks up by driving into it. While in view the box turns, and its flares turn and face
+        /// the driving camera; its sparkles play on in a pause.
         static GameObject Box(string _look)
         {
             return EngineLoop.Asset(() =>
@@ -77,8 +82,23 @@ namespace ECDS2017.Player
                 SphereCollider trigger = box.GetComponent<SphereCollider>();
                 trigger.isTrigger = true;
                 trigger.radius = 1.5f;
+                ChestBoxMovements movements = box.AddComponent<ChestBoxMovements>();
+                movements.boxRotation = Part(box, "Chest").AddComponent<RotatingObjectBasic>();
+                movements.boxRotation.rotationVelocity = new Vector3(0f, 9f, 0f);
+                movements.isVisibleCheck = movements.boxRotation.GetComponent<MeshRenderer>();
+                movements.flaresRotation = Part(box, "Flares").AddComponent<RotatingObjectBasic>();
+                movements.flaresRotation.rotationVelocity = new Vector3(0f, 0f, 9f);
+                movements.flaresLookAt = movements.flaresRotation.gameObject.AddComponent<Dratavio_LookAtBasic>();
+                new GameObject("Sparkles", typeof(ParticleSystem), typeof(DRATAVIOParticleSystemUnscaledTime)).transform.SetParent(box.transform, false);
                 return box;
             });
+        }
+
+        static GameObject Part(GameObject _box, string _name)
+        {
+            GameObject part = new GameObject(_name, typeof(MeshRenderer));
+            part.transform.SetParent(_box.transform, false);
+            return part;
         }
 
         /// The spawn point group of a zone, for its driving scene: it registers with the reward addon, which puts

@@ -18,10 +18,11 @@ using UnityEngine;
 namespace ECDS2017.Player
 {
     /// The driving scenes. ActionPhase (what AMenu's startDriving loads): the car loader with the spawn location of
-    /// each zone (its loader streams the zone's level in additively and makes it the current zone), the RCC camera,
-    /// the minimap camera and the blips of the other zones, the tunnels from the city (a blocker while the zone is not
-    /// owned; triggers that stream the levels in and out) and the G000 HUD. City, Offroad, Airport: a zone's level,
-    /// around its place: music, reward spawn points, props, the city's challenge and the offroad's wrong-vehicle zone.
+    /// each zone (its loader streams the zone's level in additively and makes it the current zone), the RCC camera
+    /// (with its far cameras, cull distances, fog and collision), the minimap camera and the blips of the other zones,
+    /// the tunnels from the city (a blocker while the zone is not owned; triggers that stream the levels in and out)
+    /// and the G000 HUD. City, Offroad, Airport: a zone's level, around its place: music, reward spawn points, the
+    /// ground, props, the city's challenge and the offroad's wrong-vehicle zone.
     public static class DrivingScenes
     {
         // zone, its level, where it lies (its spawn location), its music; the tunnels run along x from the city
@@ -42,6 +43,7 @@ namespace ECDS2017.Player
             loader.RCCCameraTarget.cam = Camera(loader.RCCCameraTarget, "ChaseCamera");
             loader.RCCCameraTarget.camFixed = Camera(loader.RCCCameraTarget, "CockpitCamera");
             loader.RCCCameraTarget.camFixed.gameObject.SetActive(false);
+            Cameras(loader.RCCCameraTarget);
             FollowMinimapTarget minimap = loader.MiniMapFollowTarget = new GameObject("Minimap").AddComponent<FollowMinimapTarget>();
             minimap.Camera = Camera(minimap, "MinimapCamera");
             minimap.Camera.orthographic = true;
@@ -66,6 +68,12 @@ namespace ECDS2017.Player
             AudioScene.AddProxy(zone.Music);
             new GameObject("HideLoadingWindow").AddComponent<HideLoadingWindow>();
             RewardAssets.SpawnPointGroup(zone.Zone, root);
+            // the ground, under the car's collider, that the blob shadow and the chase camera cast against
+            BoxCollider ground = new GameObject("Ground").AddComponent<BoxCollider>();
+            ground.gameObject.layer = GROUND_LAYER;
+            ground.transform.SetParent(root, false);
+            ground.center = new Vector3(0f, -1.5f, 0f);
+            ground.size = new Vector3(800f, 1f, 800f);
             if (zone.Zone == ZoneType.CITY)
             {
                 Breakable(root, "Crate", new Vector3(0f, 0f, 15f), CRASHABLE_SOUND_TYPE.Wood);
@@ -84,6 +92,35 @@ namespace ECDS2017.Player
             {
                 Breakable(root, "Sign", new Vector3(0f, 0f, 15f), CRASHABLE_SOUND_TYPE.Metal);
             }
+        }
+
+        public const int GROUND_LAYER = 9;
+        const int PROPS_LAYER = 10;
+
+        // each view of the RCC camera draws the near world and, from its far camera on, the far one, the distances as
+        // the device's memory allows; small props are culled sooner; the chase camera rises over the ground between it
+        // and the car
+        static void Cameras(RCC_Camera _rcc)
+        {
+            LayerMask.RegisterLayer(GROUND_LAYER, "Ground");
+            LayerMask.RegisterLayer(PROPS_LAYER, "Props");
+            AdaptCamerasToPerformance adapt = _rcc.gameObject.AddComponent<AdaptCamerasToPerformance>();
+            adapt.closeCamerasReference = new[] { _rcc.cam, _rcc.camFixed };
+            adapt.farCamerasReference = adapt.closeCamerasReference.Select(c => Camera(c, c.name.Replace("Camera", "FarCamera"))).ToArray();
+            adapt.fogSettginsReference = new GameObject("Fog").AddComponent<FogSettings>();
+            adapt.recomendedSpecs = new RecomendedSpecs();
+            foreach (Camera camera in adapt.closeCamerasReference)
+            {
+                DRATAVIOCameraLayerCullDistances cull = camera.gameObject.AddComponent<DRATAVIOCameraLayerCullDistances>();
+                cull.Camera = camera;
+                cull.cullDistanceConfiguration = new[] { new CullDistanceForLayerData { layerNumer = PROPS_LAYER, distance = 150f } };
+            }
+            _rcc.cam.transform.localPosition = new Vector3(0f, 2.5f, -7f);
+            DRATAVIOCameraCollisionController collision = _rcc.cam.gameObject.AddComponent<DRATAVIOCameraCollisionController>();
+            collision.rccCamera = _rcc;
+            collision.lineCastTarget = _rcc.transform;
+            collision.lineCastMask = 1 << GROUND_LAYER;
+            Placeholders.Fill(_rcc.cam.gameObject);
         }
 
         // the zone's spawn location, with the loader of its level, which makes it the current zone once loaded
@@ -160,6 +197,7 @@ namespace ECDS2017.Player
         static void Breakable(Transform _root, string _name, Vector3 _at, CRASHABLE_SOUND_TYPE _sound)
         {
             DRATAVIO_BreakableObjectBehaviour prop = Trigger<DRATAVIO_BreakableObjectBehaviour>(_root, _name, _at, Vector3.one * 2f);
+            prop.gameObject.layer = PROPS_LAYER;
             prop.myCollider = prop.GetComponent<BoxCollider>();
             prop.body = new GameObject("Body", typeof(MeshRenderer));
             prop.body.transform.SetParent(prop.transform, false);
@@ -176,6 +214,7 @@ namespace ECDS2017.Player
         static void Movable(Transform _root, string _name, Vector3 _at)
         {
             DRATAVIO_RepositionItemBehaviour prop = Trigger<DRATAVIO_RepositionItemBehaviour>(_root, _name, _at, Vector3.one * 6f);
+            prop.gameObject.layer = PROPS_LAYER;
             prop.gameObject.AddComponent<Rigidbody>();
             GameObject body = new GameObject("Body", typeof(BoxCollider), typeof(MeshRenderer));
             body.transform.SetParent(prop.transform, false);

@@ -1,5 +1,6 @@
 // Stand-in for the RCC vehicle-physics asset's car controller and wheel colliders (see README): plain; the player moves
-// the car by its position, and speed (km/h) and grounded wheels follow from that movement; a repair is logged.
+// the car by its position, and speed (km/h), brake input and grounded wheels follow from that movement; a repair is
+// logged.
 using UnityEngine;
 
 public class RCC_WheelCollider : MonoBehaviour
@@ -55,7 +56,10 @@ public class RCC_CarControllerV3 : MonoBehaviour
             velocity = Vector3.zero;
         }
 
+        // the driver holds the brake from when the car slows down until it speeds up again
+        float last = speed;
         speed = velocity.magnitude * 3.6f;
+        brakeInput = speed < last ? 1f : speed > last ? 0f : brakeInput;
         groundedWheels = velocity.y < -k_MaxGroundedDrop ? 0 : allWheelColliders.Length;
         Rigidbody body = GetComponent<Rigidbody>();
         if (body != null)

@@ -14,7 +14,8 @@ namespace UnityEngine
             { "UI", 5 },
         };
 
-        private int mask;
+        // serialized, as Unity keeps a LayerMask field of a prefab
+        [SerializeField] private int mask;
 
         public int value
         {

@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine.ParticleSystem and ParticleSystemRenderer (part of the plain Unity engine stand-in, see
-// README): a system holds its main-module settings and its playing state; no particles are emitted.
+// README): a system holds its main-module settings and its playing state (one that does not loop plays for its
+// duration of scaled time); no particles are emitted.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -50,6 +52,12 @@ namespace UnityEngine
                 set { m_system.m_Looping = value; }
             }
 
+            public float duration
+            {
+                get { return m_system.m_Duration; }
+                set { m_system.m_Duration = value; }
+            }
+
             public int maxParticles
             {
                 get { return m_system.m_MaxParticles; }
@@ -60,8 +68,11 @@ namespace UnityEngine
         [SerializeField] MinMaxCurve m_StartSpeed = 5f;
         [SerializeField] MinMaxCurve m_StartSize = 1f;
         [SerializeField] bool m_Looping = true;
+        [SerializeField] float m_Duration = 5f;
         [SerializeField] int m_MaxParticles = 1000;
         bool m_playing;
+        float m_started;
+        float m_time;
 
         public MainModule main
         {
@@ -70,7 +81,14 @@ namespace UnityEngine
 
         public bool isPlaying
         {
-            get { return m_playing; }
+            get { return m_playing && (m_Looping || Time.time - m_started < m_Duration); }
+        }
+
+        // the playback position, which only Simulate moves here
+        public float time
+        {
+            get { return m_time; }
+            set { m_time = value; }
         }
 
         IEnumerable<ParticleSystem> Systems(bool _withChildren)
@@ -80,9 +98,10 @@ namespace UnityEngine
 
         public void Play(bool _withChildren = true)
         {
-            foreach (ParticleSystem ps in Systems(_withChildren))
+            foreach (ParticleSystem ps in Systems(_withChildren).Where(ps => !ps.isPlaying))
             {
                 ps.m_playing = true;
+                ps.m_started = Time.time;
             }
         }
 
@@ -100,6 +119,7 @@ namespace UnityEngine
             foreach (ParticleSystem ps in Systems(withChildren))
             {
                 ps.m_playing = false;
+                ps.m_time = restart ? _t : ps.m_time + _t;
             }
         }
 
