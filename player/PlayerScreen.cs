@@ -156,7 +156,7 @@ namespace ECDS2017.Player
 
         // what the driving effects do that shows nowhere else: the HUD's chest effects that play, the car's brake lights
         // and blob shadow, the view's distances (its far camera, the culled layers, the fog) and how far it rose over the
-        // ground, the reward boxes turning and their sparkles run on in a pause
+        // ground, the reward boxes turning, their flares facing the camera and their sparkles run on in a pause
         private static string DrivingEffects()
         {
             StringBuilder text = new StringBuilder();
@@ -183,11 +183,11 @@ namespace ECDS2017.Player
                     string.Concat(near.layerCullDistances.Select((d, l) => d > 0f && d < near.farClipPlane ? string.Format(en, " (layer {0} to {1} m)", l, d) : "")),
                     far.name, far.nearClipPlane, adapt.fogSettginsReference.minDistanceView, rcc.wantedHeightAdjustment));
             }
-            string[] boxes = Visible<ChestBoxMovements>().Select(b => string.Format(en, "{0} turned {1:0}°{2}", b.name, b.boxRotation.transform.localEulerAngles.y,
-                b.GetComponentInChildren<ParticleSystem>().time > 0f ? string.Format(en, " (sparkles ran {0:0.#} s in pauses)", b.GetComponentInChildren<ParticleSystem>().time) : "")).ToArray();
+            string[] boxes = Visible<ChestBoxMovements>().Select(b => string.Format(en, "{0} turned {1:0}° with its flares facing {2}{3}", b.name,
+                b.boxRotation.transform.localEulerAngles.y, b.flaresLookAt.target != null ? b.flaresLookAt.target.name : "nothing", b.GetComponentInChildren<ParticleSystem>().time > 0f ? string.Format(en, " (sparkles ran {0:0.#} s in pauses)", b.GetComponentInChildren<ParticleSystem>().time) : "")).ToArray();
             if (boxes.Length > 0)
             {
-                text.AppendLine("[reward boxes] " + string.Join(", ", boxes));
+                text.AppendLine("[reward boxes] " + string.Join("; ", boxes));
             }
             return text.ToString();
         }
