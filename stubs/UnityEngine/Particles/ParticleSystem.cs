@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.ParticleSystem and ParticleSystemRenderer (part of the plain Unity engine stand-in, see
-// README): a system holds its main-module settings and its playing state (a system that does not loop stops once its
-// duration has passed in scaled time, as in Unity); no particles are emitted.
+// README): a system holds its main-module settings and its playing state (one that does not loop plays for its
+// duration of scaled time); no particles are emitted.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -52,6 +52,12 @@ namespace UnityEngine
                 set { m_system.m_Looping = value; }
             }
 
+            public float duration
+            {
+                get { return m_system.m_Duration; }
+                set { m_system.m_Duration = value; }
+            }
+
             public int maxParticles
             {
                 get { return m_system.m_MaxParticles; }
@@ -62,10 +68,11 @@ namespace UnityEngine
         [SerializeField] MinMaxCurve m_StartSpeed = 5f;
         [SerializeField] MinMaxCurve m_StartSize = 1f;
         [SerializeField] bool m_Looping = true;
-        [SerializeField] int m_MaxParticles = 1000;
         [SerializeField] float m_Duration = 5f;
+        [SerializeField] int m_MaxParticles = 1000;
         bool m_playing;
-        float m_playTime;
+        float m_started;
+        float m_time;
 
         public MainModule main
         {
@@ -74,7 +81,14 @@ namespace UnityEngine
 
         public bool isPlaying
         {
-            get { return m_playing && (m_Looping || Time.time - m_playTime < m_Duration); }
+            get { return m_playing && (m_Looping || Time.time - m_started < m_Duration); }
+        }
+
+        // the playback position, which only Simulate moves here
+        public float time
+        {
+            get { return m_time; }
+            set { m_time = value; }
         }
 
         IEnumerable<ParticleSystem> Systems(bool _withChildren)
@@ -87,7 +101,7 @@ namespace UnityEngine
             foreach (ParticleSystem ps in Systems(_withChildren).Where(ps => !ps.isPlaying))
             {
                 ps.m_playing = true;
-                ps.m_playTime = Time.time;
+                ps.m_started = Time.time;
             }
         }
 
@@ -105,6 +119,7 @@ namespace UnityEngine
             foreach (ParticleSystem ps in Systems(withChildren))
             {
                 ps.m_playing = false;
+                ps.m_time = restart ? _t : ps.m_time + _t;
             }
         }
 
