@@ -143,6 +143,11 @@ namespace ECDS2017.Player
             {
                 text.AppendLine("[effects] " + string.Join(", ", effects));
             }
+            string[] tweens = TweenAssets.Playing();
+            if (tweens.Length > 0)
+            {
+                text.AppendLine("[tweens] " + string.Join(", ", tweens));
+            }
             string[] sounds = Visible<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name).ToArray();
             if (sounds.Length > 0)
             {

@@ -188,6 +188,7 @@ namespace ECDS2017.Player
         {
             M250_GarageWindowViewController view = Root<M250_GarageWindowViewController>(WindowId.M250_Garage);
             view.CarClasses = CarAssets.Classes();
+            Child<DRATAVIORotate>(view, "Rays"); // turning behind the car
             view.Return2GarageButton = WindowAssets.Button(view.gameObject, "Return2Garage").GetComponent<Button>();
             Navigate(view.Return2GarageButton.gameObject, WindowId.M200_Garage);
             view.WindowNav = view.Return2GarageButton.GetComponent<InputWindowNavigation>();

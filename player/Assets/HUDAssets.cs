@@ -47,6 +47,7 @@ namespace ECDS2017.Player
             view.ChallengeToast.AvailableCarClasses = CarAssets.Classes();
             Button(view.ChallengeToast, "Start", view.ChallengeToast, "OnStartClickEventHandler");
             view.CarClassWarningToast = Child<CarClassWarningToast>(view, "CarClassWarningToast").gameObject;
+            FadingToast(view.CarClassWarningToast.GetComponent<CarClassWarningToast>());
             view.ShowInventory = true;
             view.getChestFX = Child<DratavioUIFX_ComplexTween>(view, "GetChestFX");
             view.fullChestFX = Child<DratavioUIFX_ComplexTween>(view, "FullChestFX");
@@ -60,6 +61,22 @@ namespace ECDS2017.Player
             WindowAssets.Click(respawn).AddPersistentListener(respawn.AddComponent<AxesRepositionButtonBehaviour>(), "RepositionCar");
             StartWindows.Navigation(view.gameObject, "Pause", WindowId.G001_Pause);
             return view.gameObject;
+        }
+
+        // the warning fades out and back while it shows: its image by a tween, its label by its animator's clip
+        private static void FadingToast(CarClassWarningToast _toast)
+        {
+            TweenAssets.Loop<DratavioUIFX_TweenAlpha>(_toast.transform, t =>
+            {
+                t.originalAlpha = 1f;
+                t.targetAlpha = 0.3f;
+                t.animationCurve = TweenAssets.ThereAndBack();
+            });
+            TextMeshPro_ChangeAlpha label = _toast.gameObject.AddComponent<TextMeshPro_ChangeAlpha>();
+            label.textMesh = _toast.WarningLabel = Child<TextMeshProUGUI>(_toast, "WarningLabel");
+            AnimationClip fade = new AnimationClip("FadeWarning", 1f);
+            fade.SetCurve("", typeof(TextMeshPro_ChangeAlpha), "alphaValue", new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.5f, 0.3f), new Keyframe(1f, 1f)));
+            _toast.gameObject.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController().AddState("Fade", fade, null, true);
         }
 
         private static GameObject FreeRoamPause(GameObject _bar)

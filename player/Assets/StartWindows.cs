@@ -73,12 +73,59 @@ namespace ECDS2017.Player
                 StoreWindows.AddToHome(view);
                 Navigation(view.gameObject, WindowId.P001_Settings.ToString(), WindowId.P001_Settings);
                 Navigation(view.gameObject, "M401_GamePlay", WindowId.M401_GamePlay);
+                EntryPointTweens(view.transform);
                 return view.gameObject;
             }, "InputBack", "WindowConfiguration");
             data.ClearHistory = true;
             data.Connections.Add(WindowId.M401_GamePlay);
             data.Connections.AddRange(new[] { WindowId.M200_Garage, WindowId.M300_Rewards });
             return data;
+        }
+
+        // the entry points draw the eye: free roam pulses, the starter pack glows, the free gift wobbles, the play
+        // button bobs, the store breathes; the settings' gear turns as it is tapped
+        private static void EntryPointTweens(Transform _home)
+        {
+            TweenAssets.Loop<DratavioUIFX_TweenScale>(_home.Find("FreeRoam"), t =>
+            {
+                t.originalScale = Vector3.one;
+                t.targetScale = Vector3.one * 1.1f;
+                t.animationCurve = TweenAssets.ThereAndBack();
+            });
+            TweenAssets.Loop<DratavioUIFX_TweenColor>(_home.Find("StarterPack"), t =>
+            {
+                t.originalColor = Color.white;
+                t.targetColor = new Color(1f, 0.85f, 0.3f, 1f);
+                t.animationCurve = TweenAssets.ThereAndBack();
+                t.animationTime = 1.5f;
+            });
+            TweenAssets.Loop<DratavioUIFX_TweenRotation_Simple>(_home.Find("FreeGift"), t =>
+            {
+                t.originalRotation = new Vector3(0f, 0f, -8f);
+                t.targetRotation = new Vector3(0f, 0f, 8f);
+                t.animationCurve = TweenAssets.ThereAndBack();
+            });
+            TweenAssets.Loop<DratavioUIFX_TweenPosition_Simple>(_home.Find("M401_GamePlay"), t =>
+            {
+                t.targetPosition = new Vector3(0f, 12f, 0f);
+                t.animationCurve = TweenAssets.ThereAndBack();
+            });
+            TweenAssets.Loop<DratavioUIFX_TweenScaleWH>(_home.Find("P900_Store"), t =>
+            {
+                t.originalScale = new Vector2(200f, 80f);
+                t.targetScale = new Vector2(216f, 88f);
+                t.animationCurve = TweenAssets.ThereAndBack();
+                t.animationTime = 2f;
+            });
+            Transform settings = _home.Find(WindowId.P001_Settings.ToString());
+            DRATAVIO_TransformTweener gear = settings.gameObject.AddComponent<DRATAVIO_TransformTweener>();
+            gear.TargetTransform = new GameObject("Gear", typeof(RectTransform)).transform;
+            gear.TargetTransform.SetParent(settings, false);
+            gear.StartPosition = new TransforTweenData { scale = Vector3.one };
+            gear.EndPosition = new TransforTweenData { rotation = new Vector3(0f, 0f, -180f), scale = Vector3.one };
+            gear.TweenTime = 0.5f;
+            gear.speed = 1f;
+            WindowAssets.Click(settings.gameObject).AddPersistentListener(gear, "PlayAnimation");
         }
 
         /// A button that navigates to a window.

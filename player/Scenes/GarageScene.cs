@@ -1,3 +1,4 @@
+using DRATAVIO.ECDS2017;
 using DRATAVIO.ECDS2017.Audio.ManagerAudio;
 using DRATAVIO.ECDS2017.GarageCameraSystem;
 using DRATAVIO.ECDS2017.Gameplay.Common;
@@ -10,8 +11,9 @@ using UnityEngine;
 
 namespace ECDS2017.Player
 {
-    /// Scene 2, the garage: the stand with the current car, the garage cameras, the menu music, and what ends the
-    /// start (the loading overlay hidden, Home opened); the app scene is loaded first if the garage is started alone.
+    /// Scene 2, the garage: the stand with the current car on its turntable, the garage cameras (the purchase one
+    /// cinematic), the menu music, and what ends the start (the loading overlay hidden, Home opened); the app scene is
+    /// loaded first if the garage is started alone.
     public static class GarageScene
     {
         public static void Build()
@@ -21,7 +23,22 @@ namespace ECDS2017.Player
             new GameObject("AutoLoadWindow").AddComponent<AutoLoadWindow>().WindowId = WindowId.M100_Home;
             AudioScene.AddProxy(InitiliazeMethod.playMusicMenu);
 
+            // the stand turns on its turntable; a halo pulses under it
+            RotatingObject turntable = new GameObject("Turntable", typeof(MeshRenderer)).AddComponent<RotatingObject>();
+            turntable.rotationVelocity = Vector3.up;
+            turntable.updateTime = 0.05f;
+            DratavioSceneFX_TweenScale halo = new GameObject("StandHalo", typeof(MeshRenderer)).AddComponent<DratavioSceneFX_TweenScale>();
+            halo.animationTarget = halo.transform;
+            halo.loop = halo.playOnAwake = true;
+            halo.TweenConfig = AddonAssets.Create<DratavioSceneFX_TweenScaleConfig>(c =>
+            {
+                c.originalScale = Vector3.one;
+                c.targetScale = Vector3.one * 1.2f;
+                c.animationCurve = TweenAssets.ThereAndBack();
+                c.animationTime = 2f;
+            });
             GarageStandCarSelector stand = new GameObject("GarageStand").AddComponent<GarageStandCarSelector>();
+            stand.transform.SetParent(turntable.transform, false);
             stand.CarList = CarAssets.Available();
             stand.DebugCarList = AddonAssets.Create<AvailableCars>(a => a.Cars = new CarInfo[0]);
             stand.CarColors = CarAssets.Colors();
@@ -36,6 +53,13 @@ namespace ECDS2017.Player
             cameras.AnimatedPurchaseCamera = Camera(cameras, "AnimatedPurchaseCamera");
             cameras.OrbitCamera = Camera(cameras, "OrbitCamera").gameObject.AddComponent<DRATAVIO_OrbitCamera>();
             cameras.OrbitCamera.demoObject = stand.transform;
+            // the purchase camera's cinematic follows the car as it turns; the flares face that camera
+            DratavioCinematicCameraBehaviour cinematic = cameras.AnimatedPurchaseCamera.gameObject.AddComponent<DratavioCinematicCameraBehaviour>();
+            cinematic.target = stand.transform;
+            cinematic.enableAnimation = true;
+            cinematic.gameObject.AddComponent<DratavioCinematicCameraFOV>().cinematicCamera = cinematic;
+            Placeholders.Fill(cinematic.gameObject);
+            new GameObject("StandFlares", typeof(MeshRenderer)).AddComponent<Dratavio_LookAt>().target = cinematic.transform;
         }
 
         private static Camera Camera(Component _parent, string _name)

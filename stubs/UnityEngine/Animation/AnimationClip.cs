@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine.AnimationClip, AnimationEvent, RuntimeAnimatorController and StateMachineBehaviour (part
-// of the plain Unity engine stand-in, see README): clips animate nothing but have a length and events; the
-// controller is the clip data the player gives an Animator (its first state is the default state).
+// of the plain Unity engine stand-in, see README): clips have a length, events and the float curves set on them
+// (each animates a field of a component); the controller is the clip data the player gives an Animator (its first
+// state is the default state).
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -18,6 +20,7 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         readonly List<AnimationEvent> m_events = new List<AnimationEvent>();
+        internal readonly List<(string Path, Type Type, string Property, AnimationCurve Curve)> m_curves = new List<(string, Type, string, AnimationCurve)>();
 
         // stand-in constructor: a clip of the given length in seconds, with its events
         public AnimationClip(string _name, float _length, params AnimationEvent[] _events)
@@ -32,6 +35,12 @@ namespace UnityEngine
         public AnimationEvent[] events
         {
             get { return m_events.ToArray(); }
+        }
+
+        // the curve animates the float field _propertyName of the _type component on the object at _relativePath
+        public void SetCurve(string _relativePath, Type _type, string _propertyName, AnimationCurve _curve)
+        {
+            m_curves.Add((_relativePath, _type, _propertyName, _curve));
         }
     }
 

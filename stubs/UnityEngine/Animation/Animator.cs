@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Animator (part of the plain Unity engine stand-in, see README): records its parameters
 // and the state played, and plays the clips of the controller the player gives it (states entered by Play, by a
-// trigger or by a bool set to true), raising their animation events with SendMessage as Unity does.
+// trigger or by a bool set to true), setting the fields their curves animate and raising their animation events
+// with SendMessage as Unity does.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -169,6 +170,7 @@ namespace UnityEngine
             m_time += (m_UpdateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * m_Speed;
             RuntimeAnimatorController.State state = m_state;
             float length = state.Clip.length;
+            Sample(state.Clip, state.Loop && length > 0f ? m_time % length : Math.Min(m_time, length));
             int lastPass = state.Loop && length > 0f ? (int)(m_time / length) : 0;
             for (int pass = state.Loop && length > 0f ? (int)(from / length) : 0; pass <= lastPass; pass++)
             {
@@ -184,6 +186,18 @@ namespace UnityEngine
                         }
                     }
                 }
+            }
+        }
+
+        // the clip's curves at that time set the fields they animate, on this object or the child at their path
+        void Sample(AnimationClip _clip, float _time)
+        {
+            foreach (var curve in _clip.m_curves)
+            {
+                Transform target = curve.Path.Length == 0 ? transform : transform.Find(curve.Path);
+                Component component = target != null ? target.GetComponent(curve.Type) : null;
+                FieldInfo field = component != null ? curve.Type.GetField(curve.Property, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) : null;
+                field?.SetValue(component, curve.Curve.Evaluate(_time));
             }
         }
 
