@@ -236,9 +236,14 @@ namespace ECDS2017.Player
                     string.Concat(near.layerCullDistances.Select((d, l) => d > 0f && d < near.farClipPlane ? string.Format(en, " (layer {0} to {1} m)", l, d) : "")),
                     far.name, far.nearClipPlane, adapt.fogSettginsReference.minDistanceView, rcc.wantedHeightAdjustment));
             }
-            string[] boxes = Visible<ChestBoxMovements>().Select(b => string.Format(en, "{0} turned {1:0}° with its flares facing {2}{3}", b.name,
-                b.boxRotation.transform.localEulerAngles.y, b.flaresLookAt.target != null ? b.flaresLookAt.target.name : "nothing", b.GetComponentInChildren<ParticleSystem>().time > 0f ? string.Format(en, " (sparkles ran {0:0.#} s in pauses)", b.GetComponentInChildren<ParticleSystem>().time) : "")).ToArray();
-            if (boxes.Length > 0)
+            List<string> boxes = new List<string>();
+            foreach (ChestBoxMovements b in Visible<ChestBoxMovements>())
+            {
+                float paused = b.GetComponentInChildren<ParticleSystem>().time;
+                boxes.Add(string.Format(en, "{0} turned {1:0}° with its flares facing {2}{3}", b.name, b.boxRotation.transform.localEulerAngles.y,
+                    b.flaresLookAt.target != null ? b.flaresLookAt.target.name : "nothing", paused > 0f ? string.Format(en, " (sparkles ran {0:0.#} s in pauses)", paused) : ""));
+            }
+            if (boxes.Count > 0)
             {
                 text.AppendLine("[reward boxes] " + string.Join("; ", boxes));
             }

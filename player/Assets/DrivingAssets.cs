@@ -84,7 +84,8 @@ namespace ECDS2017.Player
             shadow.rightLineCastEnd = Part<Transform>(_car, "ShadowReachR", new Vector3(1f, -3f, 0f));
         }
 
-        static T Part<T>(GameObject _car, string _name, Vector3 _at) where T : Component
+        // a part of a prefab: a child at _at with its T
+        internal static T Part<T>(GameObject _car, string _name, Vector3 _at) where T : Component
         {
             GameObject part = new GameObject(_name);
             part.transform.SetParent(_car.transform, false);

@@ -52,19 +52,18 @@ namespace ECDS2017.Player
             view.ShowInventory = true;
             // the box counter's chest pops as a box comes in, and blinks red while the inventory is full
             RectTransform chest = (RectTransform)Child<UnityEngine.UI.Image>(view, "Chest").transform;
-            AnimationCurve upAndBack = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f), new Keyframe(1f, 0f));
             view.getChestFX = ChestFX<DratavioUIFX_TweenScale>(view, "GetChestFX", chest, t =>
             {
                 t.originalScale = Vector3.one;
                 t.targetScale = Vector3.one * 1.3f;
-                t.animationCurve = upAndBack;
+                t.animationCurve = TweenAssets.ThereAndBack();
                 t.animationTime = 0.5f;
             });
             view.fullChestFX = ChestFX<DratavioUIFX_TweenColor>(view, "FullChestFX", chest, t =>
             {
                 t.originalColor = Color.white;
                 t.targetColor = new Color(1f, 0f, 0f, 1f);
-                t.animationCurve = upAndBack;
+                t.animationCurve = TweenAssets.ThereAndBack();
             });
 
             // the camera and repair buttons first bind the HUD to the car of the driving scene

@@ -83,22 +83,15 @@ namespace ECDS2017.Player
                 trigger.isTrigger = true;
                 trigger.radius = 1.5f;
                 ChestBoxMovements movements = box.AddComponent<ChestBoxMovements>();
-                movements.boxRotation = Part(box, "Chest").AddComponent<RotatingObjectBasic>();
+                movements.boxRotation = DrivingAssets.Part<MeshRenderer>(box, "Chest", Vector3.zero).gameObject.AddComponent<RotatingObjectBasic>();
                 movements.boxRotation.rotationVelocity = new Vector3(0f, 9f, 0f);
                 movements.isVisibleCheck = movements.boxRotation.GetComponent<MeshRenderer>();
-                movements.flaresRotation = Part(box, "Flares").AddComponent<RotatingObjectBasic>();
+                movements.flaresRotation = DrivingAssets.Part<MeshRenderer>(box, "Flares", Vector3.zero).gameObject.AddComponent<RotatingObjectBasic>();
                 movements.flaresRotation.rotationVelocity = new Vector3(0f, 0f, 9f);
                 movements.flaresLookAt = movements.flaresRotation.gameObject.AddComponent<Dratavio_LookAtBasic>();
                 new GameObject("Sparkles", typeof(ParticleSystem), typeof(DRATAVIOParticleSystemUnscaledTime)).transform.SetParent(box.transform, false);
                 return box;
             });
-        }
-
-        static GameObject Part(GameObject _box, string _name)
-        {
-            GameObject part = new GameObject(_name, typeof(MeshRenderer));
-            part.transform.SetParent(_box.transform, false);
-            return part;
         }
 
         /// The spawn point group of a zone, for its driving scene: it registers with the reward addon, which puts
