@@ -195,6 +195,15 @@ namespace ECDS2017.Tests
             long before = WalletTotal();
             Tap("BuyCrate", WindowId.P301_Rewards);
             Assert.True(Data.HasPending2ClaimReward(crate.Reward));
+
+            // the game quits during the reveal: the next start's OpenCrate reopens the bought crate
+            UnityEngine.Application.Quit();
+            EngineLoop.Reset();
+            m_windows = StartTests.ToHome();
+            crate = Data.GachaInventory.First();
+            Assert.True(Data.HasPending2ClaimReward(crate.Reward));
+            Tap("M300_Rewards");
+            Tap("OpenCrate", WindowId.P301_Rewards);
             Assert.Equal(((RewardItemMisteryBox)crate.Reward).Rewards.Count, Reveal().Length);
             Assert.Equal(before - 5000 + Contents(crate.Reward), WalletTotal());
             Assert.Equal(0, Data.Pending2ClaimRewardCount);

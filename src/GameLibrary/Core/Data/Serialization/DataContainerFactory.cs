@@ -10,13 +10,16 @@ namespace GameLibrary.Core.Data.Serialization
 {
     /// Writes and reads DataContainers through a serializer's context: each container is a node with its concrete
     /// type, its class version and its [Data] values and [Child] children; lists and dictionaries are nodes of
-    /// numbered entries. Older data is upgraded version by version through UpgradeCustom.
+    /// numbered entries. Older data is upgraded version by version through UpgradeCustom. A container that one call
+    /// meets again is written as a reference to the path where it was first written and read back as that object.
     public static class DataContainerFactory
     {
         private const string TYPE_KEY = "#type";
         private const string VERSION_KEY = "#version";
         private const string COUNT_KEY = "Count";
         private const string COLLECTION_TYPE = "*";
+        private const string REFERENCE_TYPE = "&";
+        private const string REFERENCE_KEY = "#ref";
 
         public static uint VersionOf(Type _type)
         {
@@ -34,28 +37,29 @@ namespace GameLibrary.Core.Data.Serialization
                 return false;
             }
             context.WriteMasterHeader();
-            WriteChild(context, _key, _data, typeof(T));
+            WriteChild(context, string.Empty, _key, _data, typeof(T), new Dictionary<DataContainer, string>(ReferenceEqualityComparer.Instance));
             context.Flush();
             return true;
         }
 
-        private static void WriteContainer(DataContextWriter _context, DataContainer _data)
+        private static void WriteContainer(DataContextWriter _context, string _path, DataContainer _data, Dictionary<DataContainer, string> _written)
         {
             _context.WriteString(TYPE_KEY, _data.GetType().FullName);
             _context.WriteUInt(VERSION_KEY, VersionOf(_data.GetType()));
             foreach (DataMember member in DataMember.Of(_data.GetType()).Where(m => !m.IsObsolete))
             {
-                WriteChild(_context, member.Key, member.Get(_data), member.Type);
+                WriteChild(_context, _path, member.Key, member.Get(_data), member.Type, _written);
             }
         }
 
-        private static void WriteChild(DataContextWriter _context, string _key, object _value, Type _type)
+        private static void WriteChild(DataContextWriter _context, string _parent, string _key, object _value, Type _type, Dictionary<DataContainer, string> _written)
         {
             if (IsValue(_type))
             {
                 WriteValue(_context, _key, _value, _type);
                 return;
             }
+            string path = _parent + "/" + _key;
             _context.BeginWrite(_key);
             if (_value == null)
             {
@@ -63,7 +67,16 @@ namespace GameLibrary.Core.Data.Serialization
             }
             else if (_value is DataContainer container)
             {
-                WriteContainer(_context, container);
+                if (_written.TryGetValue(container, out string first))
+                {
+                    _context.WriteString(TYPE_KEY, REFERENCE_TYPE);
+                    _context.WriteString(REFERENCE_KEY, first);
+                }
+                else
+                {
+                    _written.Add(container, path);
+                    WriteContainer(_context, path, container, _written);
+                }
             }
             else if (_value is IDictionary dictionary)
             {
@@ -74,8 +87,8 @@ namespace GameLibrary.Core.Data.Serialization
                 foreach (DictionaryEntry entry in dictionary)
                 {
                     _context.BeginWrite(i.ToString());
-                    WriteChild(_context, "Key", entry.Key, args[0]);
-                    WriteChild(_context, "Value", entry.Value, args[1]);
+                    WriteChild(_context, path + "/" + i, "Key", entry.Key, args[0], _written);
+                    WriteChild(_context, path + "/" + i, "Value", entry.Value, args[1], _written);
                     _context.EndWrite((i++).ToString());
                 }
             }
@@ -86,7 +99,7 @@ namespace GameLibrary.Core.Data.Serialization
                 _context.WriteInt(COUNT_KEY, list.Count);
                 for (int i = 0; i < list.Count; i++)
                 {
-                    WriteChild(_context, i.ToString(), list[i], element);
+                    WriteChild(_context, path, i.ToString(), list[i], element, _written);
                 }
             }
             _context.EndWrite(_key);
@@ -136,7 +149,7 @@ namespace GameLibrary.Core.Data.Serialization
             {
                 return false;
             }
-            object value = ReadChild(_reader, context, _key, _data, typeof(T));
+            object value = ReadChild(_reader, context, string.Empty, _key, _data, typeof(T), new Dictionary<string, DataContainer>());
             if (!(value is T))
             {
                 return false;
@@ -145,12 +158,13 @@ namespace GameLibrary.Core.Data.Serialization
             return true;
         }
 
-        private static object ReadChild(DataSerializerReader _reader, DataContextReader _context, string _key, object _current, Type _type)
+        private static object ReadChild(DataSerializerReader _reader, DataContextReader _context, string _parent, string _key, object _current, Type _type, Dictionary<string, DataContainer> _read)
         {
             if (IsValue(_type))
             {
                 return ReadValue(_context, _key, _current, _type);
             }
+            string path = _parent + "/" + _key;
             _context.BeginRead(_key);
             try
             {
@@ -163,11 +177,16 @@ namespace GameLibrary.Core.Data.Serialization
                 {
                     return null;
                 }
+                if (typeName == REFERENCE_TYPE)
+                {
+                    return _read.TryGetValue(_context.ReadString(REFERENCE_KEY), out DataContainer first) ? first : _current;
+                }
                 if (typeName != COLLECTION_TYPE)
                 {
                     Type type = Type.GetType(typeName) ?? _current?.GetType() ?? _type;
                     DataContainer container = _current != null && _current.GetType() == type ? (DataContainer)_current : (DataContainer)Activator.CreateInstance(type, true);
-                    ReadContainer(_reader, _context, container);
+                    _read[path] = container;
+                    ReadContainer(_reader, _context, path, container, _read);
                     return container;
                 }
                 int count = _context.ReadInt(COUNT_KEY);
@@ -179,8 +198,8 @@ namespace GameLibrary.Core.Data.Serialization
                     for (int i = 0; i < count; i++)
                     {
                         _context.BeginRead(i.ToString());
-                        object key = ReadChild(_reader, _context, "Key", null, args[0]);
-                        dictionary[key] = ReadChild(_reader, _context, "Value", null, args[1]);
+                        object key = ReadChild(_reader, _context, path + "/" + i, "Key", null, args[0], _read);
+                        dictionary[key] = ReadChild(_reader, _context, path + "/" + i, "Value", null, args[1], _read);
                         _context.EndRead(i.ToString());
                     }
                     return dictionary;
@@ -190,7 +209,7 @@ namespace GameLibrary.Core.Data.Serialization
                 list.Clear();
                 for (int i = 0; i < count; i++)
                 {
-                    list.Add(ReadChild(_reader, _context, i.ToString(), null, element));
+                    list.Add(ReadChild(_reader, _context, path, i.ToString(), null, element, _read));
                 }
                 if (_type.IsArray)
                 {
@@ -206,12 +225,12 @@ namespace GameLibrary.Core.Data.Serialization
             }
         }
 
-        private static void ReadContainer(DataSerializerReader _reader, DataContextReader _context, DataContainer _container)
+        private static void ReadContainer(DataSerializerReader _reader, DataContextReader _context, string _path, DataContainer _container, Dictionary<string, DataContainer> _read)
         {
             uint version = _context.ReadUInt(VERSION_KEY);
             foreach (DataMember member in DataMember.Of(_container.GetType()).Where(m => m.Version <= version))
             {
-                member.Set(_container, ReadChild(_reader, _context, member.Key, member.Get(_container), member.Type));
+                member.Set(_container, ReadChild(_reader, _context, _path, member.Key, member.Get(_container), member.Type, _read));
             }
             for (uint step = version + 1; step <= VersionOf(_container.GetType()); step++)
             {
