@@ -91,7 +91,7 @@ namespace ECDS2017.Player
                 Vector2 next = Vector3.Lerp(_from, _to, System.Math.Min(i, steps) / (float)steps);
                 Input.SetTouches(new Touch
                 {
-                    position = next, deltaPosition = next - at, pressure = _pressure, maximumPossiblePressure = Input.MaximumPossiblePressure,
+                    position = next, deltaPosition = next - at, pressure = System.Math.Min(_pressure, Input.MaximumPossiblePressure), maximumPossiblePressure = Input.MaximumPossiblePressure,
                     phase = i == 0 ? TouchPhase.Began : i > steps ? TouchPhase.Ended : TouchPhase.Moved
                 });
                 at = next;

@@ -47,7 +47,7 @@ namespace ECDS2017.Player
             return 0;
         }
 
-        /// Runs one typed command: tap, set, wait, show, move, drag, load, quit.
+        /// Runs one typed command: tap, set, wait, show, move, drag, key, load, quit.
         public static void Execute(string _command)
         {
             string[] words = _command.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -79,6 +79,15 @@ namespace ECDS2017.Player
                     PlayerScreen.Drag(new Vector2(Float(words, 1), Float(words, 2)), new Vector2(Float(words, 3), Float(words, 4)), words.Length > 5 ? Float(words, 5) : 1f);
                     Console.WriteLine("dragged");
                     break;
+                case "key":
+                    bool known = Enum.TryParse(words.Length > 1 ? words[1] : "", true, out KeyCode key) && key != KeyCode.None;
+                    if (known)
+                    {
+                        Input.PressKey(key);
+                        EngineLoop.Frame();
+                    }
+                    Console.WriteLine(known ? "pressed" : "no such key");
+                    break;
                 case "load":
                     SceneManager.LoadScene(string.Join(" ", words, 1, words.Length - 1));
                     break;
@@ -86,7 +95,7 @@ namespace ECDS2017.Player
                     Application.Quit();
                     break;
                 default:
-                    Console.WriteLine("commands: tap <button>, set <slider> <value>, wait <seconds>, show, move <x> <y> <z>, drag <x0> <y0> <x1> <y1> [pressure], load <scene>, quit");
+                    Console.WriteLine("commands: tap <button>, set <slider> <value>, wait <seconds>, show, move <x> <y> <z>, drag <x0> <y0> <x1> <y1> [pressure], key <KeyCode>, load <scene>, quit");
                     break;
             }
         }

@@ -124,6 +124,8 @@ namespace ECDS2017.Tests
             Assert.IsType<RewardItemMisteryBox>(Data.RewardInventorySlots[0]);
             Assert.False(Data.WorldHaveRewardForSpawnPoint(1));
             Assert.Equal(("1", true), (counter.NotificationLabel.text, counter.NotificationRoot.activeSelf));
+            var sent = AmplitudeNS.Amplitude.Instance.Events.Last();
+            Assert.Equal(("item_collected", 1, "free_roam"), (sent.Key, (int)sent.Value["spawn_id"], (string)sent.Value["challenge_or_free_roam"]));
         }
 
         [Fact]

@@ -96,6 +96,11 @@ namespace ECDS2017.Tests
             Assert.True(Shows(windows, WindowId.P302_Purchase));
             Assert.Equal(new[] { _pack1, _pack2 }, Recommended());
             Assert.Equal(_currency == "Hard", StoreWindows.Configuration().ShowGoldOnOpen);
+
+            // the tapped pack's analytics: a real-money pack starts a revenue; a coins pack short of gold (P302 turns to
+            // gold packs before it closes) does not
+            Assert.True(PlayerScreen.Tap(Object.FindObjectsOfType<PurchaseInAppWithButton>().Single(i => i.BuyButton.Product.ProductName == _pack1).QuantityLabel.text));
+            Assert.Equal(_currency == "Hard", Amplitude.Instance.Events.Any(e => e.Key == "revenue_start"));
         }
 
         [Fact]

@@ -21,6 +21,7 @@ namespace ECDS2017.Tests
         protected EngineTest()
         {
             EngineLoop.Reset();
+            AmplitudeNS.Amplitude.Instance.Events.Clear();
             Environment.SetEnvironmentVariable("ECDS2017_DATA", DataFolder);
         }
 

@@ -206,8 +206,9 @@ namespace ECDS2017.Player
             _view.MusicVolumeSlider = Slider(_view, "MusicVolume", "ToggleMusicVolumeHandler");
             _view.EngineVolumeSlider = Slider(_view, "EngineVolume", "ToggleEngineVolumeHandler");
             _view.ControlSensibilitySlider = Slider(_view, "Sensitivity", "ToggleControlSensibilityHandler");
-            Slider(_view, "SaveOnCloud", "ToggleSaveOnCloudHandler").wholeNumbers = true;
-            Slider(_view, "Notifications", "ToggleEnableNotificationsHandler").wholeNumbers = true;
+            // on/off sliders, built on as a new game's settings start
+            Slider(_view, "SaveOnCloud", "ToggleSaveOnCloudHandler", 1f).wholeNumbers = true;
+            Slider(_view, "Notifications", "ToggleEnableNotificationsHandler", 1f).wholeNumbers = true;
             ToggleGroup controls = Child<ToggleGroup>(_view, "Controls");
             _view.Arrrows = Toggle(controls, "Arrows", _view, "ToggleArrowsControl");
             _view.Steering = Toggle(controls, "Steering", _view, "ToggleWheelControl");
@@ -276,9 +277,10 @@ namespace ECDS2017.Player
             return System.Array.ConvertAll(_names, n => new Sprite { name = n });
         }
 
-        private static Slider Slider(Component _view, string _name, string _method)
+        private static Slider Slider(Component _view, string _name, string _method, float _value = 0f)
         {
             Slider slider = Child<Slider>(_view, _name);
+            slider.value = _value;
             slider.onValueChanged.AddPersistentListener(_view, _method);
             return slider;
         }

@@ -130,6 +130,7 @@ namespace ECDS2017.Player
             gacha.GachaPriceLabel = Label(gacha.GachaPurchaseButton, "Price");
             gacha.GachaOpenPendingButton = Button(gacha, "OpenCrate", gacha, "OnOpenPendingGacha").GetComponent<Button>();
             gacha.GachaFireAnalytics = gacha.gameObject.AddComponent<PurchaseGachaFireAnalytics>();
+            gacha.GachaFireAnalytics.Currency = PriceType.SOFT_CURRENCY;
             gacha.GachaFireAnalytics.CurrencyAmount = gacha.GachaPriceLabel;
             gacha.GachaBox = Box(gacha, "Box");
 

@@ -135,7 +135,7 @@ namespace ECDS2017.Player
         }
 
         // a pack of a store: what it gives and, in P302, its price on its buy button (the whole item); the analytics
-        // of a real-money pack and of a video pack (the item fires the one of its kind)
+        // of a real-money pack and of a video pack (the item fires the one of its kind, before the buy)
         private static GameObject Item(bool _priceOnButton, string _attribution)
         {
             return EngineLoop.Asset(() =>
@@ -150,6 +150,7 @@ namespace ECDS2017.Player
                 buy.AmountLabel = _priceOnButton ? Label(item.transform, "Amount") : null;
                 item.AddComponent<RevenueStartedFireAnalytics>().Attribution = _attribution;
                 item.AddComponent<WatchVideoFireAnalytics>();
+                WindowAssets.Click(item).AddPersistentListener(view, "FireAnalytics");
                 return Placeholders.Fill(item, "AmountLabel", "HeaderAmountLabel");
             });
         }

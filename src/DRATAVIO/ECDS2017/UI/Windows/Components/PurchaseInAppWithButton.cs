@@ -8,7 +8,8 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components
 {
     /// A store item with its buy button (on the same object, before this one): buys the item, then tells who listens
     /// that it was clicked. A video item is shown for the given rewarded-video placement. The analytics components of
-    /// the item fire on its click for their kind of item: a real-money purchase started, a video at its placement.
+    /// the item fire for their kind of item before it is bought (FireAnalytics, wired on the item's button): a
+    /// real-money purchase started, a video at its placement.
     public class PurchaseInAppWithButton : PurchaseItemDetail
     {
         public ECDS2017BuyProductButton BuyButton;
@@ -48,7 +49,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components
             }
         }
 
-        private void OnClickHandler()
+        public void FireAnalytics()
         {
             if (m_revenueStarted != null)
             {
@@ -58,6 +59,10 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components
             {
                 m_watchVideo.OnClick();
             }
+        }
+
+        private void OnClickHandler()
+        {
             OnClickEvent.Invoke();
         }
     }
