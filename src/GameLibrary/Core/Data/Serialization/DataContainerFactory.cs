@@ -87,8 +87,9 @@ namespace GameLibrary.Core.Data.Serialization
                 foreach (DictionaryEntry entry in dictionary)
                 {
                     _context.BeginWrite(i.ToString());
-                    WriteChild(_context, path + "/" + i, "Key", entry.Key, args[0], _written);
-                    WriteChild(_context, path + "/" + i, "Value", entry.Value, args[1], _written);
+                    string entryPath = path + "/" + i;
+                    WriteChild(_context, entryPath, "Key", entry.Key, args[0], _written);
+                    WriteChild(_context, entryPath, "Value", entry.Value, args[1], _written);
                     _context.EndWrite((i++).ToString());
                 }
             }
@@ -198,8 +199,9 @@ namespace GameLibrary.Core.Data.Serialization
                     for (int i = 0; i < count; i++)
                     {
                         _context.BeginRead(i.ToString());
-                        object key = ReadChild(_reader, _context, path + "/" + i, "Key", null, args[0], _read);
-                        dictionary[key] = ReadChild(_reader, _context, path + "/" + i, "Value", null, args[1], _read);
+                        string entryPath = path + "/" + i;
+                        object key = ReadChild(_reader, _context, entryPath, "Key", null, args[0], _read);
+                        dictionary[key] = ReadChild(_reader, _context, entryPath, "Value", null, args[1], _read);
                         _context.EndRead(i.ToString());
                     }
                     return dictionary;
