@@ -4,10 +4,12 @@ using DRATAVIO.ECDS2017.UI.Windows;
 using ECDS2017.Player;
 using GameLibrary.Core.App;
 using GameLibrary.Core.UI.Addons;
+using GameLibrary.Core.UI.Addons.Config;
 using GameLibrary.Core.UI.Localization;
 using GameLibrary.Core.UI.Localization.NGettext.Loaders;
 using GameLibrary.Core.UI.Windows.Controller;
 using GameLibrary.Core.UI.Windows.Database;
+using GameLibrary.Core.UI.Windows.ViewController;
 using GameLibrary.Core.UI.Windows.WindowModel;
 using NGettext;
 using UnityEngine;
@@ -18,9 +20,9 @@ namespace ECDS2017.Tests
 {
     public class WindowTests : EngineTest
     {
-        private static UIBackendAddon Start()
+        private static UIBackendAddon Start(System.Action<UIBackendAddonConfig> _config = null)
         {
-            StartTests.ToHome();
+            StartTests.ToHome(_config == null ? null : _app => _config(_app.Addons.OfType<UIBackendAddonConfig>().First()));
             return GameApp.Instance.GetAddon<UIBackendAddon>(UIBackendAddon.ADDON_TOKEN);
         }
 
@@ -55,10 +57,22 @@ namespace ECDS2017.Tests
             Assert.Equal(new[] { WindowManager.BackResult.NavigationBack, WindowManager.BackResult.NavigationBack, WindowManager.BackResult.NavigationCantGoBack }, backs);
         }
 
+        private class PlainView : WindowViewController
+        {
+        }
+
         [Fact]
         public void PopupsStackAndCloseAndBusyActionsAreDroppedOrQueued()
         {
-            WindowManager windows = Start().WindowManager;
+            // P403 not dismissible; P100 a popup on a plain (not a popup's) view controller, which a popup allows
+            WindowManager windows = Start(_c =>
+            {
+                _c.WindowsData.First(w => w.WindowId == WindowId.P403_Error).CanBeDismissed = false;
+                Resources.Register("UI/Windows/Plain", EngineLoop.Asset(() => new GameObject("Plain", typeof(RectTransform)).AddComponent<PlainView>().gameObject));
+                _c.WindowsData.Add(new WindowData { WindowId = WindowId.P100_RateUs, WindowType = WindowType.Popup, PrefabPath = "UI/Windows/Plain" });
+            }).WindowManager;
+            var backs = new System.Collections.Generic.List<string>();
+            windows.OnBackEvent.AddListener((_result, _last, _current) => backs.Add(_result + " " + _last + " " + _current));
             windows.NavigateTo(WindowId.P400_Error);
             windows.NavigateTo(WindowId.P403_Error);
             windows.NavigateTo(WindowId.P401_Error, null, false, NavigationActionPriority.ExecuteWhenReady);
@@ -73,6 +87,22 @@ namespace ECDS2017.Tests
             Assert.True(EngineLoop.RunUntil(() => windows.IsReady && windows.PopupStack.Count == 0, 2f));
             Assert.Equal(Window.WindowVisibility.Foreground, windows.CurrentWindow.Visibility);
             Assert.Equal(WindowId.M100_Home, windows.CurrentWindow.WindowId);
+            Assert.Equal(new[] { "PopupBack P401_Error P400_Error", "PopupBack P400_Error M100_Home" }, backs);
+
+            // a queued Back is no more forced than asked
+            windows.NavigateTo(WindowId.P400_Error);
+            windows.NavigateTo(WindowId.P403_Error, null, false, NavigationActionPriority.ExecuteWhenReady);
+            windows.Back(false, NavigationActionPriority.ExecuteWhenReady);
+            Assert.True(EngineLoop.RunUntil(() => windows.IsReady, 1f));
+            Assert.Equal(new[] { WindowId.P403_Error, WindowId.P400_Error }, windows.PopupStack.Select(p => p.WindowId));
+            Assert.Equal("PopupCantBeDissmissed NONE P403_Error", backs.Last());
+
+            windows.ClosePopup(WindowId.P403_Error);
+            Assert.True(EngineLoop.RunUntil(() => windows.IsReady, 1f));
+            windows.NavigateTo(WindowId.P100_RateUs);
+            Assert.True(EngineLoop.RunUntil(() => windows.IsReady, 1f));
+            windows.Back();
+            Assert.Equal(new[] { WindowId.P400_Error }, windows.PopupStack.Select(p => p.WindowId));
         }
 
         [Fact]

@@ -888,7 +888,7 @@ namespace GameLibrary.Core.UI.Windows.Controller
 
 			var waitUntilReady = IsBusy(_navigationActionPriority, ()=>{ }, () =>
 			{
-				EnqueueNavigationAction(new WindowAndNavigationAction(NavigationAction.Back, null));
+				EnqueueNavigationAction(new WindowAndNavigationAction(NavigationAction.Back, null, _force));
 			}
 			);
 
@@ -960,11 +960,11 @@ namespace GameLibrary.Core.UI.Windows.Controller
 
 		private void ClosePopupInternal(PopupWindow _popupWindow)
 		{
-			var lastWindow = CurrentPopup.WindowId;
+			var lastWindow = _popupWindow.WindowId;
 			_popupWindow.Hide();
 			if (RemoveFromPopupStack(_popupWindow))
 			{
-				BackEvent(BackResult.PopupBack, lastWindow, CurrentPopup == null ? CurrentWindow.WindowId : CurrentPopup.WindowId);
+				BackEvent(BackResult.PopupBack, lastWindow, PopupStack.Count == 0 ? CurrentWindow.WindowId : PopupStack[0].WindowId);
 			}
 			else
 			{
@@ -1030,7 +1030,7 @@ namespace GameLibrary.Core.UI.Windows.Controller
 			if (NavigationQueue.Count != 0)
 			{
 				var windowAndNavigationAction = new WindowAndNavigationAction(NavigationQueue[0].NavigationAction,
-					NavigationQueue[0].WindowAndConfiguration);
+					NavigationQueue[0].WindowAndConfiguration, NavigationQueue[0].Force);
 				NavigationQueue.RemoveAt(0);
 				ProcessNavigationAction(windowAndNavigationAction);
 			}
@@ -1048,7 +1048,7 @@ namespace GameLibrary.Core.UI.Windows.Controller
 					break;
 
 				case NavigationAction.Back:
-					Back(true, NavigationActionPriority.ExecuteIfReady);
+					Back(_windowAndNavigationAction.Force, NavigationActionPriority.ExecuteIfReady);
 					break;
 				case NavigationAction.ClosePopup:
 					ClosePopup(_windowAndNavigationAction.WindowAndConfiguration.Window.WindowId, NavigationActionPriority.ExecuteIfReady);

@@ -63,7 +63,7 @@ namespace GameLibrary.Core.UI.Windows.WindowModel
 
 			RenderedEffect = _renderedEffect;
 
-			if (ViewController != null)
+			if (ViewController is PopupWindowViewController)
 			{
 				(ViewController as PopupWindowViewController).UpdateEffect(RenderedEffect);
 			}
@@ -85,7 +85,7 @@ namespace GameLibrary.Core.UI.Windows.WindowModel
 
 		internal override void TerminateComponents(bool _stopAllCoroutines, bool _cancelAllInvokes)
 		{
-			if (ViewController != null)
+			if (ViewController is PopupWindowViewController)
 			{
 				(ViewController as PopupWindowViewController).DestroyRenderedEffect(RenderedEffect);
 			}

@@ -33,11 +33,13 @@ namespace GameLibrary.Core.UI.Windows.Controller
     {
         public NavigationAction NavigationAction { get; private set; }
         public WindowAndConfiguration WindowAndConfiguration { get; private set; }
+        public bool Force { get; private set; }
 
-        public WindowAndNavigationAction(NavigationAction _navigationAction, WindowAndConfiguration _windowAndConfiguration)
+        public WindowAndNavigationAction(NavigationAction _navigationAction, WindowAndConfiguration _windowAndConfiguration, bool _force = false)
         {
             NavigationAction = _navigationAction;
             WindowAndConfiguration = _windowAndConfiguration;
+            Force = _force;
         }
     }
 }
