@@ -5,8 +5,10 @@ using DRATAVIO.ECDS2017.Audio.ManagerAudio;
 using DRATAVIO.ECDS2017.Config;
 using DRATAVIO.ECDS2017.GarageCameraSystem;
 using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
+using DRATAVIO.ECDS2017.Gameplay.Tweaks;
 using DRATAVIO.ECDS2017.SaveGame.Data;
 using DRATAVIO.ECDS2017.UI.Garage;
+using DRATAVIO.ECDS2017.UI.Windows.Components;
 using ECDS2017.Player;
 using GameLibrary.Core.App;
 using GameLibrary.Core.SaveGame.Data;
@@ -14,6 +16,7 @@ using GameLibrary.Core.UI.Addons;
 using GameLibrary.Core.UI.Addons.Config;
 using GameLibrary.Core.UI.Windows.Controller;
 using GameLibrary.Core.UI.Windows.Database;
+using GameLibrary.Gameplay.Tweaks.Addons;
 using UnityEngine;
 using Xunit;
 
@@ -72,6 +75,15 @@ namespace ECDS2017.Tests
 
             Restart();
             Assert.Equal(CarType.SC01_MAXI5, Slot.SelectedCarType);
+
+            // the list filled again with no cars shows none, and says so
+            Tap("M200_Garage");
+            ((ECDS2017TweaksData)GameApp.Instance.GetAddon<TweaksBackendAddon>(TweaksBackendAddon.ADDON_TOKEN).Data).CarOrder.Clear();
+            CarInfoProxyList list = UnityEngine.Object.FindObjectOfType<CarInfoProxyList>();
+            list.Refresh();
+            EngineLoop.Frame();
+            Assert.DoesNotContain("<SC02_SUPERLIGHT>", PlayerScreen.Show());
+            Assert.True(list.NoItemsText.activeSelf);
         }
 
         [Fact]

@@ -209,7 +209,7 @@ namespace GameLibrary.Core.UI.Windows.Utils
         {
             if (_data == null) return;
 
-            if (_data.Count == 0)
+            if (_data.Count == 0 && m_items.Count == 0)
             {
                 ShowNoItems();
                 return;
@@ -243,6 +243,7 @@ namespace GameLibrary.Core.UI.Windows.Utils
 
                 foreach (var item in _destroy)
                 {
+                    RemoveSelectedItem(item);
                     GameObject.Destroy(item.gameObject);
                     m_items.Remove(item);
                 }
@@ -255,7 +256,7 @@ namespace GameLibrary.Core.UI.Windows.Utils
                 }
             }
             
-            ShowNoItems();
+            ShowNoItems(_items.Length == 0);
             SelectDefaultItems();
         }
 
