@@ -358,6 +358,7 @@ namespace GameLibrary.Core.UI.Windows.Controller
 			var prefab = Resources.Load(_window.PrefabPath);
 			if (prefab == null)
 			{
+				m_windowsToLoad.Remove(_window);
 				return;
 			}
 
@@ -601,7 +602,7 @@ namespace GameLibrary.Core.UI.Windows.Controller
 			//The loading window is never unloaded
 			m_windowsToUnload.Remove(LoadingWindow);
 
-			if (m_preLoadManagement.Delay == -1f)
+			if (m_unLoadManagement.Delay == -1f)
 			{
 				for (var i = m_windowsToUnload.Count - 1; i >= 0; i--)
 				{

@@ -284,12 +284,12 @@ namespace GameLibrary.Core.UI.Windows.WindowModel
                 {
                     foreach (var animation in Animations)
                     {
-                        if (animation.AnimationContext == _context && animation.WindowId == _referenceWindow.WindowId)
+                        if (animation.AnimationContext == _context && animation.WindowId == _referenceWindow.WindowId && animation.Animation != null)
                         {
                             animationContainedInContextReferenced = animation;
                         }
 
-                        if (animation.AnimationContext == _context && animation.WindowId == WindowId.NullWindow)
+                        if (animation.AnimationContext == _context && animation.WindowId == WindowId.NullWindow && animation.Animation != null)
                         {
                             animationContainedInContextNoReferenced = animation;
                         }
@@ -308,7 +308,7 @@ namespace GameLibrary.Core.UI.Windows.WindowModel
                     return null;
                 }
 
-                return Animations.FirstOrDefault(a => a.AnimationContext == _context);
+                return Animations.FirstOrDefault(a => a.AnimationContext == _context && a.Animation != null);
             }
 
             return null;
@@ -325,7 +325,7 @@ namespace GameLibrary.Core.UI.Windows.WindowModel
                         return true;
                     }
 
-                    return false;
+                    continue;
                 }
             }
 

@@ -71,8 +71,9 @@ namespace GameLibrary.Core.UI.Windows.ViewController
             {
                 DynamicConfigure();
             }
-            catch (System.Exception)
+            catch (System.Exception exception)
             {
+                UnityEngine.Debug.LogException(exception);
             }
         }
 
