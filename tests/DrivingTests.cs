@@ -13,6 +13,7 @@ using DRATAVIO.ECDS2017.UI.Windows;
 using DRATAVIO.ECDS2017.UI.Windows.Components;
 using ECDS2017.Player;
 using GameLibrary.Core.App;
+using GameLibrary.Core.App.Utils;
 using GameLibrary.Core.UI.Windows.Controller;
 using GameLibrary.Core.UI.Windows.Database;
 using UnityEngine;
@@ -146,6 +147,21 @@ namespace ECDS2017.Tests
             PlayerScreen.MovePlayerCar(new Vector3(100f, 0f, 0f));
             EngineLoop.RunFor(0.5f);
             Assert.Equal(("ActionPhase, City", ZoneType.CITY), (Scenes, Slot.CurrenZone));
+
+            // a load's delay override leaves the unload's alone; an unload waits its own delay
+            WaitForNextLevel offroad = loader.SpawnLocations[1].LevelLoader;
+            offroad.LoadNextLevel(1f);
+            EngineLoop.RunFor(0.5f);
+            offroad.UnLoadNextLevel();
+            EngineLoop.RunFor(0.5f);
+            Assert.Equal("ActionPhase, City", Scenes);
+            offroad.LoadNextLevel();
+            EngineLoop.RunFor(0.5f);
+            offroad.UnLoadNextLevel(1f);
+            EngineLoop.RunFor(0.5f);
+            Assert.Equal("ActionPhase, City, Offroad", Scenes);
+            EngineLoop.RunFor(1f);
+            Assert.Equal("ActionPhase, City", Scenes);
         }
 
         [Fact]

@@ -175,7 +175,7 @@ namespace GameLibrary.Core.App.Utils
 
     public void LoadNextLevel(float _overrideDelayBeforeLoad)
     {
-      DelayBeforeLevelUnLoad = _overrideDelayBeforeLoad;
+      DelayBeforeLevelLoad = _overrideDelayBeforeLoad;
 
       LoadNextLevel();
     }
@@ -184,9 +184,9 @@ namespace GameLibrary.Core.App.Utils
     public void UnLoadNextLevel()
     {
       if (Singleton<GameApp>.IsInstanceValid)
-        Singleton<GameApp>.Instance.StartCoroutine(UnLoadNextLevelCoroutine(DoUnloadLevelAsync()));
+        Singleton<GameApp>.Instance.StartCoroutine(UnLoadNextLevelCoroutine());
       else
-        StartCoroutine(UnLoadNextLevelCoroutine(DoUnloadLevelAsync()));
+        StartCoroutine(UnLoadNextLevelCoroutine());
     }
 
     public void UnLoadNextLevel(float _overrideDelayBeforeUnLoad)
@@ -251,25 +251,27 @@ namespace GameLibrary.Core.App.Utils
     }
 
 
-    private IEnumerator UnLoadNextLevelCoroutine(AsyncOperation _async)
+    private IEnumerator UnLoadNextLevelCoroutine()
     {
-      // Not valid level, there is nothing to do:
-      if (_async == null)
-        yield break;
-
       float unloadProgress = 0.0f;
 
       // Wait for a while...
-      yield return new Wait4SecondsRealtime(DelayBeforeLevelUnLoad);
+      if (DelayBeforeLevelUnLoad > 0.0f)
+        yield return new Wait4SecondsRealtime(DelayBeforeLevelUnLoad);
+
+      // Not valid level, there is nothing to do:
+      AsyncOperation async = DoUnloadLevelAsync();
+      if (async == null)
+        yield break;
 
       OnUnLoadProgressEvent.Invoke(unloadProgress);
 
       // Pause current execution until async operation is done...
       PauseGame();
 
-      while (!_async.isDone)
+      while (!async.isDone)
       {
-        unloadProgress = _async.progress;
+        unloadProgress = async.progress;
 
         if (unloadProgress != 0.0f)
           OnUnLoadProgressEvent.Invoke(unloadProgress);
