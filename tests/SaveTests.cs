@@ -23,6 +23,7 @@ namespace ECDS2017.Tests
         {
             [Data("Text")] public string Text;
             [Child("Numbers")] public List<int> Numbers;
+            [Child("Inner")] public DataContainer Inner;
         }
 
         private static byte[] Write(DataSerializerCapa _capa, Box _box)
@@ -48,7 +49,7 @@ namespace ECDS2017.Tests
         {
             DataSerializerFactory.RegisterReader(typeof(SerializerReader));
             DataSerializerFactory.RegisterWriter(typeof(SerializerWriter));
-            Box box = new Box { Text = new string('x', 500) };
+            Box box = new Box { Text = new string('x', 500), Inner = new Box { Text = "inner" } };
             box.Numbers.AddRange(new[] { 3, 1, 4 });
             byte[] plain = Write(null, box);
             Assert.Contains(box.Text, Encoding.UTF8.GetString(plain));
@@ -67,6 +68,7 @@ namespace ECDS2017.Tests
                 Box back = Read(capa, chained);
                 Assert.Equal(box.Text, back.Text);
                 Assert.Equal(box.Numbers, back.Numbers);
+                Assert.Equal("inner", ((Box)back.Inner).Text);
             }
             Assert.Null(Read(null, new byte[] { 1, 2, 3 }));
         }

@@ -374,11 +374,13 @@ namespace GameLibrary.Core.App
                     }
                     else if (side == 1)
                     {
+                        ConsumeIterator(reader.Close());
                         return false;
                     }
                     DataContextReader context = reader.CreateContext(_context, null);
                     if (context == null || !context.IsValid)
                     {
+                        ConsumeIterator(reader.Close());
                         continue;
                     }
                     bool ok = true;

@@ -184,7 +184,8 @@ namespace GameLibrary.Core.Data.Serialization
                 }
                 if (typeName != COLLECTION_TYPE)
                 {
-                    Type type = Type.GetType(typeName) ?? _current?.GetType() ?? _type;
+                    Type type = Type.GetType(typeName) ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).FirstOrDefault(t => t != null)
+                        ?? _current?.GetType() ?? _type;
                     DataContainer container = _current != null && _current.GetType() == type ? (DataContainer)_current : (DataContainer)Activator.CreateInstance(type, true);
                     _read[path] = container;
                     ReadContainer(_reader, _context, path, container, _read);
@@ -236,7 +237,10 @@ namespace GameLibrary.Core.Data.Serialization
             }
             for (uint step = version + 1; step <= VersionOf(_container.GetType()); step++)
             {
-                _container.Upgrade(_reader, step);
+                if (!_container.Upgrade(_reader, step))
+                {
+                    throw new System.IO.InvalidDataException(_container.GetType().FullName + " could not be upgraded to version " + step);
+                }
             }
         }
 

@@ -38,7 +38,7 @@ namespace GameLibrary.Core.Data.Serialization.Chain
 
         protected override Stream GetStreamImpl(MemoryStream _stream, bool _toSerialize)
         {
-            T algorithm = CreateAlgorithm();
+            using T algorithm = CreateAlgorithm();
             if (_toSerialize)
             {
                 algorithm.IV = m_iv;

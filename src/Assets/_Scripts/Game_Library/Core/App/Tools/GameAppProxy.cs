@@ -78,7 +78,7 @@ namespace GameLibrary.Core.App.Tools
 
         Level2LoadApp = -1;
       }
-      else
+      else if (Level2LoadApp >= 0)
       {
         // If GameApp instance is not valid we load the app level
         SceneManager.LoadScene(Level2LoadApp);

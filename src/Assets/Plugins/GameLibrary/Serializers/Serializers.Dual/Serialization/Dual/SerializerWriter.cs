@@ -48,7 +48,7 @@ namespace GameLibrary.Serializers.Dual.Data.Serialization.Dual
             {
                return DataSerializerFactory.CreateWriter(serializerName, m_parameters, capa);
             }
-            catch (Exception) { return null; }
+            catch (Exception e) { UnityEngine.Debug.LogException(e); return null; }
          }
 
          return null;
