@@ -37,7 +37,14 @@ namespace ECDS2017.Player
                 string command;
                 if (commands.TryTake(out command))
                 {
-                    Execute(command);
+                    try
+                    {
+                        Execute(command);
+                    }
+                    catch (FormatException)
+                    {
+                        Console.WriteLine("not a number");
+                    }
                 }
                 else
                 {
@@ -64,9 +71,10 @@ namespace ECDS2017.Player
                     Console.WriteLine(words.Length > 2 && PlayerScreen.Set(string.Join(" ", words, 1, words.Length - 2), Float(words, words.Length - 1)) ? "set" : "no such slider or dropdown");
                     break;
                 case "wait":
+                    float seconds = words.Length > 1 ? float.Parse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture) : 1f;
                     bool paced = EngineLoop.Paced;
                     EngineLoop.Paced = false;
-                    EngineLoop.RunFor(words.Length > 1 ? float.Parse(words[1], CultureInfo.InvariantCulture) : 1f);
+                    EngineLoop.RunFor(seconds);
                     EngineLoop.Paced = paced;
                     break;
                 case "show":
@@ -102,7 +110,7 @@ namespace ECDS2017.Player
 
         private static float Float(string[] _words, int _index)
         {
-            return _words.Length > _index ? float.Parse(_words[_index], CultureInfo.InvariantCulture) : 0f;
+            return _words.Length > _index ? float.Parse(_words[_index], NumberStyles.Float, CultureInfo.InvariantCulture) : 0f;
         }
     }
 }

@@ -90,7 +90,8 @@ namespace ECDS2017.Player
             GameObject part = new GameObject(_name);
             part.transform.SetParent(_car.transform, false);
             part.transform.localPosition = _at;
-            return part.GetComponent<T>() ?? part.AddComponent<T>();
+            T found = part.GetComponent<T>();
+            return found != null ? found : part.AddComponent<T>();
         }
 
         public static GameObject TunnelBlocker()

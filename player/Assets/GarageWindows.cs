@@ -178,7 +178,7 @@ namespace ECDS2017.Player
             ApplyChangesPopup apply = Child<ApplyChangesPopup>(view, "ApplyChanges");
             apply.ApplyButton = view.PurchaseButton = WindowAssets.Button(apply.gameObject, "Apply").GetComponent<Button>();
             apply.ApplyButtonLabel = view.PurchaseButtonLabel = Child<TextMeshProUGUI>(apply.ApplyButton, "Price");
-            apply.CancelButton = WindowAssets.Button(apply.ApplyButton.gameObject, "Cancel").GetComponent<Button>();
+            apply.CancelButton = WindowAssets.Button(apply.gameObject, "Cancel").GetComponent<Button>();
             apply.OnApplyClickEvent.AddPersistentListener(view, "OnPurchaseColorClickEventHandler");
             apply.OnCancelClickEvent.AddPersistentListener(view, "OnCancelClickEventHandler");
             return view.gameObject;
@@ -314,7 +314,8 @@ namespace ECDS2017.Player
         {
             GameObject child = new GameObject(_name, typeof(RectTransform));
             child.transform.SetParent(_parent, false);
-            return child.GetComponent<T>() ?? child.AddComponent<T>();
+            T found = child.GetComponent<T>();
+            return found != null ? found : child.AddComponent<T>();
         }
 
         #endregion

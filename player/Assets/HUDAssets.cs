@@ -180,7 +180,8 @@ namespace ECDS2017.Player
         {
             GameObject child = new GameObject(_name, typeof(RectTransform));
             child.transform.SetParent(_parent.transform, false);
-            return child.GetComponent<T>() ?? child.AddComponent<T>();
+            T found = child.GetComponent<T>();
+            return found != null ? found : child.AddComponent<T>();
         }
 
         private static GameObject Button(Component _parent, string _name, Object _target, string _method, object _argument = null)

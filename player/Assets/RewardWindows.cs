@@ -257,7 +257,8 @@ namespace ECDS2017.Player
         {
             GameObject child = new GameObject(_name, typeof(RectTransform));
             child.transform.SetParent(_parent.transform, false);
-            return child.GetComponent<T>() ?? child.AddComponent<T>();
+            T found = child.GetComponent<T>();
+            return found != null ? found : child.AddComponent<T>();
         }
 
         /// A video button's analytics: an incentivized video at its location, sent on its click (P303's x2 sends its own).
