@@ -100,6 +100,14 @@ namespace ECDS2017.Tests
             cityMusic.PlayMusic();
             Assert.StartsWith("music_city", Playing(audio.music_AudioControllerManager).clip.name);
             Assert.Same(ambient, Playing(audio.ambient_AudioControllerManager));
+
+            // stopped, the same zone plays again
+            audio.music_AudioControllerManager.StopMusic();
+            audio.ambient_AudioControllerManager.StopAmbient();
+            cityMusic.PlayMusic();
+            audio.ambient_AudioControllerManager.PlayAmbientAirport();
+            Assert.StartsWith("music_city", Playing(audio.music_AudioControllerManager).clip.name);
+            Assert.StartsWith("ambient_airport", Playing(audio.ambient_AudioControllerManager).clip.name);
         }
 
         [Fact]

@@ -43,7 +43,7 @@ namespace DRATAVIO.ECDS2017.Audio.ManagerAudio
 		
 		public void PlayAmbient(AMBIENT_ZONE ambientZone)
 		{
-			if(ambientZone == currentAmbientZone)
+			if(ambientZone == currentAmbientZone && soundEnabled)
 			{
 				Debug.LogWarning("AMBIENT CHANGE WARNING - ya te encuentras en esa zona");
 				return;

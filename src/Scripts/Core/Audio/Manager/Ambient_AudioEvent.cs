@@ -5,11 +5,11 @@ namespace DRATAVIO.ECDS2017.Audio.ManagerAudio
 {
 	public class Ambient_AudioEvent : MonoBehaviour 
 	{
-		public MUSIC_ZONE music;
+		public AMBIENT_ZONE music;
 		
 		public void PlayMusic()
 		{
-			Singleton<ManagerAudio>.Instance.music_AudioControllerManager.PlayMusic(music);
+			Singleton<ManagerAudio>.Instance.ambient_AudioControllerManager.PlayAmbient(music);
 		}
 	}
 }

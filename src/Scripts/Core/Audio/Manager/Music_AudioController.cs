@@ -44,7 +44,7 @@ namespace DRATAVIO.ECDS2017.Audio.ManagerAudio
 
 		public void PlayMusic(MUSIC_ZONE musicZone)
 		{
-			if(musicZone == currentMusicZone)
+			if(musicZone == currentMusicZone && soundEnabled)
 			{
 				Debug.LogWarning("MUSIC CHANGE WARNING - ya te encuentras en esa zona");
 				return;
