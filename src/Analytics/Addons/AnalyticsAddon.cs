@@ -53,11 +53,7 @@ namespace GameLibrary.OnLine.Analytics.Addons
 
         private void OnGameNewEventHandler()
         {
-            var app = GameApp.Instance;
-            foreach (var addon in app.GetAddons<IAnalyticsAddon>())
-            {
-                (addon.GetAddonUserData() as AnalyticsAddonUserData).TotalSessions++;
-            }
+            (GetAddonUserData() as AnalyticsAddonUserData).TotalSessions++;
         }
 
         private void OnGameLoadedEventHandler(bool _sucess)

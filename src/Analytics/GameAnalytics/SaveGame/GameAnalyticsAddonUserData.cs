@@ -33,12 +33,12 @@ namespace GameLibrary.OnLine.Analytics.GameAnalytics.SaveGame.Data
 
         public override void SetUserProperty(string _property, IDictionary<string, object> value)
         {
-            GameAnalyticsSDK.GameAnalytics.SetCustomDimension01($"{_property}={value}");
+            GameAnalyticsSDK.GameAnalytics.SetCustomDimension01($"{_property}={string.Join(",", value)}");
         }
 
         public override void SetUserProperty<T>(string _property, IList<T> value)
         {
-            GameAnalyticsSDK.GameAnalytics.SetCustomDimension01($"{_property}={value}");
+            GameAnalyticsSDK.GameAnalytics.SetCustomDimension01($"{_property}={string.Join(",", value)}");
         }
     }
 }

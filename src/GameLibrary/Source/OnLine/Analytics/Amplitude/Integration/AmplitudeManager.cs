@@ -19,11 +19,11 @@ namespace GameLibrary.OnLine.Analytics.Amplitude.Integration
             if (this.m_isInitializing) return;
 
             if(!this.IsInitialized) {
-                this.m_isInitializing = true;
-                
                 if (string.IsNullOrEmpty(_apiKey)) {
                     return;
                 }
+
+                this.m_isInitializing = true;
 
                 AmplitudeNS.Amplitude.Instance.logging = _enableLog;
                 AmplitudeNS.Amplitude.Instance.init(_apiKey);
