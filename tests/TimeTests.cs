@@ -55,7 +55,8 @@ namespace ECDS2017.Tests
             EngineLoop.Paced = true;
             Assert.True(time.RequestServerTime());
             Assert.True(EngineLoop.RunUntil(() => fromServer.Count == 2, 5f));
-            Assert.Equal(new DateTime(2031, 1, 2, 3, 4, 5), time.LastReceivedServerTime.ToUniversalTime(), TimeSpan.FromSeconds(0.5));
+            Assert.Equal(new DateTime(2031, 1, 2, 3, 4, 5), time.LastReceivedServerTime, TimeSpan.FromSeconds(0.5));
+            Assert.Equal(DateTimeKind.Utc, time.LastReceivedServerTime.Kind);
 
             TimeServers.Http.Dispose();
             EngineLoop.Paced = false;

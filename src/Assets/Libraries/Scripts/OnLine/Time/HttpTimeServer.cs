@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 
 namespace GameLibrary.OnLine.Time
@@ -32,12 +33,13 @@ namespace GameLibrary.OnLine.Time
                 {
                     if (req.responseHeaders.TryGetValue("DATE", out string date))
                     {
-                        if (DateTime.TryParse(TryFixDateTime(date), out DateTime extractTime))
+                        if (DateTime.TryParse(TryFixDateTime(date), CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out DateTime extractTime))
                         {
                             _callback.Invoke(extractTime);
                         }
                     }
                 }
+                req.Dispose();
             }
             else
             {
