@@ -48,6 +48,11 @@ namespace GameLibrary.OnLine.Time.Addons
         private IEnumerator m_getServerTimeCoroutine;
 
         /// <summary>
+        /// Coroutine of the server being asked for the time by m_getServerTimeCoroutine.
+        /// </summary>
+        private IEnumerator m_queryServerTimeCoroutine;
+
+        /// <summary>
         /// Referência de todos os dados de usuário deste addon.
         /// </summary>
         private TimeManagerAddonUserData m_userData;
@@ -225,6 +230,7 @@ namespace GameLibrary.OnLine.Time.Addons
                 if (cfg.AutoSyncTime) m_theApp.StopCoroutine(m_autoSyncTimeCoroutine);
                 if (cfg.AutoTickTime) this.RemoveNotifier(cfg.AutoTickIntervalInSeconds, true, cfg);
                 if (RequestInProgess) m_theApp.StopCoroutine(m_getServerTimeCoroutine);
+                if (RequestInProgess) m_theApp.StopCoroutine(m_queryServerTimeCoroutine);
 
                 m_theApp.OnGameLoadedEvent.RemoveListener(OnGameLoadedEventHandler);
                 m_theApp.OnGameNewEvent.RemoveListener(OnGameNewEventHandler);
@@ -233,6 +239,7 @@ namespace GameLibrary.OnLine.Time.Addons
 
             m_autoSyncTimeCoroutine = null;
             m_getServerTimeCoroutine = null;
+            m_queryServerTimeCoroutine = null;
             if (m_timeServerList != null)
             {
                 m_timeServerList.Clear();
@@ -354,7 +361,8 @@ namespace GameLibrary.OnLine.Time.Addons
                     HasReceivedTime = true;
                 }
                 
-                yield return m_theApp.StartCoroutine(_server.QueryServerTimeCoroutine(_onReceiveDateTime));
+                m_queryServerTimeCoroutine = _server.QueryServerTimeCoroutine(_onReceiveDateTime);
+                yield return m_theApp.StartCoroutine(m_queryServerTimeCoroutine);
 
                 if (lastRequestWasSuccess)
                 {
