@@ -13,6 +13,8 @@ using GameLibrary.OnLine.Analytics.Addons.Config;
 using GameLibrary.OnLine.Analytics.Addons.Interfaces;
 using GameLibrary.OnLine.Analytics.GameAnalytics.SaveGame.Data;
 using GameLibrary.OnLine.Analytics.SaveGame.Data;
+using GameLibrary.OnLine.Time.Addons;
+using GameLibrary.OnLine.Time.SaveGame.Data;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -55,6 +57,10 @@ namespace ECDS2017.Tests
             Assert.Equal(("ecds2017-player", true), (Amplitude.Instance.ApiKey, Amplitude.Instance.logging));
             Assert.True(Amplitude.Instance.UserProperties.ContainsKey("TestGroup"));
             Assert.Equal(1, Sessions(app));
+            // the first online time of a session adds no played time (not the time since year 1)
+            TimeManagerAddonUserData time = (TimeManagerAddonUserData)app.UserMgr.GetCurrentUser.GetAddonData(TimeManagerBackendAddon.ADDON_TOKEN);
+            Assert.True(EngineLoop.RunUntil(() => app.GetAddon<TimeManagerBackendAddon>(TimeManagerBackendAddon.ADDON_TOKEN).HasReceivedTime, 5f));
+            Assert.InRange(time.TotalPlayedTime, 0, 60);
 
             new CarBoughtAnalyticsAction(CarType.SC07_FORZONGTX, "BluePrint SC07_FORZONGTX", "20", "0").Send();
             var sent = Amplitude.Instance.Events.Last();

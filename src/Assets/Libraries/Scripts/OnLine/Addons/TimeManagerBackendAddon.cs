@@ -352,7 +352,7 @@ namespace GameLibrary.OnLine.Time.Addons
                 {
                     var _data = (TimeManagerAddonData)AddonData;
 
-                    m_userData?.AddPlayedTime((_newTime - _data.LastServerTimeStamp).TotalSeconds);
+                    if (HasReceivedTime) m_userData?.AddPlayedTime((_newTime - _data.LastServerTimeStamp).TotalSeconds);
                     _data.LastServerTimeStamp = _newTime;
                     LastReceivedServerTime = _newTime;
                     LastSyncTime = UnityEngine.Time.realtimeSinceStartup;
