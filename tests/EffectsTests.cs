@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using ECDS2017.Player;
 using GameLibrary.Core.App;
 using GameLibrary.Platform.Android.Helpers;
+using GameLibrary.Platform.iOS.ReplayKit;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -68,6 +69,23 @@ namespace ECDS2017.Tests
                 PermissionBinder.OnGrantPermissionEvent.RemoveAllListeners();
             }
             Assert.Equal(new[] { "WRITE_EXTERNAL_STORE GRANTED", "WRITE_EXTERNAL_STORE DENIED" }, answers);
+        }
+
+        [Fact]
+        public void ReplayKitShareOnlyControllerShowsItsButtonWhileARecordingIsAvailable()
+        {
+            ShareOnlyController share = new GameObject("ShareOnly", typeof(RectTransform)).AddComponent<ShareOnlyController>();
+            GameObject button = new GameObject("Share", typeof(RectTransform));
+            button.transform.SetParent(share.transform, false);
+            EngineLoop.Frame();
+            Assert.False(button.activeInHierarchy);
+            Binding.StartRecording(false);
+            Binding.StopRecording();
+            EngineLoop.Frame();
+            Assert.True(button.activeInHierarchy);
+            share.ShareVideo();
+            EngineLoop.Frame();
+            Assert.False(button.activeInHierarchy);
         }
 
         [Fact]

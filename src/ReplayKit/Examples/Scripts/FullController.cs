@@ -39,7 +39,10 @@ namespace GameLibrary.Platform.iOS.ReplayKit
                 return;
             }
 
-            gameObject.SetActive(Binding.IsAvailable);
+            foreach (Transform child in transform)
+            {
+                child.gameObject.SetActive(Binding.IsAvailable);
+            }
 
             // Show animations.
             if (IsState("ShareIsHide") && Binding.IsRecording)

@@ -6,7 +6,10 @@ namespace GameLibrary.Platform.iOS.ReplayKit
     {
         private void LateUpdate()
         {
-            gameObject.SetActive(Binding.IsAvailable && Binding.HaveRecordingAvailable);
+            foreach (Transform child in transform)
+            {
+                child.gameObject.SetActive(Binding.IsAvailable && Binding.HaveRecordingAvailable);
+            }
         }
 
         public void ShareVideo()
