@@ -6,7 +6,7 @@ using System;
 
 namespace UnityEngine
 {
-    public class AndroidJavaClass
+    public class AndroidJavaClass : IDisposable
     {
         // stand-in: the device's answer to permission checks and requests, and its Android SDK level
         public static string PermissionAnswer = "GRANTED";
@@ -17,6 +17,11 @@ namespace UnityEngine
         public AndroidJavaClass(string _className)
         {
             m_className = _className;
+        }
+
+        // stand-in: no Java reference to release
+        public void Dispose()
+        {
         }
 
         public void CallStatic(string _methodName, params object[] _args)

@@ -30,17 +30,26 @@ namespace GameLibrary.Platform.Android.Helpers
 
 		public static bool isSDKLevelHighOrEqualTo(int _level)
 		{
-			return AndroidBinder.GetNativeClass().CallStatic<bool>("isSDKLevelHighOrEqualTo", _level);
+			using (AndroidJavaClass native = AndroidBinder.GetNativeClass())
+			{
+				return native.CallStatic<bool>("isSDKLevelHighOrEqualTo", _level);
+			}
 		}
 
 		public static void RequestIsPermissionGranted(AndroidPermission _permission)
 		{
-			AndroidBinder.GetNativeClass().CallStatic("isPermissionGranted", (int)_permission, GO_NAME_TOKEN, "IsPermissionGrantedCallback");
+			using (AndroidJavaClass native = AndroidBinder.GetNativeClass())
+			{
+				native.CallStatic("isPermissionGranted", (int)_permission, GO_NAME_TOKEN, "IsPermissionGrantedCallback");
+			}
 		}
 
 		public static void RequestGrantPermission(AndroidPermission _permission, bool _openAppSettings)
 		{
-			AndroidBinder.GetNativeClass().CallStatic("grantPermission", (int)_permission, GO_NAME_TOKEN, "GrantPermissionCallback", _openAppSettings);
+			using (AndroidJavaClass native = AndroidBinder.GetNativeClass())
+			{
+				native.CallStatic("grantPermission", (int)_permission, GO_NAME_TOKEN, "GrantPermissionCallback", _openAppSettings);
+			}
 		}
 
 		private void Awake()

@@ -5,7 +5,10 @@ namespace GameLibrary.Platform.Android.Helpers
 	{
 		public void RequestRestartApp(int _delayInSeconds)
 		{
-			AndroidBinder.GetNativeClass().CallStatic("restartApp", _delayInSeconds);
+			using (AndroidJavaClass native = AndroidBinder.GetNativeClass())
+			{
+				native.CallStatic("restartApp", _delayInSeconds);
+			}
 		}
 	}
 }
