@@ -5,6 +5,8 @@ using DRATAVIO.ECDS2017.Gameplay.Rewards;
 using DRATAVIO.ECDS2017.Gameplay.Rewards.Implementation;
 using DRATAVIO.ECDS2017.SaveGame.Data;
 using DRATAVIO.ECDS2017.UI.Windows;
+using DRATAVIO.ECDS2017.UI.Components;
+using DRATAVIO.ECDS2017.UI.Utils;
 using DRATAVIO.ECDS2017.UI.Windows.Components;
 using ECDS2017.Player;
 using GameLibrary.Core.App;
@@ -15,10 +17,13 @@ using GameLibrary.Gameplay.Rewards.Addons;
 using GameLibrary.Gameplay.Rewards.Addons.Data;
 using GameLibrary.Gameplay.Rewards.Addons.Data.Implementation;
 using GameLibrary.Gameplay.Rewards.SaveGame.Data;
+using GameLibrary.Gameplay.Rewards.UI.Windows.Components;
+using GameLibrary.OnLine.Time.Addons.Config;
 using GameLibrary.OnLine.Time.Addons;
 using GameLibrary.OnLine.Time.Utils;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace ECDS2017.Tests
@@ -95,6 +100,26 @@ namespace ECDS2017.Tests
                 .Concat(Enum.GetValues(typeof(CarType)).Cast<CarType>().Skip(1).Select(ECDS2017Wallet.GetBlueprintCurrencyName)).Sum(c => (long)Wallet.GetQuantityOfCurrency(c));
         }
 
+        private class CountedItem : RewardUnlockerProxyItem
+        {
+            public int Updates;
+
+            protected override void UpdateUIState()
+            {
+                Updates++;
+            }
+        }
+
+        private class CountedListItem : RewardUnlockerProxyListItem
+        {
+            public int Updates;
+
+            protected override void UpdateUIState()
+            {
+                Updates++;
+            }
+        }
+
         private static long Contents(RewardItem _box)
         {
             return ((RewardItemMisteryBox)_box).Rewards.Sum(i => (long)((RewardItemFixQuantity)i).Quantity);
@@ -153,6 +178,22 @@ namespace ECDS2017.Tests
             RewardItem first = PickUp(Data.WorldSpawnPointsWithRewards.First());
             RewardItem second = PickUp(Data.WorldSpawnPointsWithRewards.First());
             Tap("M300_Rewards");
+
+            // more boxes on screen than the pool has cameras: the last one is shown without its own
+            MisteryBoxVisual[] boxes = Enumerable.Range(0, DRATAVIORenderToTexturePool.Instance.renderToTextureObjectPool.Count + 1).Select(_ =>
+            {
+                GameObject go = new GameObject("Box", typeof(RawImage));
+                go.SetActive(false);
+                MisteryBoxVisual box = go.AddComponent<MisteryBoxVisual>();
+                box.rawImage = go.GetComponent<RawImage>();
+                box.renderToTextureObjects = new GameObject("Chests");
+                box.renderToTextureObjects.SetActive(false);
+                go.SetActive(true);
+                return box;
+            }).ToArray();
+            Assert.True(boxes.Last().renderToTextureObjects.activeSelf);
+            Array.ForEach(boxes, b => UnityEngine.Object.Destroy(b.gameObject));
+
             Tap("Unlock1");
             RewardUnlocker unlocker = Data.RewardUnlockerSlots[0];
             Assert.Same(first, unlocker.Reward);
@@ -257,6 +298,16 @@ namespace ECDS2017.Tests
             RewardUnlocker unlocker = Data.RewardUnlockerSlots[0];
             EngineLoop.RunFor(1.5f);
             Assert.True(unlocker.CanUseVideos);
+
+            // an unlocker's items, given it twice, update once for each online time
+            CountedItem item = new GameObject("Item").AddComponent<CountedItem>();
+            CountedListItem listItem = new GameObject("ListItem", typeof(Toggle)).AddComponent<CountedListItem>();
+            item.SetData(unlocker);
+            item.SetData(unlocker);
+            listItem.SetData(null, unlocker);
+            listItem.SetData(null, unlocker);
+            ((TimeManagerBackendAddonConfig)GameApp.Instance.GetAddon<TimeManagerBackendAddon>(TimeManagerBackendAddon.ADDON_TOKEN).AddonConfig).OnTimeReceivedEvent.Invoke(false, m_clock);
+            Assert.Equal((3, 3), (item.Updates, listItem.Updates));
             Assert.Equal(10, Enumerable.Range(0, 11).Count(_ => Data.ConsumeDailyVideo()));
             Assert.False(Data.CanUseDailyVideo);
             Assert.False(unlocker.CanUseVideos);

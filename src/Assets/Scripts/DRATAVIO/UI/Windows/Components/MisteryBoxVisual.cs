@@ -53,9 +53,11 @@ namespace DRATAVIO.ECDS2017.UI.Components {
 		public void OnEnable() {
 			if(DRATAVIORenderToTexturePool.IsInstanceValid) {
 				renderTextureResource = DRATAVIORenderToTexturePool.Instance.GetRenderToTextureObject();
-				rawImage.texture = renderTextureResource.cameraReference.targetTexture;
+				if(renderTextureResource != null) {
+					rawImage.texture = renderTextureResource.cameraReference.targetTexture;
 
-				renderToTextureObjects.transform.parent = renderTextureResource.objetToRenderPosition;
+					renderToTextureObjects.transform.parent = renderTextureResource.objetToRenderPosition;
+				}
 			} 
 			renderToTextureObjects.transform.localPosition = Vector3.zero;
 			renderToTextureObjects.transform.localEulerAngles = Vector3.zero;

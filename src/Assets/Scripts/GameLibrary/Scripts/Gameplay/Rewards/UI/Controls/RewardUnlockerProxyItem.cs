@@ -115,12 +115,21 @@ namespace GameLibrary.Gameplay.Rewards.UI.Windows.Components
 
         if(m_theTimeAddon != null)
         {
+          ((OnLine.Time.Addons.Config.TimeManagerBackendAddonConfig)m_theTimeAddon.AddonConfig).OnTimeReceivedEvent.RemoveListener(OnTimeReceivedEventHandler);
           ((OnLine.Time.Addons.Config.TimeManagerBackendAddonConfig)m_theTimeAddon.AddonConfig).OnTimeReceivedEvent.AddListener(OnTimeReceivedEventHandler);
         }
 
         m_theUserData = app.UserMgr.GetCurrentUser.GetAddonData(RewardBackendAddon.ADDON_TOKEN) as RewardAddonUserData;
       }
       UpdateUIState();
+    }
+
+    protected virtual void OnDestroy()
+    {
+      if (m_theTimeAddon != null)
+      {
+        ((OnLine.Time.Addons.Config.TimeManagerBackendAddonConfig)m_theTimeAddon.AddonConfig).OnTimeReceivedEvent.RemoveListener(OnTimeReceivedEventHandler);
+      }
     }
 
     //virtual
@@ -147,6 +156,7 @@ namespace GameLibrary.Gameplay.Rewards.UI.Windows.Components
         }
 
         CountDownTimerLabel.text = "READY!";
+        CountDownTimerLabel.gameObject.SetActive(true);
 
         PayHardCurrencyButton.gameObject.SetActive(false);
         VideoSkipButton.gameObject.SetActive(false);
