@@ -88,6 +88,13 @@ namespace ECDS2017.Tests
             Assert.Equal(WindowId.M250_Garage, m_windows.CurrentWindow.WindowId);
             EngineLoop.RunFor(5f);
             Tap("Return2Garage", "M201_Garage");
+
+            // the showcase shown with no configuration shows the current car, its return button after the delay
+            Tap("Back");
+            m_windows.NavigateTo(WindowId.M250_Garage);
+            EngineLoop.RunFor(6f);
+            Tap("Return2Garage");
+            Assert.Equal(WindowId.M200_Garage, m_windows.CurrentWindow.WindowId);
         }
 
         [Fact]

@@ -109,7 +109,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows
 		protected internal override void OnShow()
 		{
 			M250_GarageWindowConfiguration theWindowConfiguration = (M250_GarageWindowConfiguration)(object)this.Configuration;
-			if( this.WindowNav != null )
+			if( this.WindowNav != null && theWindowConfiguration != null )
 			{
 				this.WindowNav.WindowId = theWindowConfiguration.WindowToExit;
 				M200_GarageWindowConfiguration carGaragewindowtoexit = theWindowConfiguration.WindowToExitConfiguration as M200_GarageWindowConfiguration;
@@ -131,7 +131,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows
 			}
 
 			// Decide the camera to apply
-			if( theWindowConfiguration.FreeCamera )
+			if( theWindowConfiguration != null && theWindowConfiguration.FreeCamera )
 			{
 				// Show the return button right away
                 ButtonShow();
