@@ -54,8 +54,8 @@ namespace DRATAVIO.ECDS2017.UI.Windows
 		{
 			base.OnTranslate();
 
-			PauseTitleLabel.text = TranslationMgr.GetString("STR_CAR_INFO");
-			CarInfoTitleLabel.text = TranslationMgr.GetString("STR_PAUSE_MENU");
+			PauseTitleLabel.text = TranslationMgr.GetString("STR_PAUSE_MENU");
+			CarInfoTitleLabel.text = TranslationMgr.GetString("STR_CAR_INFO");
 			Go2GarageTitleLabel.text = TranslationMgr.GetString("STR_GO_2_GARAGE");
 			Go2GarageDescriptionLabel.text = TranslationMgr.GetString("STR_GO_2_GARAGE_PAUSE_DESCRIPTION");
 			InventoryTitleLabel.text = TranslationMgr.GetString("STR_INVENTORY");

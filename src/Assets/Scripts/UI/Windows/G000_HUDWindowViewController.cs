@@ -284,7 +284,14 @@ namespace DRATAVIO.ECDS2017.UI.Windows
 
 				RewardNotificationCountLabel.text = rewardCount.ToString();
 				
-				VisualChestCounter_AddChest();
+				if(rewardCount >= m_theRewardAddonConfig.MaxAllowedQueueAndUnlocks)
+				{
+					VisualChestCounter_AddChest();
+				}
+				else
+				{
+					fullChestFX.PauseResumeAnimation(true);
+				}
 			}
 		}
 		

@@ -40,7 +40,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows
 
         protected internal override void OnTerminate()
         {
-            Destroy(NavigationBar);
+            Destroy(NavigationBar.gameObject);
             NavigationBar = null;
 
             base.OnTerminate();

@@ -15,6 +15,7 @@ public class DRATAVIOButton : Button {
 	private Color cachedColor;
 
 	protected override void Awake() {
+		base.Awake();
 		cachedColor = lbText.color;
 	} // Awake
 

@@ -203,13 +203,8 @@ namespace DRATAVIO.ECDS2017.UI.Windows
 
         public IEnumerator RevealingProgress()
         {
-            while (Scrollbar.value < 0.99f)
+            while (Scrollbar != null && Scrollbar.value < 0.99f)
             {
-                if (Scrollbar == null)
-                {
-                    break;
-                }
-
                 Scrollbar.value = Mathf.SmoothDamp(Scrollbar.value, m_scrollTarget, ref m_scrollDampVelocity, m_scrollSpeed, Mathf.Infinity, m_scrollFreq);
 
                 yield return new Wait4SecondsRealtime(m_scrollFreq);

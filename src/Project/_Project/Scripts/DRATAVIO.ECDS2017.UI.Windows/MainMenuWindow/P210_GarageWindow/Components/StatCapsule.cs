@@ -211,6 +211,12 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components
         /// </summary>
         protected override void OnDisable()
         {
+            M210_GarageWindowConfiguration garageConfig = this.ShowUpgradeWindowConfiguration as M210_GarageWindowConfiguration;
+            if (garageConfig != null)
+            {
+                garageConfig.OnUpgradePurchasedEvent.RemoveListener(this.OnUpgradeCompletedEventHandler);
+            }
+
             this.m_upgradeData = null;
 
             this.m_currentCarData = null;
@@ -259,6 +265,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components
                 garageConfig.CurrentCarData = this.m_currentCarData;
                 garageConfig.UpgradeType = this.UpgradeType;
                 garageConfig.UpgradeData = this.m_upgradeData;
+                garageConfig.OnUpgradePurchasedEvent.RemoveListener(this.OnUpgradeCompletedEventHandler);
                 garageConfig.OnUpgradePurchasedEvent.AddListener(this.OnUpgradeCompletedEventHandler);
             }
 

@@ -295,6 +295,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.B001_Rewards
 			CheckChestSlotState();
 
 			skipTimePopUPConfiguration.OnCloseClickEvent.RemoveListener(SkipTimeButtonClick);
+			UnlockWithHardCurrencyPopUPConfiguration.OnCloseClickEvent.RemoveListener(SkipTimeButtonClick);
         }
 
         public void BackFromClaimChestPopUP()
