@@ -172,8 +172,8 @@ namespace ECDS2017.Player
             foreach (DRATAVIO_OrbitCamera orbit in Visible<DRATAVIO_OrbitCamera>().Where(o => Visible<Camera>().Count(c => c.transform.parent == o.transform.parent) == 1))
             {
                 Vector3 angles = orbit.transform.eulerAngles;
-                text.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "[orbit camera] round the stand: yaw {0:0}°, pitch {1:0}°",
-                    (angles.y + 540f) % 360f - 180f, (angles.x + 540f) % 360f - 180f));
+                text.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "[orbit camera] round the stand: yaw {0:0}°, pitch {1:0}°, {2:0.#} m away",
+                    (angles.y + 540f) % 360f - 180f, (angles.x + 540f) % 360f - 180f, Vector3.Distance(orbit.transform.position, orbit.demoObject.position)));
             }
             foreach (MaterialDropdown paints in Visible<MaterialDropdown>())
             {
@@ -185,8 +185,9 @@ namespace ECDS2017.Player
             {
                 Vector3 p = car.transform.position;
                 string[] scenes = Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name).ToArray();
-                text.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "[driving] {0} at ({1:0.#}, {2:0.#}, {3:0.#}), {4} on; scenes {5}",
-                    car.name, p.x, p.y, p.z, view.currentCameraReference.name, string.Join(", ", scenes)));
+                string[] blips = Object.FindObjectsOfType<SpriteRenderer>().Where(s => s.name.StartsWith("[BLIP]")).Select(s => s.sprite.name).ToArray();
+                text.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "[driving] {0} at ({1:0.#}, {2:0.#}, {3:0.#}), {4} on; scenes {5}; minimap blips {6}",
+                    car.name, p.x, p.y, p.z, view.currentCameraReference.name, string.Join(", ", scenes), blips.Length > 0 ? string.Join(", ", blips) : "none"));
             }
             string[] effects = Visible<ParticleSystem>().Where(s => s.isPlaying).Select(s => s.name).ToArray();
             if (effects.Length > 0)
