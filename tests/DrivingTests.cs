@@ -98,6 +98,11 @@ namespace ECDS2017.Tests
             safe = axes.respawnPoints[1].spawnPoint;
             Assert.True(PlayerScreen.Tap("Respawn"));
             Assert.Equal(safe, Car.position);
+
+            // a second fall soon after: back at the zone's spawn location, upright
+            PlayerScreen.MovePlayerCar(new Vector3(20f, -30f, 30f));
+            EngineLoop.Frame();
+            Assert.Equal((Vector3.zero, Quaternion.identity), (Car.position, Car.rotation));
         }
 
         [Fact]
@@ -126,6 +131,8 @@ namespace ECDS2017.Tests
             WindowManager windows = DriveIn(ZoneType.CITY);
             List<float> substances = new List<float>(), level = new List<float>();
             SubstanceLoader.OnSubstanceProcessEvent.AddListener(substances.Add);
+            int ready = 0;
+            SubstanceLoader.OnSubstanceReadyEvent.AddListener(() => ready++);
             CarLoader loader = Object.FindObjectOfType<CarLoader>();
             loader.SpawnLocations[1].LevelLoader.OnLoadProgressEvent.AddListener(level.Add);
             bool loading = false;
@@ -136,6 +143,7 @@ namespace ECDS2017.Tests
             // ShowLoading configures the loading window as it shows it and once more: the substances bake twice and the level
             // is asked for twice, but streams once (the second ask finds it listed, loading)
             Assert.Equal(new[] { 0f, 1f / 3f, 2f / 3f, 0f, 1f / 3f, 2f / 3f }, substances);
+            Assert.Equal(2, ready);
             Assert.Equal(new[] { 0f, 0f, 0.3f, 0.6f, 1f }, level.Select(p => (float)System.Math.Round(p, 2)));
             Assert.Equal("ActionPhase, City, Offroad", Scenes);
             Assert.Single(Object.FindObjectsOfType<WrongVehicleWarning>());
@@ -146,6 +154,8 @@ namespace ECDS2017.Tests
             PlayerScreen.MovePlayerCar(new Vector3(100f, 0f, 0f));
             EngineLoop.RunFor(0.5f);
             Assert.Equal(("ActionPhase, City", ZoneType.CITY), (Scenes, Slot.CurrenZone));
+            // back in the city the minimap shows the offroad's blip again
+            Assert.Contains("OFFROAD Blip", Object.FindObjectsOfType<SpriteRenderer>().Select(r => r.sprite.name));
         }
 
         [Fact]

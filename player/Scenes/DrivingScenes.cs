@@ -22,7 +22,7 @@ namespace ECDS2017.Player
     /// The driving scenes. ActionPhase (what AMenu's startDriving loads): the car loader with the spawn location of
     /// each zone (its loader streams the zone's level in additively and makes it the current zone), the RCC camera
     /// (with its far cameras, cull distances, fog and collision), the minimap camera and the blips of the other zones,
-    /// the tunnels from the city (a blocker while the zone is not owned; triggers that stream the levels in and out)
+    /// the tunnels from the city (a blocker while the zone is not owned; triggers that stream the levels in and out as the car passes)
     /// and the G000 HUD. City, Offroad, Airport: a zone's level, around its place: music, reward spawn points, the
     /// ground, props, the city's challenge and the offroad's wrong-vehicle zone.
     public static class DrivingScenes
@@ -177,6 +177,7 @@ namespace ECDS2017.Player
         {
             GenericEntryPoint entry = Trigger<GenericEntryPoint>(null, "EntryPoint", new Vector3(_x, 0f, 0f), Gate);
             entry.SceneToHandle = _level;
+            entry.detectedLayer = 1 << LayerMask.NameToLayer("Default"); // the car's
             entry.UseLoadingWindow = _loading != null;
             entry.LoadingConfiguration = _loading;
         }

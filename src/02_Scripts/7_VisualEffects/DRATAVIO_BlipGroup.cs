@@ -56,6 +56,7 @@ public class BlipGroup : MonoBehaviour
         }
         else {
             DisableAllBlips();
+            lastSelectedBlipIndex = -1;
         }
 
     }

@@ -57,7 +57,10 @@ namespace DRATAVIO.ECDS2017.Gameplay.MaterialTools
 				m_loadingRoutine = LoadSubstanceLibrary(_libraryProxy);
 				GameApp.Instance.StartCoroutine(m_loadingRoutine);
 			}
-			OnSubstanceReadyEvent.Invoke();
+			else
+			{
+				OnSubstanceReadyEvent.Invoke();
+			}
 		}
 
 		public void StopRunning()

@@ -136,7 +136,7 @@ namespace DRATAVIO.ECDS2017.Gameplay.RepositionPlayerTool
 		{
 			Vector3 eulerAngles = transform.localEulerAngles;
 
-			if (IsAngleValid(eulerAngles.x) && (IsAngleValid(eulerAngles.z)))
+			if (IsAngleValid(eulerAngles.x) || (IsAngleValid(eulerAngles.z)))
 				return false;
 			else
 				return true;
@@ -202,6 +202,7 @@ namespace DRATAVIO.ECDS2017.Gameplay.RepositionPlayerTool
 				ReSpawnPoint respawnPoint = new ReSpawnPoint()
 				{
 					spawnPoint = _ActualSpawnLocation.transform.position,
+					rotation = _ActualSpawnLocation.transform.rotation,
 					validPoint = true,
 				};
 				_ActualSpawnLocation.LevelLoader.LoadNextLevel();

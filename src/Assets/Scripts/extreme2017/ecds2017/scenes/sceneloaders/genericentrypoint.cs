@@ -31,7 +31,7 @@ namespace DRATAVIO.ECDS2017.SceneTools
         {
             if (used && onlyOneTime) return;
             if (nextActivationTime >= Time.time) { return; }
-            if (detectedLayer.value == (detectedLayer.value | (1 << _other.gameObject.layer))) { return; }
+            if (detectedLayer.value != (detectedLayer.value | (1 << _other.gameObject.layer))) { return; }
 
             nextActivationTime = Time.time + cooldown;
 
