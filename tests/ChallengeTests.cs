@@ -86,6 +86,7 @@ namespace ECDS2017.Tests
                 return (wallet.GetQuantityOfCurrency("Hard") - hard, wallet.GetQuantityOfCurrency("Soft") - soft);
             };
 
+            Assert.Equal(2, challenge.ECDS2017TimeTiersChallengeReward.NextPossibleRewardByTime(challenge.ChallengeData, 20f));
             Assert.Equal((5u, 350u), run(20f));
             Assert.Equal((0u, 50u), run(30f));
             Assert.Equal((10u, 500u), run(10f));

@@ -77,7 +77,7 @@ namespace DRATAVIO.ECDS2017.Gameplay.Challenges
             ECDS2017_TimeTiersChallengeData _ecds2017ChallengeData = (ECDS2017_TimeTiersChallengeData)_challengeData;
             for (int i = 0; i < TimedRewards.Length; i++)
             {
-                if (ActualTime <= TimedRewards[i].RequiredTime && !_ecds2017ChallengeData.IsRewardClaimedByTier(TimedRewards[i].RewardTier))
+                if (_time <= TimedRewards[i].RequiredTime && !_ecds2017ChallengeData.IsRewardClaimedByTier(TimedRewards[i].RewardTier))
                 {
                     _possibleTier = TimedRewards[i].RewardTier;
                     break;
