@@ -282,6 +282,12 @@ namespace ECDS2017.Tests
             EngineLoop.RunFor(1.5f);
             Assert.Equal(2, group.Count(Data.WorldHaveRewardForSpawnPoint));
             Assert.InRange(Data.GetCooldown("City/G01"), 590.0, 600.0);
+
+            // a pickup in another group fills a group off cooldown up to its quantity
+            PickUp(group.First(Data.WorldHaveRewardForSpawnPoint));
+            Data.SetCooldown("City/G01", 0);
+            PickUp(new[] { 14, 15, 16, 17 }.First(Data.WorldHaveRewardForSpawnPoint));
+            Assert.Equal(2, group.Count(Data.WorldHaveRewardForSpawnPoint));
         }
     }
 }

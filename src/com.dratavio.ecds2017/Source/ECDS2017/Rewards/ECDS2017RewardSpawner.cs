@@ -239,7 +239,7 @@ namespace DRATAVIO.ECDS2017.Gameplay.Rewards
 
                     List<int> currentPoints = worldSpawnPoints.Intersect ( group.SpawnPoints ).ToList ();
 
-                    if ( _spawnId2Skip > -1 )
+                    if ( _spawnId2Skip > -1 && group.SpawnPoints.Contains ( _spawnId2Skip ) )
                         currentPoints.Add ( _spawnId2Skip );
 
                     int numberOfPointsToCreate = group.Quantity - currentPoints.Count ();
