@@ -87,6 +87,10 @@ namespace ECDS2017.Tests
             Assert.Equal(("car_bought", "500"), (Amplitude.Instance.Events.Last().Key, (string)Amplitude.Instance.Events.Last().Value["quantity"]));
             Assert.Equal(WindowId.M250_Garage, m_windows.CurrentWindow.WindowId);
             EngineLoop.RunFor(5f);
+            Tap("Return2Garage", "FreeView");
+            // the free view's orbit camera starts at its configured distance from the stand
+            DRATAVIO_OrbitCamera orbit = UnityEngine.Object.FindObjectOfType<GarageCameraManager>().OrbitCamera;
+            Assert.Equal(orbit.TPSDistance, Vector3.Distance(orbit.transform.position, orbit.demoObject.position), 2);
             Tap("Return2Garage", "M201_Garage");
         }
 

@@ -38,7 +38,7 @@ public class DRATAVIO_OrbitCamera : MonoBehaviour
     private bool flag = true;
     void Start()
     {
-        smoothedPossZ = TPSDistance;
+        possZ = smoothedPossZ = TPSDistance;
     }
 
 
@@ -99,7 +99,7 @@ public class DRATAVIO_OrbitCamera : MonoBehaviour
 
 
         // Reset Zooming Bool
-        if (Input.touchCount < 1) { zooming = false; }
+        if (Input.touchCount < 2) { zooming = false; }
 
         // Smooth Sides
         smoothedOrbitX += OrbitXOffset;
