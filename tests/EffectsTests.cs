@@ -50,6 +50,23 @@ namespace ECDS2017.Tests
         }
 
         [Fact]
+        public void TransformTweenerWithANegativeSpeedPlaysBackFromItsEnd()
+        {
+            DRATAVIO_TransformTweener gear = new GameObject("Gear").AddComponent<DRATAVIO_TransformTweener>();
+            gear.TargetTransform = gear.transform;
+            gear.StartPosition = new TransforTweenData { scale = Vector3.one };
+            gear.EndPosition = new TransforTweenData { position = new Vector3(0f, 10f, 0f), scale = Vector3.one };
+            gear.TweenTime = 1f;
+            gear.speed = 1f;
+            gear.PlayAnimation();
+            EngineLoop.RunFor(1.2f);
+            gear.speed = -1f;
+            gear.PlayAnimation();
+            EngineLoop.RunFor(0.5f);
+            Assert.Equal(5f, gear.transform.localPosition.y, 0);
+        }
+
+        [Fact]
         public void PermissionBinderReportsTheDevicesAnswer()
         {
             StartApp();

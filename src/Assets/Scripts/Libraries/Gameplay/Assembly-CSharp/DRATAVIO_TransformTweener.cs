@@ -21,7 +21,7 @@ public class DRATAVIO_TransformTweener : MonoBehaviour
 
     public void PlayAnimation()
     {
-        time = 0f;
+        time = speed < 0 ? TweenTime : 0f;
         Animate = true;
     }
     public void PlayReverse()
@@ -78,15 +78,15 @@ public class DRATAVIO_TransformTweener : MonoBehaviour
             {
                 if (time > 0f)
                 {
-                    if (TargetTransform.localPosition != EndPosition.position)
+                    if (TargetTransform.localPosition != StartPosition.position)
                     {
                         TargetTransform.localPosition = Vector3.Lerp(StartPosition.position, EndPosition.position, (time / (TweenTime)));
                     }
-                    if (TargetTransform.localEulerAngles != EndPosition.rotation)
+                    if (TargetTransform.localEulerAngles != StartPosition.rotation)
                     {
                         TargetTransform.localEulerAngles = Vector3.Lerp(StartPosition.rotation, EndPosition.rotation, (time / (TweenTime)));
                     }
-                    if (TargetTransform.localScale != EndPosition.scale)
+                    if (TargetTransform.localScale != StartPosition.scale)
                     {
                         TargetTransform.localScale = Vector3.Lerp(StartPosition.scale, EndPosition.scale, (time / (TweenTime)));
                     }
@@ -115,7 +115,7 @@ public class DRATAVIO_TransformTweener : MonoBehaviour
         TargetTransform.localPosition = StartPosition.position;
         TargetTransform.localEulerAngles = StartPosition.rotation;
         TargetTransform.localScale = StartPosition.scale;
-        time = 0f;
+        time = speed < 0 ? TweenTime : 0f;
     }
 
 

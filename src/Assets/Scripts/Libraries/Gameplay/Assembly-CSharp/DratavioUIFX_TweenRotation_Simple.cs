@@ -54,6 +54,7 @@ public class DratavioUIFX_TweenRotation_Simple : DratavioUIFX_Tween
             if (currentTime >= animationTime)
             {
                 canAnimate = false;
+                animationTarget.localEulerAngles = Vector3.LerpUnclamped(originalRotation, targetRotation, animationCurve.Evaluate(1f));
                 if (this.loop)
                 {
                     this.currentTime = 0f;

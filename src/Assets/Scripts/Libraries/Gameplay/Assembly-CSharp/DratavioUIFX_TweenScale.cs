@@ -50,6 +50,7 @@ public class DratavioUIFX_TweenScale : DratavioUIFX_Tween
             if (currentTime >= animationTime)
             {
                 canAnimate = false;
+                animationTarget.localScale = Vector3.LerpUnclamped(originalScale, targetScale, animationCurve.Evaluate(1f));
                 if (this.loop)
                 {
                     this.currentTime = 0f;

@@ -52,6 +52,7 @@ public class DratavioUIFX_TweenScaleWH : DratavioUIFX_Tween
             if (currentTime >= animationTime)
             {
                 canAnimate = false;
+                animationTarget.sizeDelta = Vector3.LerpUnclamped(originalScale, targetScale, animationCurve.Evaluate(1f));
                 if (this.loop)
                 {
                     this.currentTime = 0f;
