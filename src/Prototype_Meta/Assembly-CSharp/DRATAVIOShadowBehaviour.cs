@@ -91,6 +91,10 @@ public class DRATAVIOShadowBehaviour : MonoBehaviour {
         if (Physics.Linecast(lineCastOrigin.position, lineCastMaxReach.position, out hit, castMask))
         {
                 shadowPositionBuffer = hit.point;
+            if (carController == null)
+            {
+                shadowTransform.gameObject.SetActive(true);
+            }
 
                 
             pointsMaxDistance = Vector3.Distance(defaultLocalPosition, lineCastMaxReach.localPosition);

@@ -20,15 +20,15 @@ namespace DRATAVIO.ECDS2017
             if (carLoader == null)
             {
               carLoader = GameObject.FindObjectOfType<Gameplay.CarLoader>();
-              if (carLoader)
-              {
-                targetExteriorCamera = carLoader.RCCCameraTarget.cam.gameObject;
-                targetInteriorCamera = carLoader.RCCCameraTarget.camFixed.gameObject;
-                if(targetExteriorCamera.activeSelf){
-                  flaresLookAt.target = targetExteriorCamera.transform;
-                } else {
-                  flaresLookAt.target = targetInteriorCamera.transform;
-                }
+            }
+            if (carLoader)
+            {
+              targetExteriorCamera = carLoader.RCCCameraTarget.cam.gameObject;
+              targetInteriorCamera = carLoader.RCCCameraTarget.camFixed.gameObject;
+              if(targetExteriorCamera.activeSelf){
+                flaresLookAt.target = targetExteriorCamera.transform;
+              } else {
+                flaresLookAt.target = targetInteriorCamera.transform;
               }
             }
         }

@@ -4,6 +4,6 @@ public class DRATAVIORotate : MonoBehaviour {
 	public float speed = 20;
 	
 	void Update () {
-		transform.Rotate(new Vector3 (transform.localRotation.x, transform.localRotation.y, speed * Time.unscaledDeltaTime));
+		transform.Rotate(new Vector3 (0f, 0f, speed * Time.unscaledDeltaTime));
 	}
 }

@@ -11,7 +11,7 @@ public class BrakeLightsEffect : MonoBehaviour {
 	// Update is called once per frame
 	void Update ()
 	{
-		particleSize = Mathf.Lerp (0.0f, (rccController.brakeInput * brakeParticleSize), brakeLightSpeed * Time.deltaTime);
+		particleSize = Mathf.Lerp (particleSize, (rccController.brakeInput * brakeParticleSize), brakeLightSpeed * Time.deltaTime);
 		 
 		for (int i = 0; i < brakeLights.Length; i++) {
 		    _main = brakeLights [i].main;
