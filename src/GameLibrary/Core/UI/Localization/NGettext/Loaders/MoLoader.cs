@@ -14,8 +14,8 @@ namespace GameLibrary.Core.UI.Localization.NGettext.Loaders
 		private const string LC_MESSAGES = "LC_MESSAGES";
 		private const string MO_FILE_EXT = ".mo";
 
-		private readonly string _Domain;
-		private readonly string _LocaleDir;
+		private readonly string m_domain;
+		private readonly string m_localeDir;
 
 		public MoLoader(string _domain, string _localeDir, IPluralRuleGenerator _pluralRuleGenerator, MoFileParser _parser)
 		{
@@ -35,8 +35,8 @@ namespace GameLibrary.Core.UI.Localization.NGettext.Loaders
 				throw new ArgumentNullException("[MoLoader] - Constructor : parser");
 			}
 
-			_Domain = _domain;
-			_LocaleDir = _localeDir;
+			m_domain = _domain;
+			m_localeDir = _localeDir;
 
 			PluralRuleGenerator = _pluralRuleGenerator;
 			Parser = _parser;
@@ -66,9 +66,9 @@ namespace GameLibrary.Core.UI.Localization.NGettext.Loaders
 
 		public void Load(Catalog _catalog)
 		{
-			TextAsset _textAsset = FindTranslationFile(_catalog.CultureInfo, _Domain, _LocaleDir);
+			TextAsset _textAsset = FindTranslationFile(_catalog.CultureInfo, m_domain, m_localeDir);
 			if (_textAsset == null) {
-				throw new Exception(string.Format("[MoLoader] - Load: Can not find MO file name in locale directory \"{0}\".", _LocaleDir));
+				throw new Exception(string.Format("[MoLoader] - Load: Can not find MO file name in locale directory \"{0}\".", m_localeDir));
 			}
 
 			using (var _memoryStream = new System.IO.MemoryStream(_textAsset.bytes)) {
