@@ -35,11 +35,7 @@ namespace GameLibrary.Core.Addons
         {
             if (!IsInitialized)
             {
-                var initialTime = Time.realtimeSinceStartup;
-                    
                 yield return _theApp.StartCoroutine(InitializeImpl(_theApp));
-
-                var elapsed = Time.realtimeSinceStartup - initialTime;
             }
         }
 

@@ -46,9 +46,7 @@ namespace GameLibrary.Core.App.Utils
     {
       if (AllowToReloadCurrentScene || !IsSceneLoaded)
       {
-        AsyncOperation retVal = SceneManager.LoadSceneAsync(WaitForLevelIdx, LoadSceneMode.Additive);
-
-        return retVal;
+        return SceneManager.LoadSceneAsync(WaitForLevelIdx, LoadSceneMode.Additive);
       }
 
       return null;
@@ -58,9 +56,7 @@ namespace GameLibrary.Core.App.Utils
     {
       if (AllowToReloadCurrentScene || !IsSceneLoaded)
       {
-        AsyncOperation retVal = SceneManager.LoadSceneAsync(WaitForLevelIdx);
-
-        return retVal;
+        return SceneManager.LoadSceneAsync(WaitForLevelIdx);
       }
 
       return null;

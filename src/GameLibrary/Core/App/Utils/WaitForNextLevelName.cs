@@ -46,9 +46,7 @@ namespace GameLibrary.Core.App.Utils
     {
       if (AllowToReloadCurrentScene || !IsSceneLoaded)
       {
-        AsyncOperation retVal = SceneManager.LoadSceneAsync(WaitForLevelName, LoadSceneMode.Additive);
-
-        return retVal;
+        return SceneManager.LoadSceneAsync(WaitForLevelName, LoadSceneMode.Additive);
       }
 
       return null;
@@ -58,9 +56,7 @@ namespace GameLibrary.Core.App.Utils
     {
       if (AllowToReloadCurrentScene || !IsSceneLoaded)
       {
-        AsyncOperation retVal = SceneManager.LoadSceneAsync(WaitForLevelName);
-
-        return retVal;
+        return SceneManager.LoadSceneAsync(WaitForLevelName);
       }
 
       return null;

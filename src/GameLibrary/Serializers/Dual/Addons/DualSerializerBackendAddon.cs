@@ -52,13 +52,11 @@ namespace GameLibrary.Serializers.Dual.Addons
          if(GameApp.IsInstanceValid)
          {
             var gameApp = GameApp.Instance;
-            var theCapa = new DualDataSerializerCapa
+            return new DualDataSerializerCapa
             {
                CapaA = gameApp.GetOverrideCAPA(SerializerAName),
                CapaB = gameApp.GetOverrideCAPA(SerializerBName)
             };
-
-           return theCapa;
          }
 
          return null;

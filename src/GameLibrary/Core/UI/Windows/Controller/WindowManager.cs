@@ -209,9 +209,7 @@ namespace GameLibrary.Core.UI.Windows.Controller
 		/// <returns></returns>
 		private Window GetWindow(WindowId _windowToFind)
 		{
-			var result = m_windows.Find(_x => _x.WindowId == _windowToFind);
-
-			return result;
+			return m_windows.Find(_x => _x.WindowId == _windowToFind);
 		}
 
 		private GameObject CreateUIParent(string _name)

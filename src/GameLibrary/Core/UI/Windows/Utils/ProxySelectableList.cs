@@ -117,7 +117,7 @@ namespace GameLibrary.Core.UI.Windows.Utils
 
         public void Refresh()
         {
-            var _refresh = m_cache.RequestPopulateList(true);
+            m_cache.RequestPopulateList(true);
         }
 
         public virtual void ResetSelection()
