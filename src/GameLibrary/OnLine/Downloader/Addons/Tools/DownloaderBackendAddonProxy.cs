@@ -8,7 +8,7 @@ namespace GameLibrary.OnLine.Downloader.Addons.Tools
     using UnityEngine;
     using UnityEngine.Events;
 
-    public sealed class WorldStreamerBackendAddonProxy : BackendAddonProxy<DownloaderBackendAddon>
+    public sealed class DownloaderBackendAddonProxy : BackendAddonProxy<DownloaderBackendAddon>
     {
         protected override string AddonName => DownloaderBackendAddon.ADDON_TOKEN;
 
