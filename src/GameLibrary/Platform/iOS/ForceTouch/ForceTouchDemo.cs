@@ -36,10 +36,10 @@ namespace GameLibrary.Platform.iOS.ForceTouch
         }
 
 
-        public void UpdateValue (float _val, float _delta, bool _stable)
+        public void UpdateValue (float _ratio, float _duration, bool _stable)
         {
-            m_pressureRatio = _val;
-            m_pressureDuration = _delta;
+            m_pressureRatio = _ratio;
+            m_pressureDuration = _duration;
             m_isStable = _stable;
         }
 

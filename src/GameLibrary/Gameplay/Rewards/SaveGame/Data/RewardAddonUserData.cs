@@ -116,7 +116,7 @@ namespace GameLibrary.Gameplay.Rewards.SaveGame.Data
             }
 
             // Remove deprecated world rewards.
-            int[] deprecatedSPIdList = _rewardSpawner.CheckIfSpawnPointIsDeprecated(m_inWorldRewardItems.Keys.ToArray());;
+            int[] deprecatedSPIdList = _rewardSpawner.CheckIfSpawnPointIsDeprecated(m_inWorldRewardItems.Keys.ToArray());
             for (int i = 0; i < deprecatedSPIdList.Length; i++)
             {
                 m_inWorldRewardItems.Remove(deprecatedSPIdList[i]);
@@ -178,8 +178,7 @@ namespace GameLibrary.Gameplay.Rewards.SaveGame.Data
         {
             if(WorldHaveRewardForSpawnPoint(_spawnPointId))
             {
-                RewardItem item = m_inWorldRewardItems[_spawnPointId];
-                return item;
+                return m_inWorldRewardItems[_spawnPointId];
             }
             return null;
         }
@@ -256,14 +255,14 @@ namespace GameLibrary.Gameplay.Rewards.SaveGame.Data
 
         public bool AddReward2InventoryFromWorld(int _spawnPointId, RewardItem _item)
         {
-            IEnumerable<int> unlockSlotReversedIndices =
+            IEnumerable<int> reservedInventorySlots =
                 m_unlockSlots
                 .FindAll(_r => _r != null)
                 .Select(_r => _r.SourceInventorySlot);
 
             for (int i = 0; i < m_rewardInventory.Count; i++)
             {
-                if (m_rewardInventory[i] == null && !unlockSlotReversedIndices.Contains(i) && RemoveWorldRewardForSpawnPoint(_spawnPointId))
+                if (m_rewardInventory[i] == null && !reservedInventorySlots.Contains(i) && RemoveWorldRewardForSpawnPoint(_spawnPointId))
                 {
                     m_rewardInventory[i] = _item;
                     Singleton<GameApp>.Instance.RequestSaveGame(null);
