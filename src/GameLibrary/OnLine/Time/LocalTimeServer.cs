@@ -5,8 +5,6 @@ namespace GameLibrary.OnLine.Time
 {
     public sealed class LocalTimeServer : TimeServer
     {
-        private readonly float m_timeOut;
-
         public LocalTimeServer(ServerData _serverData) : base(_serverData) { }
 
         public override IEnumerator QueryServerTimeCoroutine(Action<DateTime> _callback)

@@ -210,8 +210,7 @@ namespace GameLibrary.Gameplay.Rewards.UI.Windows.Components
     //online
     private bool CheckInternetConnection()
     {
-      bool ret = (Application.internetReachability != NetworkReachability.NotReachable);
-      return ret;
+      return Application.internetReachability != NetworkReachability.NotReachable;
     }
     #endregion
   }

@@ -17,8 +17,7 @@ namespace GameLibrary.OnLine.Analytics.Addons.Data.Implementation
 
         protected override Dictionary<string, object> ComputeParams()
         {
-            var p = new Dictionary<string, object>(1) {{"purchase_id", m_purchaseId}};
-            return p;
+            return new Dictionary<string, object>(1) {{"purchase_id", m_purchaseId}};
         }
     }
 }
