@@ -7,7 +7,7 @@ namespace DRATAVIO.ECDS2017.UI.Utils
 	{
 		protected override uint GetData2Display()
 		{
-			return (uint)m_theWallet.GetQuantityOfCurrency("Hard");
+			return m_theWallet.GetQuantityOfCurrency("Hard");
 		}
 	}
 }

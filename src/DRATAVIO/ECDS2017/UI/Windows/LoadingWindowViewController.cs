@@ -133,7 +133,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows
 
         private void ProcessSubstances()
         {
-            LoadingWindowViewConfiguration cfg = ( LoadingWindowViewConfiguration )Configuration as LoadingWindowViewConfiguration;
+            LoadingWindowViewConfiguration cfg = ( LoadingWindowViewConfiguration )Configuration;
             if( cfg == null || !cfg.LoadSubstances4Level)
             {
                 return;

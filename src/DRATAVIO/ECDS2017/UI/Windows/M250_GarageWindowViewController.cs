@@ -59,7 +59,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows
 			TweaksBackendAddon theTweaksAddon = GameApp.Instance.GetAddon<IBackendAddon>(TweaksBackendAddon.ADDON_TOKEN) as TweaksBackendAddon;
 			if( theTweaksAddon != null )
 			{
-				this.m_tweakData = (ECDS2017TweaksData)(object)theTweaksAddon.Data;
+				this.m_tweakData = (ECDS2017TweaksData)theTweaksAddon.Data;
 			}
 			UserData theUser = GameApp.Instance.UserMgr.GetCurrentUser;
 			this.m_theSlot = theUser.GetCurrentSlot<ECDS2017Slot>();
@@ -108,7 +108,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows
 
 		protected internal override void OnShow()
 		{
-			M250_GarageWindowConfiguration theWindowConfiguration = (M250_GarageWindowConfiguration)(object)this.Configuration;
+			M250_GarageWindowConfiguration theWindowConfiguration = (M250_GarageWindowConfiguration)this.Configuration;
 			if( this.WindowNav != null && theWindowConfiguration != null )
 			{
 				this.WindowNav.WindowId = theWindowConfiguration.WindowToExit;

@@ -76,7 +76,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows
 			this.m_theRewardAddon = GameApp.Instance.GetAddon<IBackendAddon>(RewardBackendAddon.ADDON_TOKEN) as RewardBackendAddon;
 
 			// Retrieve the Reward UserAddonData from the App
-			this.m_theRewardAddonUserData = (RewardAddonUserData)(object)GameApp.Instance.UserMgr.GetCurrentUser.GetAddonData(RewardBackendAddon.ADDON_TOKEN);
+			this.m_theRewardAddonUserData = (RewardAddonUserData)GameApp.Instance.UserMgr.GetCurrentUser.GetAddonData(RewardBackendAddon.ADDON_TOKEN);
 
 			// Call initialize on each panel
 			if( this.gachaClaimPanel != null )

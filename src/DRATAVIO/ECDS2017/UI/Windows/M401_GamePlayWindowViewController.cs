@@ -47,7 +47,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows
             m_theSlot = the_App.UserMgr.GetCurrentUser.GetCurrentSlot<ECDS2017Slot>();
             foreach (SpawnLocation _spawn in this.AvailableSpawnLocations.Locations)
             {
-                GameObject _loaderGO = GameObject.Instantiate(this.ZoneLoaderPrefab) as GameObject;
+                GameObject _loaderGO = GameObject.Instantiate(this.ZoneLoaderPrefab);
                 _loaderGO.transform.SetParent(this.ZoneLoaderParentGO, false);
                 // ===
                 ZoneLoaderButton _loader = _loaderGO.GetComponent<ZoneLoaderButton>();

@@ -25,8 +25,6 @@ namespace DRATAVIO.ECDS2017.UI.Windows
         protected internal override void DynamicConfigure()
         {
             base.DynamicConfigure();
-
-            var _cfg = (P404_PurchaseWindowConfiguration) Configuration;
         }
     }
 }

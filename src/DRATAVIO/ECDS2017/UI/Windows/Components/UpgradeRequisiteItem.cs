@@ -114,7 +114,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components
 
             if (this.m_card == null)
             {
-                GameObject card = (GameObject)Instantiate(this.CardPrefab);
+                GameObject card = Instantiate(this.CardPrefab);
                 card.transform.SetParent(this.CardParentGo.transform, false);
                 this.m_card = card.GetComponent<CardItem>();
             }
