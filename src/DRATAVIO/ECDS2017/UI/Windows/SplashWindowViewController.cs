@@ -76,7 +76,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows
         }
         private void OnUserLoaderReadyEventHandler()
         {
-            if (NextWindow != 0)
+            if (NextWindow != WindowId.NONE)
             {
                 LoadGarageConfiguration.NextLevelLoader = GarageLevelLoader;
                 WindowMgr.ShowLoading(LoadGarageConfiguration);

@@ -169,7 +169,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components
         /// <returns>The Sprite of the Icon</returns>
         private Sprite GetStatIcon()
         {
-            return this.StatSprites[(int)this.m_requirement.RequirementType - 7];
+            return this.StatSprites[(int)this.m_requirement.RequirementType - (int)CarUpgradeParameterType.NEEDED_POWER_LEVEL_AT];
         }
 
         /// <summary>
