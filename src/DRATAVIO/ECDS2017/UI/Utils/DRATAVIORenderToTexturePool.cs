@@ -19,11 +19,11 @@ namespace DRATAVIO.ECDS2017.UI.Utils {
 				return null;
 			}
 			
-			RenderToTextureObjectData chest = renderToTextureObjectPool[renderToTextureObjectPool.Count - 1];
+			RenderToTextureObjectData renderToTextureObject = renderToTextureObjectPool[renderToTextureObjectPool.Count - 1];
 			this.renderToTextureObjectPool.RemoveAt(renderToTextureObjectPool.Count - 1);
-			this.renderToTextureObjectInUse.Add(chest);
-			chest.cameraReference.gameObject.SetActive(true);
-			return chest;
+			this.renderToTextureObjectInUse.Add(renderToTextureObject);
+			renderToTextureObject.cameraReference.gameObject.SetActive(true);
+			return renderToTextureObject;
 		}
 
 		public void FreeRenderToTextureObject (RenderToTextureObjectData renderToTextureObject) {

@@ -112,17 +112,17 @@ namespace DRATAVIO.ECDS2017.UI.Windows
 			if( this.WindowNav != null && theWindowConfiguration != null )
 			{
 				this.WindowNav.WindowId = theWindowConfiguration.WindowToExit;
-				M200_GarageWindowConfiguration carGaragewindowtoexit = theWindowConfiguration.WindowToExitConfiguration as M200_GarageWindowConfiguration;
-				if( carGaragewindowtoexit != null )
+				M200_GarageWindowConfiguration carSelectionWindowToExit = theWindowConfiguration.WindowToExitConfiguration as M200_GarageWindowConfiguration;
+				if( carSelectionWindowToExit != null )
 				{
-					carGaragewindowtoexit.SelectedCar = theWindowConfiguration.SelectedCar;
+					carSelectionWindowToExit.SelectedCar = theWindowConfiguration.SelectedCar;
 				}
 				else
 				{
-                    M202_GarageWindowConfiguration ecdsgaragewindowtoexit = theWindowConfiguration.WindowToExitConfiguration as M202_GarageWindowConfiguration;
-					if( ecdsgaragewindowtoexit != null )
+                    M202_GarageWindowConfiguration customizationWindowToExit = theWindowConfiguration.WindowToExitConfiguration as M202_GarageWindowConfiguration;
+					if( customizationWindowToExit != null )
 					{
-						ecdsgaragewindowtoexit.SelectedCarColor = theWindowConfiguration.SelectedCarColor;
+						customizationWindowToExit.SelectedCarColor = theWindowConfiguration.SelectedCarColor;
 					}
 
 				}

@@ -33,10 +33,10 @@ namespace DRATAVIO.ECDS2017.UI.Windows
 			base.DynamicConfigure();
 
 			// Apply free Orbit camera - CAMERA Changes
-			GarageCameraManager m_cameraManager = UnityEngine.Object.FindObjectOfType<GarageCameraManager>();
-			if( m_cameraManager != null )
+			GarageCameraManager cameraManager = UnityEngine.Object.FindObjectOfType<GarageCameraManager>();
+			if( cameraManager != null )
 			{
-				m_cameraManager.ChangeToZoneSelectionCamera();
+				cameraManager.ChangeToZoneSelectionCamera();
 			}
 
 			if( this.gachaClaimPanel != null )

@@ -245,12 +245,12 @@ namespace DRATAVIO.ECDS2017.UI.Windows
                 return;
             }
             // ---
-            DRATAVIO.ECDS2017.Config.ECDS2017AppConfig.DisplayUnits[] _us = (DRATAVIO.ECDS2017.Config.ECDS2017AppConfig.DisplayUnits[])Enum.GetValues(typeof(DRATAVIO.ECDS2017.Config.ECDS2017AppConfig.DisplayUnits));
-            int _prevUS = Array.FindIndex(_us, _i => _i == this.m_appCfg.Units) + 1;
-            if (_prevUS >= _us.Length) {
-                _prevUS = 0;
+            DRATAVIO.ECDS2017.Config.ECDS2017AppConfig.DisplayUnits[] _units = (DRATAVIO.ECDS2017.Config.ECDS2017AppConfig.DisplayUnits[])Enum.GetValues(typeof(DRATAVIO.ECDS2017.Config.ECDS2017AppConfig.DisplayUnits));
+            int _nextIndex = Array.FindIndex(_units, _i => _i == this.m_appCfg.Units) + 1;
+            if (_nextIndex >= _units.Length) {
+                _nextIndex = 0;
             }
-            this.m_appCfg.Units = _us[_prevUS];
+            this.m_appCfg.Units = _units[_nextIndex];
             // ---
             this.UpdateUnitsUI();
             // ===
@@ -294,12 +294,12 @@ namespace DRATAVIO.ECDS2017.UI.Windows
             if (this.m_loadingCFG) {
                 return;
             }
-            int _prevUS = System.Array.FindIndex(this.Languages, _i =>  _i == this.m_currentLocale) + 1;
-            if (_prevUS >= this.Languages.Length) {
-                _prevUS = 0;
+            int _nextIndex = System.Array.FindIndex(this.Languages, _i =>  _i == this.m_currentLocale) + 1;
+            if (_nextIndex >= this.Languages.Length) {
+                _nextIndex = 0;
             }
             // ===
-            this.m_currentLocale = this.Languages[_prevUS];
+            this.m_currentLocale = this.Languages[_nextIndex];
             this.UpdateLocaleUI();
             // ===
             this.m_uiCfg.Locale = this.m_currentLocale.Language;
@@ -401,8 +401,8 @@ namespace DRATAVIO.ECDS2017.UI.Windows
             CardItem _item = this.m_BPcard.GetComponent<CardItem>();
             // ---
             StarterPackInAppPurchaseItem _product = (StarterPackInAppPurchaseItem)this.BuyButton.Product;
-            ECDS2017TweaksData _cfg = _tweaksAddon.Data as ECDS2017TweaksData;
-            _item.ConfigureCard(_cfg.GetBlueprintFromCarId(_product.Car4Blueprint), _product.BlueprintQuantity);
+            ECDS2017TweaksData _tweaksData = _tweaksAddon.Data as ECDS2017TweaksData;
+            _item.ConfigureCard(_tweaksData.GetBlueprintFromCarId(_product.Car4Blueprint), _product.BlueprintQuantity);
         }
         private GameObject m_BPcard;
 

@@ -82,9 +82,9 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components
         protected override CacheList<CarInfo> CreateCachedItemList(Addon theAddon)
 		{
             // Get the tweaks
-            var addons                                                  = GameLibrary.Core.Utils.Singleton<GameApp>.Instance;
+            var gameApp                                                 = GameLibrary.Core.Utils.Singleton<GameApp>.Instance;
 
-            TweaksBackendAddon tweaksBackend                           = (addons.GetAddon<IBackendAddon>(TweaksBackendAddon.ADDON_TOKEN)) as TweaksBackendAddon;
+            TweaksBackendAddon tweaksBackend                           = (gameApp.GetAddon<IBackendAddon>(TweaksBackendAddon.ADDON_TOKEN)) as TweaksBackendAddon;
             this.m_theTweaksData                                     = tweaksBackend.Data as ECDS2017TweaksData;
 
             // Send them in
