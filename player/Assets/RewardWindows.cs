@@ -53,7 +53,7 @@ namespace ECDS2017.Player
             return new[]
             {
                 rewards,
-                Popup<DRATAVIO.ECDS2017.UI.Windows.UI.Windows.P300_RewardsWindowViewController>(WindowId.P300_Rewards, _popupOut, v => (v.gachaClaimPanel, v.inventoryClaimPanel) = Panels(v)),
+                Popup<DRATAVIO.ECDS2017.UI.Windows.P300_RewardsWindowViewController>(WindowId.P300_Rewards, _popupOut, v => (v.gachaClaimPanel, v.inventoryClaimPanel) = Panels(v)),
                 Popup<P301_RewardsWindowViewController>(WindowId.P301_Rewards, _popupOut, Reveal),
                 Popup<P303_RewardsWindowViewController>(WindowId.P303_Rewards, null, v =>
                 {

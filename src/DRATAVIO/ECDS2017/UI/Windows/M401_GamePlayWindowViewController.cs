@@ -580,7 +580,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows
     }
 }
 
-namespace DRATAVIO.ECDS2017.UI.Windows.UI.Windows
+namespace DRATAVIO.ECDS2017.UI.Windows
 {
     public class P300_RewardsWindowViewController : PopupWindowViewController
     {
