@@ -105,7 +105,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows
             m_theSlot = user.GetCurrentSlot<ECDS2017Slot>();
 
             m_cameraManager = FindObjectOfType<GarageCameraManager>();
-            if (m_cameraManager == null) { Debugger.LogError("There is no GarageCameraSystemManager in scene."); }
+            if (m_cameraManager == null) { Debug.LogError("There is no GarageCameraSystemManager in scene."); }
         }
 
         protected internal override void OnTerminate()
