@@ -98,21 +98,21 @@ namespace DRATAVIO.ECDS2017.Analytics.Data
             _ret.Add(string.Format("reward_id_{0}", _index), idStr);
             _ret.Add(string.Format("reward_quantity_{0}", _index), quantityStr);
         }
-        private static string ComputeCurrencyType(string _aux)
+        private static string ComputeCurrencyType(string _currencyName)
         {
-            switch (_aux)
+            switch (_currencyName)
             {
                 case "Hard":
                     return "hc";
                 case "Soft":
                     return "sc";
-                default: return _aux;
+                default: return _currencyName;
             }
             
         }
-        private static string ComputeCurrencyId(string _aux)
+        private static string ComputeCurrencyId(string _currencyName)
         {
-            switch (_aux)
+            switch (_currencyName)
             {
                 case "Hard":
                     return 1.ToString();

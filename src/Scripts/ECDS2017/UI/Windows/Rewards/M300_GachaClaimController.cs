@@ -179,7 +179,7 @@ public class M300_GachaClaimController : LocalizableMonoBehaviour
         GachaUnlocker unlocker = rewardAddonUserData.GachaInventory.First();
         if (unlocker != null)
         {
-            GachaBox goachaBox = tweaksData.GachaBoxes.FirstOrDefault(_item => (int)_item.Id == unlocker.UserIdData);
+            GachaBox gachaBox = tweaksData.GachaBoxes.FirstOrDefault(_item => (int)_item.Id == unlocker.UserIdData);
 
             GachaPurchaseButton.interactable = unlocker.CanBeClaim;
             if (unlocker.CanUseHardCurrency == true)
