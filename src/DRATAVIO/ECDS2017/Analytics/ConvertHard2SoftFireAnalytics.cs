@@ -46,8 +46,7 @@ namespace DRATAVIO.ECDS2017.Analytics
 
         private void OnClickEventHandler()
         {
-            var ev = new Data.ConvertHard2SoftAnalyticsAction(m_product.ProductName, m_hardCurrencyAmount);
-            ev.Send();
+            new Data.ConvertHard2SoftAnalyticsAction(m_product.ProductName, m_hardCurrencyAmount).Send();
         }
         #endregion
     }

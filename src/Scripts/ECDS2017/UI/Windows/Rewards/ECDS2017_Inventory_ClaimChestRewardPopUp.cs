@@ -79,8 +79,7 @@ public class ECDS2017_Inventory_ClaimChestRewardPopUp : LocalizableMonoBehaviour
                                     ClaimRewardClick();
 
                                     // Send Analytic
-                                    IncentivizedVideoAnalyticsAction incentivizedVideoAnalyticsAction = new IncentivizedVideoAnalyticsAction( Claimx2_VideoRewardToken);
-                                    incentivizedVideoAnalyticsAction.Send();
+                                    new IncentivizedVideoAnalyticsAction(Claimx2_VideoRewardToken).Send();
                                 });
                         }
                     }
