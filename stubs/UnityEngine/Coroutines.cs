@@ -208,8 +208,7 @@ namespace UnityEngine
 
         static bool Ready(Coroutine _c, Phase _phase)
         {
-            object y = _c.m_waitingOn;
-            switch (y)
+            switch (_c.m_waitingOn)
             {
                 case WaitForFixedUpdate _:
                     return _phase == Phase.Fixed && EngineLoop.FixedStepCount > _c.m_fixedStepAtYield;

@@ -88,8 +88,7 @@ namespace UnityEngine
 
         public static Object Instantiate(Object _original, Vector3 _position, Quaternion _rotation, Transform _parent)
         {
-            Object clone = Serializer.Instantiate(_original, _parent, false, true, _position, _rotation);
-            return clone;
+            return Serializer.Instantiate(_original, _parent, false, true, _position, _rotation);
         }
 
         public static T Instantiate<T>(T _original) where T : Object
