@@ -115,13 +115,13 @@ namespace ECDS2017.Player
         {
             SubstanceLoader loader = new GameObject("SubstanceLoader").AddComponent<SubstanceLoader>();
             loader.transform.SetParent(_loading.transform, false);
-            loader.substanceLibraries = new[] { ("City", GameScenes.CITY), ("Offroad", GameScenes.OFFROAD), ("Airport", GameScenes.AIRPORT) }
+            loader.substanceLibraries = new[] { (Level: "City", Scene: GameScenes.CITY), (Level: "Offroad", Scene: GameScenes.OFFROAD), (Level: "Airport", Scene: GameScenes.AIRPORT) }
                 .Select(l => AddonAssets.Create<SubstanceLibraryProxy>(p =>
                 {
-                    p.sceneIdx = l.Item2;
-                    p.substanceLibraryName = "Substances/" + l.Item1;
+                    p.sceneIdx = l.Scene;
+                    p.substanceLibraryName = "Substances/" + l.Level;
                     Resources.Register(p.substanceLibraryName, AddonAssets.Create<SubstanceLibrary>(s => s.substancesToLoad = new[] { "Asphalt", "Grass", "Concrete" }
-                        .Select(m => new ProceduralMaterial { name = l.Item1 + " " + m }).ToArray()));
+                        .Select(m => new ProceduralMaterial { name = l.Level + " " + m }).ToArray()));
                 })).ToArray();
             return loader;
         }
