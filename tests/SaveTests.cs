@@ -29,7 +29,7 @@ namespace ECDS2017.Tests
         private static byte[] Write(DataSerializerCapa _capa, Box _box)
         {
             MemoryStream stream = new MemoryStream();
-            DataSerializerWriter writer = DataSerializerFactory.CreateWriter("BinaryStream", new Dictionary<string, object> { { "stream", stream } }, _capa);
+            DataSerializerWriter writer = DataSerializerFactory.CreateWriter("BinaryStream", new Dictionary<string, object> { { SerializerWriter.STREAM_TOKEN, stream } }, _capa);
             writer.CreateContext("Box", null);
             Assert.True(DataContainerFactory.Serialize(writer, "Box", GameApp.SERIALIZATION_ROOT_NAME, _box));
             GameApp.ConsumeIterator(writer.Close());
@@ -38,7 +38,7 @@ namespace ECDS2017.Tests
 
         private static Box Read(DataSerializerCapa _capa, byte[] _bytes)
         {
-            DataSerializerReader reader = DataSerializerFactory.CreateReader("BinaryStream", new Dictionary<string, object> { { "stream", new MemoryStream(_bytes) } }, _capa);
+            DataSerializerReader reader = DataSerializerFactory.CreateReader("BinaryStream", new Dictionary<string, object> { { SerializerWriter.STREAM_TOKEN, new MemoryStream(_bytes) } }, _capa);
             reader.CreateContext("Box", null);
             Box box = new Box();
             return DataContainerFactory.Deserialize(reader, "Box", GameApp.SERIALIZATION_ROOT_NAME, ref box) ? box : null;
