@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Camera and RenderMode (part of the plain Unity engine stand-in, see README): a camera
+// Stand-in for UnityEngine.Camera (part of the plain Unity engine stand-in, see README): a camera
 // that holds its settings and renders nothing; Camera.main is the first enabled camera tagged "MainCamera".
 using System.Linq;
 

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine's Canvas and CanvasGroup (part of the plain Unity engine stand-in, see README): the
-// settings they hold, and the group rules (interactable, blocksRaycasts) that a touch on a control obeys.
+// Stand-in for UnityEngine's Canvas, RenderMode and CanvasGroup (part of the plain Unity engine stand-in, see
+// README): the settings they hold, and the group rules (interactable, blocksRaycasts) that a touch on a control obeys.
 using System;
 
 namespace UnityEngine
