@@ -212,7 +212,7 @@ namespace ECDS2017.Player
             ToggleGroup controls = Child<ToggleGroup>(_view, "Controls");
             _view.Arrrows = Toggle(controls, "Arrows", _view, "ToggleArrowsControl");
             _view.Steering = Toggle(controls, "Steering", _view, "ToggleWheelControl");
-            _view.Acelerometer = Toggle(controls, "Acelerometer", _view, "ToggleAcelerometerControl");
+            _view.Acelerometer = Toggle(controls, "Accelerometer", _view, "ToggleAcelerometerControl");
             Button(_view, "Units", _view, "ChangeSpeedDisplayHandler");
             Button(_view, "Language", _view, "ChangeLocaleHandler");
             Button(_view, "Close", _view.InputBack, "Action");
