@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using DRATAVIO.ECDS2017.Gameplay.Challenges;
 using DRATAVIO.ECDS2017.Gameplay.Challenges.Rewards;
 using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
@@ -50,24 +49,6 @@ namespace ECDS2017.Player
                 Resources.Register("UI/G000_HUDWindowConfiguration", cfg = AddonAssets.Create<G000_HUDWindowConfiguration>());
             }
             return cfg;
-        }
-    }
-
-    /// Sets the serialized fields that the game's components keep protected, as the Inspector does.
-    public static class Inspector
-    {
-        public static void Set(object _target, string _field, object _value)
-        {
-            for (System.Type t = _target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(_field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null)
-                {
-                    f.SetValue(_target, _value);
-                    return;
-                }
-            }
-            throw new System.MissingFieldException(_target.GetType().Name, _field);
         }
     }
 }
