@@ -15,8 +15,8 @@ using UnityEngine.UI;
 namespace ECDS2017.Player
 {
     /// The UI backend's config asset: the canvas, the window database (each window's prefab, registered where
-    /// Resources.Load finds it, and its connections; the game's windows where their controllers compile, plain
-    /// placeholders for the rest) and the memory strategies. The start: Splash, Z001 loading, M001 Welcome, M100 Home.
+    /// Resources.Load finds it, and its connections) and the memory strategies. The start: Splash, Z001 loading,
+    /// M001 Welcome, M100 Home.
     public static class WindowAssets
     {
         public static UIBackendAddonConfig Config()
