@@ -10,11 +10,9 @@ namespace DRATAVIO.ECDS2017.Gameplay.RepositionPlayerTool
 	public class AxesRepositionCarBehaviour : MonoBehaviour
 	{
 		public RCC_CarControllerV3 carController;
-		private float auxTime;
-		private float auxCoolDownTime;
+		private float timeToNextCheck;
+		private float coolDownTimeLeft;
 		private bool reSpawnEnabled;
-
-		private int indiceWheels;
 
 		public float minVelocityToRecordPoints = 3;
 		public float minVelocityToRespawn = 0.5f;
@@ -26,7 +24,7 @@ namespace DRATAVIO.ECDS2017.Gameplay.RepositionPlayerTool
 
 		//Your Current Players rigidBody
 		private Rigidbody _CarRigid;
-		//The localizator loaded
+		//The car loader that spawned this car
 		public CarLoader _CarLoader;
 
 		private float timeSinceLastForcedRespawn = -1;
@@ -38,8 +36,8 @@ namespace DRATAVIO.ECDS2017.Gameplay.RepositionPlayerTool
 
 		void Start()
 		{
-			auxTime = checkTime;
-			auxCoolDownTime = coolDownTime;
+			timeToNextCheck = checkTime;
+			coolDownTimeLeft = coolDownTime;
 			_CarRigid = GetComponent<Rigidbody>();
 		}
 
@@ -58,21 +56,21 @@ namespace DRATAVIO.ECDS2017.Gameplay.RepositionPlayerTool
 		{
 			// Mientras el coche se esté moviendo (velocidad superior a la deseada), cada defined time se comprueba si las
 			// ruedas tocan suelo todas las ruedas.
-			auxTime -= Time.deltaTime;
+			timeToNextCheck -= Time.deltaTime;
 
 			// Espera hasta que el tiempo de cooldown entre respawns sea completado
 			if (!coolDownComplete)
 			{
-				auxCoolDownTime -= Time.deltaTime;
-				if (auxCoolDownTime <= 0)
+				coolDownTimeLeft -= Time.deltaTime;
+				if (coolDownTimeLeft <= 0)
 				{
 					coolDownComplete = true;
-					auxCoolDownTime = coolDownTime;
+					coolDownTimeLeft = coolDownTime;
 				}
 			}
 
 			// Se comprueba cada cierto tiempo si el coche está sobre el suelo.
-			if (auxTime <= 0)
+			if (timeToNextCheck <= 0)
 			{
 
 				if (carController.speed > minVelocityToRecordPoints)
@@ -123,7 +121,7 @@ namespace DRATAVIO.ECDS2017.Gameplay.RepositionPlayerTool
 					}
 				}
 
-				auxTime = checkTime;
+				timeToNextCheck = checkTime;
 			}
 		}
 
@@ -136,13 +134,13 @@ namespace DRATAVIO.ECDS2017.Gameplay.RepositionPlayerTool
 		{
 			Vector3 eulerAngles = transform.localEulerAngles;
 
-			if (IsAngleValid(eulerAngles.x) || (IsAngleValid(eulerAngles.z)))
+			if (IsAngleTooSteep(eulerAngles.x) || IsAngleTooSteep(eulerAngles.z))
 				return false;
 			else
 				return true;
 		}
 
-		private bool IsAngleValid(float angle)
+		private bool IsAngleTooSteep(float angle)
 		{
 			float mod = Mathf.Abs(angle) % 180f;
 
@@ -272,8 +270,8 @@ namespace DRATAVIO.ECDS2017.Gameplay.RepositionPlayerTool
 		{
 			reSpawnEnabled = false;
 			coolDownComplete = true;
-			auxTime = checkTime;
-			auxCoolDownTime = coolDownTime;
+			timeToNextCheck = checkTime;
+			coolDownTimeLeft = coolDownTime;
 
 			for (int i = 0; i < respawnPoints.Length; i++)
 			{
