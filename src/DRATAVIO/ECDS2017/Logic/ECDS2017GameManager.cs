@@ -242,26 +242,22 @@ namespace DRATAVIO.ECDS2017.Logic
 
 		private void Show_P400_Error_NoInternet()
 		{
-			WindowId _winToLoad = (WindowId.P400_Error);
-			m_windowMgr.NavigateTo(_winToLoad, null, false, NavigationActionPriority.ExecuteIfReady);
+			m_windowMgr.NavigateTo(WindowId.P400_Error, null, false, NavigationActionPriority.ExecuteIfReady);
 		}
 
 		private void Show_P401_Error_NotEnoughBlueprints()
 		{
-			WindowId _winToLoad = WindowId.P401_Error;
-			m_windowMgr.NavigateTo(_winToLoad, null, false, NavigationActionPriority.ExecuteIfReady);
+			m_windowMgr.NavigateTo(WindowId.P401_Error, null, false, NavigationActionPriority.ExecuteIfReady);
 		}
 
 		private void Show_P402_Error_NotEnoughUpgradePoints()
 		{
-			WindowId _winToLoad = WindowId.P402_Error;
-			m_windowMgr.NavigateTo(_winToLoad, null, false, NavigationActionPriority.ExecuteIfReady);
+			m_windowMgr.NavigateTo(WindowId.P402_Error, null, false, NavigationActionPriority.ExecuteIfReady);
 		}
 
 		private void Show_P403_Error_NoVideoAvailable()
 		{
-			WindowId _winToLoad = WindowId.P403_Error;
-			m_windowMgr.NavigateTo(_winToLoad, null, false, NavigationActionPriority.ExecuteIfReady);
+			m_windowMgr.NavigateTo(WindowId.P403_Error, null, false, NavigationActionPriority.ExecuteIfReady);
 		}
 
 		private static void SoundMute(bool _shouldMute)

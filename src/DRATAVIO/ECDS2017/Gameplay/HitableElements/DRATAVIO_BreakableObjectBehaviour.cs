@@ -93,17 +93,16 @@ namespace DRATAVIO.ECDS2017.Gameplay.HitableElements
                 ChangeColor();
             }
 
-            float xVelocity = speedImpact;
-            float auxVelocity = Mathf.InverseLerp(0, maxCollisionSpeed, xVelocity);
+            float auxVelocity = Mathf.InverseLerp(0, maxCollisionSpeed, speedImpact);
             float maxParticleColliderVelocity = Mathf.Lerp(minimunMaxParticleVelocity, maximumMaxParticleVelocity, auxVelocity);
 
 
-            if ((bool) body)
+            if (body)
             {
                 body.gameObject.SetActive(false);
             }
 
-            if ((bool) myCollider && !autoRespawn)
+            if (myCollider && !autoRespawn)
             {
                 myCollider.enabled = false;
             }
@@ -124,12 +123,12 @@ namespace DRATAVIO.ECDS2017.Gameplay.HitableElements
 
         public void ResetProp()
         {
-            if ((bool) body)
+            if (body)
             {
                 body.gameObject.SetActive(true);
             }
 
-            if ((bool) myCollider)
+            if (myCollider)
             {
                 myCollider.enabled = true;
             }

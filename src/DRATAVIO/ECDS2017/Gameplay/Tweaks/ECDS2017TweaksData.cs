@@ -113,7 +113,7 @@ namespace DRATAVIO.ECDS2017.Gameplay.Tweaks
         /// </summary>
         public ItemType GetBlueprintFromUpgradeType(UpgradeType _type)
         {
-            if (_type == 0)
+            if (_type == UpgradeType.INVALID)
             {
                 return ItemType.INVALID;
             }
