@@ -28,8 +28,6 @@ public class Dratavio_LookAtBasic : MonoBehaviour
     public Transform target; 
     public MeshRenderer isVisibleCheck;
 
-    private float timeCounter = 0f;
-
     private void Start()
     {
         if (isVisibleCheck == null)

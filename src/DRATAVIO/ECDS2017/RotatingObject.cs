@@ -25,7 +25,6 @@ public class RotatingObjectBasic : MonoBehaviour
     public Vector3 rotationVelocity;
     public float rotationPerTick = 1f;
     public float updateTime = 0.2f;
-    private WaitForSeconds waitForNextUpdate;
     public MeshRenderer isVisibleCheck;
 
     private float timeCounter = 0f;
