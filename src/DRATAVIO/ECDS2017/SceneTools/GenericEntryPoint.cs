@@ -40,7 +40,7 @@ namespace DRATAVIO.ECDS2017.SceneTools
                 if (SceneToHandle.IsSceneLoaded) return;
                 used = true;
 
-                // Shwo loading window if needed, then LoadNextLevel
+                // Show the loading window if needed, then LoadNextLevel
                 if (UseLoadingWindow)
                 {
                     var uiAddon = GameApp.Instance.GetAddon<IBackendAddon>(UIBackendAddon.ADDON_TOKEN) as UIBackendAddon;

@@ -24,12 +24,12 @@ namespace DRATAVIO.ECDS2017.Gameplay.ActionPhase
 
             if (!ecds2017SlotRef.GetZoneData(this.Location.ZoneId).Owned.StoredValue)
             {
-                var temporal = GameObject.Instantiate(this.TunelBlockerPrefab, this.PositionToSpawnBlocker);
-                temporal.transform.localPosition = Vector3.zero;
-                temporal.transform.localScale = Vector3.one;
-                temporal.transform.localEulerAngles = Vector3.zero;
+                var blocker = GameObject.Instantiate(this.TunelBlockerPrefab, this.PositionToSpawnBlocker);
+                blocker.transform.localPosition = Vector3.zero;
+                blocker.transform.localScale = Vector3.one;
+                blocker.transform.localEulerAngles = Vector3.zero;
 
-                InGameTunnelBlocker _tunelBlocker = temporal.GetComponent<InGameTunnelBlocker>();
+                InGameTunnelBlocker _tunelBlocker = blocker.GetComponent<InGameTunnelBlocker>();
                 _tunelBlocker.Location = this.Location;
             }
         }

@@ -19,8 +19,8 @@ namespace DRATAVIO.ECDS2017.Gameplay.Challenges
         {
             get
             {
-                UIBackendAddon UIBackendAddon = Singleton<GameApp>.Instance.GetAddon<IBackendAddon>(UIBackendAddon.ADDON_TOKEN) as UIBackendAddon;
-                return UIBackendAddon.WindowManager;
+                UIBackendAddon uiAddon = Singleton<GameApp>.Instance.GetAddon<IBackendAddon>(UIBackendAddon.ADDON_TOKEN) as UIBackendAddon;
+                return uiAddon.WindowManager;
             }
         }
 

@@ -48,7 +48,7 @@ namespace DRATAVIO.ECDS2017.SaveGame.Data
 			{
 				timeAddonUserData.RegisterNewSession();
 				SetUserProperty ("days_played", timeAddonUserData.TotalDaysPlayed);
-				SetUserProperty ("time_played", new TimeSpan((long)timeAddonUserData.TotalPlayedTime * 10000000L).TotalHours);
+				SetUserProperty ("time_played", new TimeSpan((long)timeAddonUserData.TotalPlayedTime * TimeSpan.TicksPerSecond).TotalHours);
 				SetUserProperty ("sessions_played", timeAddonUserData.TotalSessions);
 			}
 
@@ -67,9 +67,9 @@ namespace DRATAVIO.ECDS2017.SaveGame.Data
 
 		void SetUserProperty(string _userProperty, object _value)
 		{
-			foreach (var analAddons in GameApp.Instance.GetAddons<IAnalyticsAddon>())
+			foreach (var analyticsAddon in GameApp.Instance.GetAddons<IAnalyticsAddon>())
 			{
-				var userData = analAddons.GetAddonUserData() as AnalyticsAddonUserData;
+				var userData = analyticsAddon.GetAddonUserData() as AnalyticsAddonUserData;
 				if (userData != null)
 				{
 					userData.SetUserProperty(_userProperty, _value.ToString());
