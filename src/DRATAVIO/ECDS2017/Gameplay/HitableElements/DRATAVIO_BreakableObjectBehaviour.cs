@@ -60,8 +60,8 @@ namespace DRATAVIO.ECDS2017.Gameplay.HitableElements
             speedImpact = other.attachedRigidbody.velocity.magnitude;
             
             if( reposition_active ){
-                Vector3 posotionOfYourCarObject = other.transform.position; // Find the position of the car triggered object
-                Vector3 emitterPosition = new Vector3( posotionOfYourCarObject.x , posotionOfYourCarObject.y , particleSystemParent.position.z);
+                Vector3 carPosition = other.transform.position; // Find the position of the car triggered object
+                Vector3 emitterPosition = new Vector3( carPosition.x , carPosition.y , particleSystemParent.position.z);
 
                 particleSystemParent.position = emitterPosition;
             }
@@ -93,8 +93,8 @@ namespace DRATAVIO.ECDS2017.Gameplay.HitableElements
                 ChangeColor();
             }
 
-            float auxVelocity = Mathf.InverseLerp(0, maxCollisionSpeed, speedImpact);
-            float maxParticleColliderVelocity = Mathf.Lerp(minimunMaxParticleVelocity, maximumMaxParticleVelocity, auxVelocity);
+            float impactRatio = Mathf.InverseLerp(0, maxCollisionSpeed, speedImpact);
+            float maxParticleColliderVelocity = Mathf.Lerp(minimunMaxParticleVelocity, maximumMaxParticleVelocity, impactRatio);
 
 
             if (body)
