@@ -35,7 +35,6 @@ public class DRATAVIO_OrbitCamera : MonoBehaviour
     private float touchDistanceOffset;
 
     private bool enableOrbit;
-    private bool flag = true;
     void Start()
     {
         possZ = smoothedPossZ = TPSDistance;

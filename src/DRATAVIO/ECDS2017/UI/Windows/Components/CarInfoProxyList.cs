@@ -187,10 +187,9 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components
 			protected override void PopulateListImpl(Action<CarInfo[]> callback)
 			{
                 var carOrder                = this.m_theTweaksData.CarOrder.ToArray();
-                var num                     = carOrder.Length;
                 var carCount                = this.m_cars.Cars.Length;
                 var cars                    = new List<CarInfo>(carCount);
-                for (int i = 0; i < num; ++i)
+                for (int i = 0; i < carOrder.Length; ++i)
                 {
                     cars.Add(this.m_cars.Cars.FirstOrDefault(_c => _c.CarType == carOrder[i]));
                 }
