@@ -59,8 +59,11 @@ namespace ECDS2017.Tests
             EngineLoop.RunFor(0.5f);
             PlayerScreen.Tap("Start");
             EngineLoop.RunFor(4f);
-            Assert.True(PlayerScreen.Tap("Pause"));
-            EngineLoop.RunFor(0.5f);
+            Assert.Equal(0, ExceptionsLoggedWhile(() =>
+            {
+                Assert.True(PlayerScreen.Tap("Pause"));
+                EngineLoop.RunFor(0.5f);
+            }));
             Assert.True(PlayerScreen.Tap("ExitChallenge"));
             EngineLoop.RunFor(0.5f);
             Assert.Equal((WindowId.G000_HUD, 0, true, false, 1f), (windows.CurrentWindow.WindowId, windows.PopupStack.Count, at(-30f, -30f), challenges.IsAnyChallengeActive, Time.timeScale));

@@ -68,8 +68,11 @@ namespace ECDS2017.Tests
             Assert.True(PlayerScreen.Tap("Camera"));
             Assert.Equal("CockpitCamera", Object.FindObjectOfType<RCC_Camera>().currentCameraReference.name);
 
-            Assert.True(PlayerScreen.Tap("Pause"));
-            EngineLoop.RunFor(0.5f);
+            Assert.Equal(0, ExceptionsLoggedWhile(() =>
+            {
+                Assert.True(PlayerScreen.Tap("Pause"));
+                EngineLoop.RunFor(0.5f);
+            }));
             Assert.Equal((WindowId.G001_Pause, 0f), (windows.CurrentPopup.WindowId, Time.timeScale));
             Assert.Equal(new[] { "1", "1", "1" }, Object.FindObjectsOfType<PauseUpgradeStatItem>().Select(i => i.LevelLabel.text));
             Assert.True(PlayerScreen.Tap("Go2Garage"));

@@ -39,6 +39,23 @@ namespace ECDS2017.Tests
             });
         }
 
+        /// How many exceptions the game logged while _action ran.
+        protected static int ExceptionsLoggedWhile(Action _action)
+        {
+            int count = 0;
+            Application.LogCallback onLog = (_condition, _stackTrace, _type) => count += _type == LogType.Exception ? 1 : 0;
+            Application.logMessageReceived += onLog;
+            try
+            {
+                _action();
+            }
+            finally
+            {
+                Application.logMessageReceived -= onLog;
+            }
+            return count;
+        }
+
         public void Dispose()
         {
             EngineLoop.Reset();

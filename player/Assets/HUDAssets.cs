@@ -26,11 +26,11 @@ namespace ECDS2017.Player
         public static IEnumerable<WindowData> Windows(GameObject _bar, AnimationClip _popupOut)
         {
             WindowData freeRoam = WindowAssets.Window(WindowId.G000_HUD, WindowType.Navigation, FreeRoamHUD,
-                "DashboardInputs", "Go2GarageToast", "CarClassWarningToast", "getChestFX", "fullChestFX");
+                "DashboardInputs", "Go2GarageToast", "CarClassWarningToast", "getChestFX", "fullChestFX", "WindowConfiguration");
             freeRoam.Level = 1;
             freeRoam.Connections = new List<WindowId> { WindowId.G100_HUD, WindowId.M100_Home };
             WindowData challenge = WindowAssets.Window(WindowId.G100_HUD, WindowType.Navigation, ChallengeHUD,
-                "DashboardInputs", "ChallengeToast", "Go2GarageToast", "CarClassWarningToast", "getChestFX", "fullChestFX");
+                "DashboardInputs", "ChallengeToast", "Go2GarageToast", "CarClassWarningToast", "getChestFX", "fullChestFX", "WindowConfiguration");
             challenge.Level = 1;
             challenge.Connections = new List<WindowId> { WindowId.G000_HUD };
             WindowData pause = WindowAssets.Window(WindowId.G101_Pause, WindowType.Popup, () => ChallengePause(_bar));
